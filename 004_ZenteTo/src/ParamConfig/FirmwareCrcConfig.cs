@@ -1,0 +1,12 @@
+namespace ZenteTo.ParamConfig
+{
+    /// <summary>
+    /// Switch and variant number for the firmware checksum feature. A new instance starts switched
+    /// off with variant 0.
+    /// </summary>
+    public class FirmwareCrcConfig
+    {
+        public bool IsEnable = false;
+        public int FunctionType = 0;
+    };
+};
