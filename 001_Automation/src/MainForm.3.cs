@@ -1,6 +1,4 @@
 using MQTTnet;
-using Elrivan.MqttNetLib.MqttTool.Manager;
-using Elrivan.MqttNetLib.MqttTool.RequestAndReplyModel;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
@@ -8,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using CommunicationTools.Helper;
 using System.IO.Ports;
-using ZenteTo.Helper;
 using System.Threading;
 using System.IO;
 

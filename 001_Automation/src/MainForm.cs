@@ -1,11 +1,9 @@
-using Automation.CustomControls;
 using Main;
 using System;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using pub = Automation.CustomPublic.AllPublicClass;
 using Automation.Properties;
 
 namespace Automation

@@ -14,7 +14,6 @@ using ZenteTo;
 using System.Threading;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Automation.Common;
 
 namespace Automation
 {

@@ -1,28 +1,18 @@
 using System.Windows.Forms;
-using Common;
 using Main;
-using Automation.Database;
-using Modbus.Communication;
 using System;
 using System.Threading;
 using Automation.Helper;
-using Automation.Log;
-using Domain;
-using MQTTHelper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
-using Automation.Model;
-using Printer.Communication;
-using Automation.Common;
-using Automation.Common.Event;
 using TalriVio;
 using DorveNor;
 using CustomControls;
 using System.Text;
 using Timer = System.Timers.Timer;
 using ZenteTo;
-using static PostHelper;
+using static Automation.PostHelper;
 
 namespace Automation
 {

@@ -26,6 +26,27 @@ namespace ZenteTo.EnumType
         NameError,
         MemoryWriteError,
         MemoryCrcError,
-        TypeError
+        TypeError,
+        Download_Start = Start,
+        DownloadSuccess = Progress,
+        DownloadSuccess_Complete = Success,
+        Download_IMGCompleted = Success,
+        Download_Stop = Cancel,
+        Download_Exception = Exception,
+        DownloadFaild = SlaveResponseFailed,
+        DownloadFaild_CheckFaild = CrcError,
+        DownloadFaild_FileLength = FileIsNull,
+        DownloadFaild_OpenPortFaild = RestartPrinterFailed,
+        DownloadFaild_PortBusy = EnterModeFailed,
+        DownloadFaild_CapacitySmall = SpaceNotEnough,
+        Download_FailedBAT = TypeError + 1,
+        Download_FailedFirmwareVersion,
+        Download_FailedIMG,
+        Download_FailedIMGMessage,
+        Download_FailedIMGNoResponse,
+        Download_FailedIMGReceive,
+        Download_FailedWriteData = MemoryWriteError,
+        SendFirmwareSucessful = TypeError + 8,
+        SendFirmwareFail
     }
 }

@@ -10,6 +10,9 @@ namespace ZenteTo.EnumType
         /// </summary>
         Bitmaps = 0,
         Template,
-        AutoTemplate
+        AutoTemplate,
+        GRF = Bitmaps,
+        LABELS = Template,
+        AUTOFORM = AutoTemplate
     }
 }

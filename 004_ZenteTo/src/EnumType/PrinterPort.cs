@@ -10,6 +10,8 @@ namespace ZenteTo.EnumType
         /// </summary>
         USB = 0,
         COM,
-        NET
+        NET,
+        Serial = COM,
+        Ethernet = NET
     }
 }

@@ -235,7 +235,7 @@ public class UsbObject : PrinterObject
         if (r != 0) throw new Exception(Code2Msg(r));
 
         // PortType is set only after the port was created successfully.
-        PortType = EnumType.PrinterPort.USB;
+        PortType = ZenteTo.EnumType.PrinterPort.USB;
     }
 
     ~UsbObject()
