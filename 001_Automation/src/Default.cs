@@ -12,7 +12,7 @@ namespace Automation
 {
     public class Default
     {
-        private static string LanguageDefine = Application.StartupPath.ToString() + @"\Default.dll";
+        private static string LanguageDefine = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Default.dll");
         private const string DefaultLanguage = "Default//DefaultLanguage";
         public static string _DefaultLanguage;
         public static string ReadDefaultLanguage()

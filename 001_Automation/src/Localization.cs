@@ -43,7 +43,7 @@ namespace Automation
 
             bool success = false;
             
-            string _lang = string.Format("{0}//{1}//{2}.xml", Application.StartupPath.ToString(), "Lang", lang);
+            string _lang = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lang", lang + ".xml");
 
             Lang = lang;
             menu.Clear();

@@ -1,3 +1,4 @@
+using Atlas;
 using MQTTnet;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,3 +1,4 @@
+using Atlas;
 using Main;
 using System;
 using System.Linq;

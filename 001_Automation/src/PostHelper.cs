@@ -50,13 +50,13 @@ namespace Automation
 
      
 
-        private static string url = "https://cloud-service.example";
+        private static string url = ZenteTo.FileHelp.AppConfigHelp.GetConfigValue("PlatformUrl") ?? "https://cloud-service.example";
         public static string urlUploadStatus = string.Format("{0}/api/product.upload_info/uploadStatus", url);
         public static string urlGetServerTime = string.Format("{0}/api/product.obtain/getServerTime", url);
         public static string urlAttributeInfo = string.Format("{0}/api/product.upload_info/attributeInfo", url);
         public static string urlGetMqttServer = string.Format("{0}/api/product.upload_info/getMqttServer", url);
         public static string urlEquipmentInfo = string.Format("{0}/api/product.upload_info/equipmentInfo", url);
-        public static string urlRegister = "https://update-service.example/api/apiservice/apiroute";
+        public static string urlRegister = ZenteTo.FileHelp.AppConfigHelp.GetConfigValue("RegisterUrl") ?? "https://update-service.example/api/apiservice/apiroute";
 
         public class ConnectParam
         {

@@ -1,3 +1,4 @@
+using Atlas;
 using ZenteTo.Encode;
 using DorveNor;
 using ZenteTo.EnumType;
@@ -1468,7 +1469,7 @@ namespace Automation
 
                                 printer.WriteData(ImageHeadByte);
                                 Thread.Sleep(100);
-                                readByte = printer.ReadData(1, ref intReceiveSize);
+                                readByte = printer.ReadData(1, out intReceiveSize);
                                 if ((intReceiveSize > 0) && (readByte[0] != 0))
                                 {
                                     switch (readByte[0])
@@ -1500,7 +1501,7 @@ namespace Automation
                                     printer.WriteData(data);
                                     printer.WriteData(ImageHeadByte);
                                     Thread.Sleep(100);
-                                    readByte = printer.ReadData(1, ref intReceiveSize);
+                                    readByte = printer.ReadData(1, out intReceiveSize);
                                     if ((intReceiveSize > 0)&&(readByte[0] != 0))
                                     {
                                         switch (readByte[0])
@@ -1569,7 +1570,7 @@ namespace Automation
                                     SubpackageSize = 0;
                                     for (times = 0; times < 100; times++)
                                     {
-                                        readByte = printer.ReadData(1, ref intReceiveSize);
+                                        readByte = printer.ReadData(1, out intReceiveSize);
                                         if (intReceiveSize > 0)
                                             break;
                                         System.Threading.Thread.Sleep(1000);
@@ -3101,8 +3102,9 @@ namespace Automation
                                 }
                             }
 
-                            imageArray[z] = (0xFF & (byte)(((dataByte[dataIndex]) * 0.29891 + (dataByte[dataIndex++]) * 0.58661 + (dataByte[dataIndex++]) * 0.11448)));
-                            dataIndex++;
+                            // 24位图像素在内存中按 B、G、R 排列：红取 +2，绿取 +1，蓝取本字节
+                            imageArray[z] = (0xFF & (byte)(((dataByte[dataIndex + 2]) * 0.29891 + (dataByte[dataIndex + 1]) * 0.58661 + (dataByte[dataIndex]) * 0.11448)));
+                            dataIndex += 3;
                         }
                         int index = 0, index2 = 0;
                         for (int row = 0; row < intHeight; row++)
@@ -3317,8 +3319,9 @@ namespace Automation
                                     dataIndex = ((dataIndex / intStride) + 1) * intStride;
                                 }
                             }
-                            imageArray[z] = (0xFF & (byte)(((dataByte[dataIndex]) * 0.29891 + (dataByte[dataIndex++]) * 0.58661 + (dataByte[dataIndex++]) * 0.11448)));
-                            dataIndex++;
+                            // 24位图像素在内存中按 B、G、R 排列：红取 +2，绿取 +1，蓝取本字节
+                            imageArray[z] = (0xFF & (byte)(((dataByte[dataIndex + 2]) * 0.29891 + (dataByte[dataIndex + 1]) * 0.58661 + (dataByte[dataIndex]) * 0.11448)));
+                            dataIndex += 3;
                         }
                         int index = 0, index2 = 0;
                         for (int row = 0; row < intHeight; row++)

@@ -85,7 +85,7 @@ namespace Automation
             {
                 XmlDocument doc = new XmlDocument();
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                string filepath = AppDomain.CurrentDomain.BaseDirectory + "Lang\\Languge.xml";
+                string filepath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lang", "Languge.xml");
                 doc.Load(filepath);
                 XmlElement rootElement = doc.DocumentElement;
                 XmlNodeList xnl0 = rootElement.SelectSingleNode(language).ChildNodes;

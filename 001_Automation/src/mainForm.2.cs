@@ -1,3 +1,4 @@
+using Atlas;
 using System.Windows.Forms;
 using Main;
 using System;

@@ -1,0 +1,233 @@
+// The label printer (issue 6): PrinterHandle and the form against the printer stand-in started here. USB goes
+// through the stand-in libhprtio.so (beside the test assembly), pointed at the stand-in with HPRTIO_ADDR.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Automation;
+using DorveNor;
+using StandIns;
+using TalriVio;
+using Xunit;
+using ZenteTo.EnumType;
+
+namespace Automation.Tests
+{
+    public class PrinterTests : IDisposable
+    {
+        readonly PrinterStandIn printer = new PrinterStandIn();
+        readonly List<DownloadStatus> statuses = new List<DownloadStatus>();
+        readonly List<string> temp = new List<string>();
+
+        public PrinterTests()
+        {
+            printer.Start(0);
+        }
+
+        public void Dispose()
+        {
+            printer.Stop();
+            foreach (string file in temp)
+                File.Delete(file);
+        }
+
+        PrinterHandle Connect(string setting)
+        {
+            PrinterHandle handle = new PrinterHandle();
+            handle.DownloadAction += (status, param) => { lock (statuses) statuses.Add(status); };
+            handle.SetPrinter(PrinterObject.CreatePrinterObject(setting));
+            return handle;
+        }
+
+        PrinterHandle Tcp() { return Connect("TCP,127.0.0.1," + printer.Port); }
+
+        PrinterHandle Usb()
+        {
+            Environment.SetEnvironmentVariable("HPRTIO_ADDR", "127.0.0.1:" + printer.Port);
+            return Connect("USB");
+        }
+
+        string TempFile(string name, byte[] data)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N").Substring(0, 8) + name);
+            File.WriteAllBytes(path, data);
+            temp.Add(path);
+            return path;
+        }
+
+        static byte[] Bytes(int length)
+        {
+            byte[] data = new byte[length];
+            new Random(length).NextBytes(data);
+            return data;
+        }
+
+        [Fact]
+        public void Settings_are_read_and_set_by_key_and_by_name()
+        {
+            PrinterHandle handle = Tcp();
+            byte[] model = new byte[20];
+            Assert.True(handle.GetKeyParam(0, CommonCommand.ParaKey_printer_name, ref model));
+            Assert.Equal("iQ4", Encoding.ASCII.GetString(model).TrimEnd('\0'));
+
+            Assert.Equal(SetKeyStatus.Successful, handle.SetKeyParam(0, CommonCommand.ParaKey_print_speed, (short)9));
+            Assert.True(handle.GetKeyParam(0, CommonCommand.ParaKey_print_speed, out short speed));
+            Assert.Equal(9, speed);
+            Assert.True(handle.GetValueParam("speed", Encoding.UTF8, out string text));
+            Assert.Equal("9", text);
+
+            handle.SetValueParam(Encoding.UTF8, "density", "14");
+            Assert.True(handle.GetValueParam("density", Encoding.UTF8, out text));
+            Assert.Equal("14", text);
+            Assert.Equal(SetKeyStatus.NeedRestart, handle.SetKeyParam(0, CommonCommand.ParaKey_uart_baudrate, 9600));
+            Assert.Equal(SetKeyStatus.Unauthorized, handle.SetKeyParam(0, CommonCommand.ParaKey_printer_name, 20, Encoding.ASCII, "X"));
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Do_commands_and_raw_hex_reach_the_printer()
+        {
+            PrinterHandle handle = Tcp();
+            handle.DoAction(CommonCommand.Do_configguration_page);
+            Assert.True(handle.GetDoResult(CommonCommand.Do_get_counter_feed, Encoding.ASCII, out string feed));
+            Assert.Equal("4", feed);
+            Assert.Contains(printer.Printed, job => job.Kind == "test page" && job.Content.Contains("speed: 6"));
+
+            // setkey level 0, key 202 (CA 00), 1 byte: 5
+            Assert.True(handle.SendHexString("1B 1C 26 20 56 31 20 73 65 74 6B 65 79 0D 0A 00 CA 00 01 05", true, out string reply));
+            Assert.Equal("CA 00 00 ", reply);
+            Assert.Equal("5", printer.GetValue("speed"));
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Font_2_download_arrives_whole()
+        {
+            byte[] font = Bytes(2500);
+            PrinterHandle handle = Tcp();
+            handle.Download_Font_2(TempFile("font.bin", font));
+            Assert.Equal(DownloadStatus.DownloadSuccess_Complete, statuses.Last());
+            Assert.Equal(font, printer.Font);
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Label_file_download_arrives_under_its_name()
+        {
+            byte[] label = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("^XA^FO50,50^A0N,40,40^FDStored^FS^XZ\r\n", 40)));
+            PrinterHandle handle = Tcp();
+            string path = TempFile("stored.prn", label);
+            handle.Download_Files(path, 1, DownloadType.LABELS, "ZPL");
+            Assert.Equal(DownloadStatus.DownloadSuccess_Complete, statuses.Last());
+            Assert.Equal(label, printer.GetFile("labels/E_" + Path.GetFileNameWithoutExtension(path) + ".zpl.prn"));
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Image_download_takes_grey_from_red_green_and_blue_and_prints()
+        {
+            // Left half yellow (red + green: light), right half blue (dark).
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bmp");
+            temp.Add(path);
+            using (Bitmap bmp = new Bitmap(16, 8, PixelFormat.Format24bppRgb))
+            {
+                for (int y = 0; y < 8; y++)
+                    for (int x = 0; x < 16; x++)
+                        bmp.SetPixel(x, y, x < 8 ? Color.Yellow : Color.Blue);
+                bmp.Save(path, ImageFormat.Bmp);
+            }
+            PrinterHandle handle = Tcp();
+            handle.Download_Image(path, true, 1);
+
+            PrinterStandIn.NvImage image = printer.GetImage("00");
+            Assert.NotNull(image);
+            // Dithered: the yellow half comes out nearly all white, the blue half nearly all black.
+            Assert.InRange(BlackDots(image.Data, 0), 0, 8);
+            Assert.InRange(BlackDots(image.Data, 1), 56, 64);
+            Assert.Equal(printer.ImageCapacity - 16, handle.ImageQuerySpace());
+            Assert.Equal("00", Encoding.ASCII.GetString(handle.GetImageList().Single()));
+            Assert.Contains(printer.Printed, job => job.Kind == "receipt" && job.Content.Contains("[NV graphic 00: 16x8]"));
+            handle.Dispose();
+        }
+
+        /// <summary>Black dots in byte column (of two) of an image 16 dots wide.</summary>
+        static int BlackDots(byte[] data, int column)
+        {
+            return data.Where((b, i) => i % 2 == column).Sum(b => Convert.ToString(b, 2).Count(bit => bit == '1'));
+        }
+
+        [Fact]
+        public void YModem_update_arrives_whole()
+        {
+            byte[] firmware = Bytes(2100);
+            string path = TempFile("fw.hex", firmware);
+            PrinterHandle handle = Tcp();
+            handle.PrinterUpdate_YModem(path);
+            Assert.Equal(DownloadStatus.DownloadSuccess_Complete, statuses.Last());
+            Assert.Equal(firmware, printer.BootFirmware);
+            Assert.Equal(Path.GetFileName(path), printer.BootFirmwareName);
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Bin_update_over_usb_arrives_whole()
+        {
+            byte[] firmware = Bytes(3000);
+            PrinterHandle handle = Usb();
+            handle.PrinterUpdate_Bin(TempFile("fw.bin", firmware));
+            Assert.Equal(DownloadStatus.DownloadSuccess_Complete, statuses.Last());
+            Assert.Equal(firmware, printer.Firmware);
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Bin_update_fails_when_a_packet_is_refused()
+        {
+            // Room for one packet only: the printer refuses the second one each time it is sent.
+            printer.FirmwareCapacity = 1024;
+            PrinterHandle handle = Usb();
+            handle.PrinterUpdate_Bin(TempFile("big.bin", Bytes(3000)));
+            Assert.Equal(DownloadStatus.DownloadFaild, statuses.Last());
+            Assert.DoesNotContain(DownloadStatus.DownloadSuccess_Complete, statuses);
+            Assert.Equal(1024, printer.Firmware.Length);
+            handle.Dispose();
+        }
+
+        [Fact]
+        public void Set_key_reply_of_wrong_length_or_key_is_not_success()
+        {
+            Assert.Equal(SetKeyStatus.LengthError, SetKeyAgainst(new byte[] { 0xCA, 0x00 }));
+            Assert.Equal(SetKeyStatus.KeyError, SetKeyAgainst(new byte[] { 0xCB, 0x00, 0x00 }));
+        }
+
+        /// <summary>Sets key 202 on a printer that answers it with reply.</summary>
+        static SetKeyStatus SetKeyAgainst(byte[] reply)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread answer = new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    client.GetStream().Read(new byte[64], 0, 64);
+                    client.GetStream().Write(reply, 0, reply.Length);
+                    Thread.Sleep(200);
+                }
+            });
+            answer.Start();
+            PrinterHandle handle = new PrinterHandle();
+            handle.SetPrinter(PrinterObject.CreatePrinterObject("TCP,127.0.0.1," + ((IPEndPoint)listener.LocalEndpoint).Port));
+            SetKeyStatus status = handle.SetKeyParam(0, CommonCommand.ParaKey_print_speed, (short)5);
+            answer.Join();
+            handle.Dispose();
+            listener.Stop();
+            return status;
+        }
+    }
+}
