@@ -372,9 +372,11 @@ namespace Automation
             // Invoke on the UI thread.
             this.Invoke(new System.Action(() =>
             {
-                if (ActionType == ZenteTo.EnumType.DownloadStatus.SendFirmwareSucessful || ActionType == ZenteTo.EnumType.DownloadStatus.SendFirmwareFail)
+                // 开始和进度之外的状态都表示升级结束（成功、失败、异常或停止）：按钮恢复，打包机数据照常接收
+                if (ActionType != ZenteTo.EnumType.DownloadStatus.Download_Start && ActionType != ZenteTo.EnumType.DownloadStatus.DownloadSuccess)
                 {
                     btnUpdate.Visible = true;
+                    isBalerReceived = true;
                 }
             }));
 
@@ -509,7 +511,7 @@ namespace Automation
                 switch (barcode)
                 {
                     case "123456":
-                        path = AppDomain.CurrentDomain.BaseDirectory + "Demo\\Demo1.prn";
+                        path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Demo", "Demo1.prn");
                         if (!File.Exists(path))
                         {
                             // The box is not cleared when the template is missing, so the code
@@ -519,7 +521,7 @@ namespace Automation
                         }
                         break;
                     case "234567":
-                        path = AppDomain.CurrentDomain.BaseDirectory + "Demo\\Demo2.prn";
+                        path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Demo", "Demo2.prn");
                         if (!File.Exists(path))
                         {
                             MessageBox.Show("模板文件丢失，请确认");

@@ -35,7 +35,6 @@ namespace Automation
         private PrinterHandle printerhandle = new PrinterHandle();
         //打包机（控制器）
         private PrinterHandle balerHandle = new PrinterHandle();
-        private Thread balerThread;
         //打包机异常、警告
         private bool boolException = false;
         private bool boolError = false;
@@ -73,10 +72,13 @@ namespace Automation
         //打包机回复结果，1 为成功
         private int Results = -1;
         private AutoResetEvent AutoResetEvent = new AutoResetEvent(false);
-        //上一个高亮的按钮
+        //上一个高亮的按钮（底部的网络日志按钮）
         private Button PreviousButton;
         private MQTTHelper mqttHelper;
         private System.Timers.Timer heartTimer;
+        //运行日志、通讯日志显示到的文件和位置
+        private string runLogPath, netLogPath;
+        private long runLogPosition, netLogPosition;
         #endregion
 
         public MainForm()
@@ -95,21 +97,21 @@ namespace Automation
             //参数配置列表
             InitParamList();
             tbxExpo.Enabled = bool.Parse(btnExpoMode.Tag.ToString());
-            //连接打包机
-            OpenBaler();
 
             this.Load += MainForm_Load;
             this.Disposed += (s, e) =>
             {
                 if (heartTimer != null)
                     heartTimer.Stop();
+                if (mqttHelper != null)
+                    mqttHelper.MessageReceivedEvent -= OnMessageReceived;
                 balerHandle.Dispose();
             };
         }
 
         /// <summary>
-        /// 窗口句柄建好后做联网部分：耗材状态、软件更新、MQTT，然后关闭启动画面、开启心跳。
-        /// 启动期间取数据失败时 getBalerConsumeStatus 直接关窗，不再问是否退出，
+        /// 窗口句柄建好后连接打包机（它连上时报告的状态要显示在窗口上），再做联网部分：耗材状态、软件更新、MQTT，
+        /// 然后关闭启动画面、开启心跳。启动期间取数据失败时 getBalerConsumeStatus 直接关窗，不再问是否退出，
         /// 所以退出确认到启动完成后才接上。
         /// </summary>
         private void MainForm_Load(object sender, EventArgs e)
@@ -117,6 +119,7 @@ namespace Automation
             this.FormClosing -= MainForm_FormClosing;
             try
             {
+                OpenBaler();
                 getBalerConsumeStatus();
                 if (IsDisposed)
                     return;
@@ -162,7 +165,7 @@ namespace Automation
                 balerHandle.SetPrinter(PrinterObject.CreatePrinterObject(BalerPort));
                 isBalerReceived = true;
                 SimpleLog_sdk.CommunicateLog("---连接打包机成功：" + BalerPort);
-                balerThread = new Thread(BalerReceive);
+                Thread balerThread = new Thread(BalerReceive);
                 balerThread.IsBackground = true;
                 balerThread.Start();
             }
@@ -375,34 +378,65 @@ namespace Automation
         }
 
         /// <summary>
-        /// 运行日志（今天的）显示到待机页
+        /// 运行日志（今天的）新写的部分加到待机页的日志框
         /// </summary>
         private void RefreshLog()
         {
-            rtbRunLog.Text = ReadLog(SimpleLog_sdk.RunTime);
+            ShowLog(rtbRunLog, SimpleLog_sdk.RunTime, ref runLogPath, ref runLogPosition);
             rtbRunLog.SelectionStart = rtbRunLog.TextLength;
             rtbRunLog.ScrollToCaret();
         }
 
         /// <summary>
-        /// 通讯日志（今天的）显示到网络日志页；startIndex 返回最后一条的开头
+        /// 通讯日志（今天的）新写的部分加到网络日志页；startIndex 返回新内容的开头
         /// </summary>
         private void RefreshNetLog(ref int startIndex)
         {
-            rtbNetLog.Text = ReadLog(SimpleLog_sdk.Communicate);
-            startIndex = rtbNetLog.Text.TrimEnd().LastIndexOf('\n') + 1;
+            startIndex = ShowLog(rtbNetLog, SimpleLog_sdk.Communicate, ref netLogPath, ref netLogPosition);
         }
 
-        private static string ReadLog(string kind)
+        /// <summary>
+        /// 把日志文件从上次读到的位置起的整行加到日志框；换了一天从头显示，第一次只显示最后 LogTail 字节。
+        /// 返回新内容在日志框里的开头
+        /// </summary>
+        private int ShowLog(RichTextBox rtb, string kind, ref string path, ref long position)
         {
-            string path = SimpleLog_sdk.GetLogPath(kind);
-            if (!File.Exists(path))
-                return "";
-            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader sr = new StreamReader(fs, Encoding.UTF8))
+            const int LogTail = 32 * 1024;
+            string today = SimpleLog_sdk.GetLogPath(kind);
+            if (today != path)
             {
-                return sr.ReadToEnd();
+                path = today;
+                position = -1;
+                rtb.Clear();
             }
+            int start = rtb.TextLength;
+            if (!File.Exists(path))
+                return start;
+            byte[] bytes;
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                long length = fs.Length;
+                bool tail = position < 0 || position > length;
+                if (tail)
+                    position = Math.Max(0, length - LogTail);
+                bytes = new byte[length - position];
+                fs.Position = position;
+                int read = 0, n;
+                while (read < bytes.Length && (n = fs.Read(bytes, read, bytes.Length - read)) > 0)
+                    read += n;
+                //从中间开始时跳过半行；只取到最后一个换行
+                int first = tail && position > 0 ? Array.IndexOf(bytes, (byte)'\n', 0, read) + 1 : 0;
+                int last = read == 0 ? 0 : Array.LastIndexOf(bytes, (byte)'\n', read - 1, read) + 1;
+                if (last <= first)
+                {
+                    if (tail)
+                        position = -1;
+                    return start;
+                }
+                position += last;
+                rtb.AppendText(Encoding.UTF8.GetString(bytes, first, last - first));
+            }
+            return start;
         }
         #endregion
 

@@ -145,7 +145,7 @@ namespace Automation
                 switch (i)
                 {
                     case 0:
-                        if (bytBit[0] == 0) strError += language.Waring1;
+                        if (bytBit[0] == 0) strError += language.Waring1 + Environment.NewLine;
                         if (bytBit[1] == 0) strError += language.Waring2 + Environment.NewLine;
                         if (bytBit[2] == 0) strError += language.Waring3 + Environment.NewLine;
                         if (bytBit[3] == 0) strError += language.Waring4 + Environment.NewLine;
@@ -769,8 +769,8 @@ namespace Automation
                                          continue;
                                      case 33:
                                          button = btnSheetPrinting;
-                                         //---面单打印
-                                         if (code[1] == 1)
+                                         //---面单打印（本条记录的值）
+                                         if (Main.ConvertUtil.ByteArrayToInt(code.Skip(1 + index).Take(4).ToArray()) == 1)
                                              isPrinterPage = false;
                                          else
                                              isPrinterPage = true;

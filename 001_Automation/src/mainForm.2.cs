@@ -250,7 +250,7 @@ namespace Automation
                         data[0] = 0x1B;
                         bytes = ConvertUtil.Int_4byte((int)num.Value);
                         Array.Copy(bytes, 0, data, 1, bytes.Length);
-                        paramSetting(new byte[] { 0x00, 0x0C }, data, "配合速度设置");
+                        paramSetting(new byte[] { 0x00, 0x0C }, data, "首件加热次数设置");
                         break;
                     #endregion
                     #region 首件检查停机延时时间设置
@@ -258,7 +258,7 @@ namespace Automation
                         data[0] = 0x1C;
                         bytes = ConvertUtil.Int_4byte((int)num.Value);
                         Array.Copy(bytes, 0, data, 1, bytes.Length);
-                        paramSetting(new byte[] { 0x00, 0x0C }, data, "配合速度设置");
+                        paramSetting(new byte[] { 0x00, 0x0C }, data, "首件检查停机延时设置");
                         break;
                     #endregion
                     #region 打印机打印速度设置
@@ -1041,15 +1041,21 @@ namespace Automation
                             // Polls every 10 seconds after a completed pass.
                             Thread.Sleep(10000);
                         }
+                        else
+                        {
+                            // 打印机未打开（未连接或已断开）：每秒再看一次
+                            Thread.Sleep(1000);
+                        }
                     }
                     catch (Exception ex)
                     {
                         // Any exception marks the printer as lost and resets speed to 12. The loop
-                        // keeps running and tries again.
+                        // keeps running and tries again a second later.
                         printerStatu = false;
                         speed = 12;
                         setConnectStaus(false, btnPrinterStatus);
                         SimpleLog_sdk.ExceptionLog("获取打印机速度异常，错误代码：" + ex.Message);
+                        Thread.Sleep(1000);
                     }
                 }
                 else

@@ -230,11 +230,12 @@ namespace StandIns
         {
             while (running)
             {
-                // Switch 5 is the pause (btnPauseDevice): the machine holds between bags while it is on.
-                if ((State != 1 && State != 2) || Switch(5) == 1) { Thread.Sleep(50); continue; }
+                if (State != 1 && State != 2) { Thread.Sleep(50); continue; }
                 for (byte step = 3; step <= 13 && running; step++)
                 {
                     Thread.Sleep(Math.Max(1, BagIntervalMs / 11));
+                    // Switch 5 is the pause (btnPauseDevice): the machine holds where it is while it is on.
+                    while (running && Switch(5) == 1 && (State == 1 || State == 2)) Thread.Sleep(50);
                     lock (gate)
                     {
                         if (State != 1 && State != 2) break;

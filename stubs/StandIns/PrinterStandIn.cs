@@ -48,6 +48,8 @@ namespace StandIns
         static readonly byte[] FontDl = Encoding.ASCII.GetBytes("ZZZFONTDL ");
         /// <summary>Data bytes in one DD CC BB AA packet (the size PrinterHandle sends them with).</summary>
         const int PacketData = 1024;
+        /// <summary>Longest binary part a command may say it carries; a longer one is taken as a garbled command.</summary>
+        const int MaxPart = 16 * 1024 * 1024;
         const int Dpi = 203;
         /// <summary>Length fed for a label without ^LL and for the configuration page, in dots.</summary>
         const int DefaultLabelDots = 406, TestPageDots = 812;
@@ -117,12 +119,10 @@ namespace StandIns
         public List<PrintedJob> Printed { get { lock (gate) return printed.ToList(); } }
         /// <summary>The .bin received through do "ota", at its offsets.</summary>
         public byte[] Firmware { get { lock (gate) return firmware.ToArray(); } }
-        public bool UpdateMode { get { lock (gate) return otaMode; } }
         /// <summary>The font received through do "font_download".</summary>
         public byte[] Font { get { lock (gate) return font.ToArray(); } }
         /// <summary>A file received in DD CC BB AA packets, by "kind/name" of its handshake, e.g. "labels/E_a.zpl.prn".</summary>
         public byte[] GetFile(string name) { lock (gate) return files.TryGetValue(name, out MemoryStream f) ? f.ToArray() : null; }
-        public List<string> FileNames { get { lock (gate) return files.Keys.ToList(); } }
         /// <summary>An NV graphic by its two-character key code, e.g. "00".</summary>
         public NvImage GetImage(string keyCode) { lock (gate) return images.TryGetValue(keyCode, out NvImage i) ? i : null; }
         /// <summary>The file received over YModem, and its name.</summary>
@@ -263,7 +263,7 @@ namespace StandIns
                     if (c.Count < 76)
                         return 0;
                     c.Length = BitConverter.ToInt32(c.Buf, 4);
-                    if (c.Length <= 0 || c.Length > FirmwareCapacity)
+                    if (c.Length <= 0 || c.Length > Math.Min(FirmwareCapacity, MaxPart))
                     {
                         Log("IMG part refused: length " + c.Length);
                         Reply(c, new byte[] { 0x03 });
@@ -448,7 +448,7 @@ namespace StandIns
                         uint offset = BitConverter.ToUInt32(c.Buf, at);
                         int length = BitConverter.ToInt32(c.Buf, at + 4);
                         uint crc = BitConverter.ToUInt32(c.Buf, at + 8);
-                        if (length < 0 || length > FirmwareCapacity)
+                        if (length < 0 || length > MaxPart)
                             length = 0;
                         if (c.Count < at + 12 + length)
                             return 0;
@@ -630,7 +630,7 @@ namespace StandIns
                 if (c.Count < 7)
                     return 0;
                 long length = 7 + (long)BitConverter.ToUInt32(c.Buf, 3);
-                if (length > 7 + FirmwareCapacity)
+                if (length > 7 + MaxPart)
                     return 1;
                 if (c.Count < length)
                     return 0;

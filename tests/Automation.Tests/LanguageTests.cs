@@ -21,7 +21,7 @@ namespace Automation.Tests
             string[] langs = { "zh-CN", "zh-TW", "en-US", "pt-BR" };
             XElement messages = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lang", "Languge.xml")).Root;
             FieldInfo[] fields = typeof(language).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(string)).ToArray();
-            // language.GetXMLValue fills a static dictionary once per process; a restart clears it
+            // language.GetXMLValue fills a static dictionary once per process; a restart clears it and the fields
             var loaded = (Dictionary<string, string>)typeof(language).GetField("DicLanguage", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             MainForm.BalerPort = "TCP,127.0.0.1,1";
             string saved = Default.ReadDefaultLanguage();
@@ -32,8 +32,11 @@ namespace Automation.Tests
                     // the choice as cbxLanguage saves it, then a fresh start
                     Default.WriteDefaultLanguage(langs[i]);
                     loaded.Clear();
-                    using (MainForm form = new MainForm())
+                    foreach (FieldInfo f in fields)
+                        f.SetValue(null, null);
+                    using (FormHost host = new FormHost(false))
                     {
+                        Assert.Empty(host.DialogTexts());
                         foreach (FieldInfo f in fields)
                         {
                             string text = (string)f.GetValue(null);
@@ -42,23 +45,27 @@ namespace Automation.Tests
                         }
 
                         Assert.Equal(langs[i], Localization.Lang);
-                        Assert.Equal(Localization.FormLang["MainForm.MainForm"], form.Text);
-                        foreach (var item in Localization.FormLang.Where(k => k.Key != "MainForm.MainForm"))
+                        host.Invoke(() =>
                         {
-                            string name = item.Key.Substring("MainForm.".Length);
-                            Control[] found = form.Controls.Find(name, true);
-                            if (found.Length == 1)
+                            MainForm form = host.Form;
+                            Assert.Equal(Localization.FormLang["MainForm.MainForm"], form.Text);
+                            foreach (var item in Localization.FormLang.Where(k => k.Key != "MainForm.MainForm"))
                             {
-                                Assert.Equal(item.Value, found[0].Text);
-                                continue;
+                                string name = item.Key.Substring("MainForm.".Length);
+                                Control[] found = form.Controls.Find(name, true);
+                                if (found.Length == 1)
+                                {
+                                    Assert.Equal(item.Value, found[0].Text);
+                                    continue;
+                                }
+                                // "cbxSealingMode1": item 1 of cbxSealingMode
+                                string box = name.TrimEnd("0123456789".ToCharArray());
+                                ComboBox cbx = (ComboBox)form.Controls.Find(box, true).Single();
+                                Assert.Equal(item.Value, cbx.Items[int.Parse(name.Substring(box.Length))]);
                             }
-                            // "cbxSealingMode1": item 1 of cbxSealingMode
-                            string box = name.TrimEnd("0123456789".ToCharArray());
-                            ComboBox cbx = (ComboBox)form.Controls.Find(box, true).Single();
-                            Assert.Equal(item.Value, cbx.Items[int.Parse(name.Substring(box.Length))]);
-                        }
-                        Assert.Equal(language.Reset, form.Controls.Find("btnReset", true)[0].Text);
-                        Assert.Equal(i, ((ComboBox)form.Controls.Find("cbxLanguage", true)[0]).SelectedIndex);
+                            Assert.Equal(language.Reset, form.Controls.Find("btnReset", true)[0].Text);
+                            Assert.Equal(i, ((ComboBox)form.Controls.Find("cbxLanguage", true)[0]).SelectedIndex);
+                        });
                     }
                 }
             }

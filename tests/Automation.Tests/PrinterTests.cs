@@ -8,12 +8,15 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Automation;
 using DorveNor;
 using StandIns;
 using TalriVio;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using ZenteTo.EnumType;
 
@@ -204,6 +207,184 @@ namespace Automation.Tests
         {
             Assert.Equal(SetKeyStatus.LengthError, SetKeyAgainst(new byte[] { 0xCA, 0x00 }));
             Assert.Equal(SetKeyStatus.KeyError, SetKeyAgainst(new byte[] { 0xCB, 0x00, 0x00 }));
+        }
+
+        // ---- the form: the machine's window with its controller and services, and the printer above ----
+
+        sealed class Machine : IDisposable
+        {
+            public readonly ControllerStandIn Controller = new ControllerStandIn();
+            public readonly HttpStandIn Http = new HttpStandIn();
+            public readonly FormHost Host;
+
+            public Machine()
+            {
+                Controller.Start(0);
+                Http.Start(0);
+                string api = "http://127.0.0.1:" + Http.Port + "/api/";
+                PostHelper.urlGetServerTime = api + "getServerTime";
+                PostHelper.urlAttributeInfo = api + "attributeInfo";
+                PostHelper.urlEquipmentInfo = api + "equipmentInfo";
+                PostHelper.urlUploadStatus = api + "uploadStatus";
+                PostHelper.urlGetMqttServer = api + "getMqttServer";
+                PostHelper.urlRegister = api + "apiroute";
+                Administration.helper.PostRequest.updateUrl = "http://127.0.0.1:" + Http.Port;
+                if (string.IsNullOrEmpty(PostHelper.deviceId))
+                    PostHelper.deviceId = "PRINTER-TEST";
+                MainForm.BalerPort = "TCP,127.0.0.1," + Controller.Port;
+                Host = new FormHost();
+            }
+
+            public T Get<T>(string name) { return Host.Get<T>(name); }
+
+            public void Dispose()
+            {
+                Host.Dispose();
+                Controller.Stop();
+                Http.Stop();
+            }
+        }
+
+        static bool Until(Func<bool> condition, int timeoutMs = 10000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>Connects through FormPrinterConnect and waits for the status loop's first pass (speed to the controller).</summary>
+        void ConnectPrinter(Machine m)
+        {
+            m.Host.Answer = (dialog, text) =>
+            {
+                if (!(dialog is FormPrinterConnect))
+                    return DialogResult.Cancel;
+                dialog.Controls["tbxIP"].Text = "127.0.0.1";
+                dialog.Controls["tbxPort"].Text = printer.Port.ToString();
+                typeof(FormPrinterConnect).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                return DialogResult.OK;
+            };
+            m.Host.Call("btnPrinterConnect_Click", m.Get<Button>("btnPrinterConnect"), EventArgs.Empty);
+            Assert.True(Until(() => m.Controller.PrinterSpeed != 0));
+        }
+
+        [Fact]
+        public void Form_connects_keeps_the_controller_at_the_printers_speed_and_shows_it_lost()
+        {
+            using (Machine m = new Machine())
+            {
+                ConnectPrinter(m);
+                Assert.Equal(6, m.Controller.PrinterSpeed);
+                Assert.True(m.Host.WaitFor(() => m.Get<Button>("btnPrinterStatus").Text == language.Connected));
+                Assert.Equal(language.PrinterAddress + "127.0.0.1:" + printer.Port, m.Host.Invoke(() => m.Get<Label>("lbPrinterIP").Text));
+
+                printer.Stop();
+                Assert.True(m.Host.WaitFor(() => m.Get<Button>("btnPrinterStatus").Text == language.Disconnected, 20000));
+                Assert.False(m.Get<bool>("printerStatu"));
+            }
+        }
+
+        [Fact]
+        public void Form_sets_the_print_speed_and_the_factory_tab_reads_it_back()
+        {
+            using (Machine m = new Machine())
+            {
+                ConnectPrinter(m);
+                NumericUpDown speed = m.Get<NumericUpDown>("nudPrintSpeed");
+                m.Host.Invoke(() => speed.Value = 9);
+                m.Host.Call("numericUpDown_Validated", speed, EventArgs.Empty);
+                Assert.True(Until(() => printer.GetValue("speed") == "9"));
+
+                m.Host.Invoke(() => speed.Value = 1);
+                m.Host.Invoke(() => m.Get<TabControl>("SwitchTabs").SelectedIndex = 3);
+                Assert.True(m.Host.WaitFor(() => speed.Value == 9));
+            }
+        }
+
+        [Fact]
+        public void Form_prints_the_test_page_and_the_sample_labels()
+        {
+            using (Machine m = new Machine())
+            {
+                ConnectPrinter(m);
+                m.Host.Call("ButtonClick", m.Get<Button>("btnPrintTestPage"), EventArgs.Empty);
+                Assert.True(Until(() => printer.Printed.Any(job => job.Kind == "test page")));
+
+                TextBox box = m.Get<TextBox>("tbxExpo");
+                string demo = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Demo");
+                m.Host.Invoke(() => box.Text = "123456");
+                Assert.True(Until(() => printer.Printed.Any(job => job.Kind == "label" && job.Content == File.ReadAllText(Path.Combine(demo, "Demo1.prn")).Trim())));
+                m.Host.Invoke(() => box.Text = "234567");
+                Assert.True(Until(() => printer.Printed.Any(job => job.Kind == "label" && job.Content == File.ReadAllText(Path.Combine(demo, "Demo2.prn")).Trim())));
+                m.Host.Invoke(() => box.Text = "999999");
+                Assert.Equal("", m.Host.Invoke(() => box.Text));
+                Thread.Sleep(300);
+                Assert.Equal(3, printer.Printed.Count);
+            }
+        }
+
+        [Fact]
+        public void Form_without_a_printer_refuses_speed_and_test_page()
+        {
+            using (Machine m = new Machine())
+            {
+                m.Host.Set("isPrinterPage", true);
+                m.Host.Call("ButtonClick", m.Get<Button>("btnPrintTestPage"), EventArgs.Empty);
+                NumericUpDown speed = m.Get<NumericUpDown>("nudPrintSpeed");
+                m.Host.Invoke(() => speed.Value = 9);
+                m.Host.Call("numericUpDown_Validated", speed, EventArgs.Empty);
+                Assert.True(Until(() => m.Host.DialogTexts().Contains(language.Error5)));
+                Assert.Contains(language.ConnectError, m.Host.DialogTexts());
+                Assert.Empty(printer.Printed);
+                Assert.Equal("6", printer.GetValue("speed"));
+            }
+        }
+
+        [Fact]
+        public void Form_updates_the_printer_firmware_over_usb_and_gives_the_button_back()
+        {
+            using (Machine m = new Machine())
+            {
+                Environment.SetEnvironmentVariable("HPRTIO_ADDR", "127.0.0.1:" + printer.Port);
+                Button update = m.Get<Button>("btnUpdate");
+                m.Host.Invoke(() => m.Get<TabControl>("SwitchTabs").SelectedTab = update.Parent as TabPage);
+                Assert.True(m.Host.Invoke(() => update.Visible));
+                byte[] firmware = Bytes(3000);
+                m.Host.Invoke(() => m.Get<TextBox>("tbxSelectFile_Printer").Text = TempFile("fw.bin", firmware));
+                m.Host.Call("btnUpdate_Click", update, EventArgs.Empty);
+                Assert.False(m.Host.Invoke(() => update.Visible));
+                Assert.True(m.Host.WaitFor(() => update.Visible, 20000));
+                Assert.Equal(firmware, printer.Firmware);
+
+                // refused: the button comes back all the same
+                printer.FirmwareCapacity = 1024;
+                m.Host.Call("btnUpdate_Click", update, EventArgs.Empty);
+                Assert.True(m.Host.WaitFor(() => update.Visible, 20000));
+                Assert.Equal(1024, printer.Firmware.Length);
+            }
+        }
+
+        [Fact]
+        public void Remote_printer_settings_reach_the_printer_and_come_back_in_the_upload()
+        {
+            using (Machine m = new Machine())
+            {
+                ConnectPrinter(m);
+                m.Host.Call("paramSeeting_MQTT", new Dictionary<string, string>
+                {
+                    ["TnstructionSet"] = "TSPL", ["PrintDensity"] = "12", ["PrintSpeed"] = "8", ["ErrorRetype"] = "off", ["ActionAfterStartup"] = "none",
+                });
+                Assert.Equal(new[] { "0", "12", "8", "off", "none" },
+                    new[] { "ppl", "density", "speed", "reprint_after_error", "media_power_up" }.Select(printer.GetValue));
+                JToken sent = m.Http.Uploads.Last()["items"]["SerialService"];
+                Assert.Equal(new[] { "tspl", "12", "8", "off", "none" },
+                    new[] { "TnstructionSet", "PrintDensity", "PrintSpeed", "ErrorRetype", "ActionAfterStartup" }.Select(key => (string)sent[key]["value"]));
+            }
         }
 
         /// <summary>Sets key 202 on a printer that answers it with reply.</summary>

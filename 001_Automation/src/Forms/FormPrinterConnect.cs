@@ -21,7 +21,7 @@ namespace Automation
         public FormPrinterConnect()
         {
             this.Name = "FormPrinterConnect";
-            this.Text = language.PrinterAddress;
+            this.Text = language.PrinterAddress?.TrimEnd(':', '：');
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
