@@ -396,7 +396,7 @@ namespace Automation
         }
 
         /// <summary>
-        /// 把日志文件从上次读到的位置起的整行加到日志框；换了一天从头显示，第一次只显示最后 LogTail 字节。
+        /// 把日志文件从上次读到的位置起的整行加到日志框；换了一天（新文件）先清空日志框，第一次只显示文件最后 LogTail 字节里的整行。
         /// 返回新内容在日志框里的开头
         /// </summary>
         private int ShowLog(RichTextBox rtb, string kind, ref string path, ref long position)

@@ -15,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -39,7 +40,7 @@ namespace StandIns
         public readonly List<JObject> Uploads = new List<JObject>();
 
         private readonly object sync = new object();
-        private HttpListener listener;
+        private TcpListener listener;
         private bool limited = true;
         private int bagsLeft;
         private int bagsUsed;
@@ -50,26 +51,18 @@ namespace StandIns
         /// <summary>Starts listening on 127.0.0.1:port (0 = a free port, see Port) and returns.</summary>
         public void Start(int port)
         {
-            if (port == 0)
-            {
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-            }
-            Port = port;
-            listener = new HttpListener();
-            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             Thread thread = new Thread(Listen) { IsBackground = true, Name = "HttpStandIn" };
             thread.Start();
-            Log("listening on http://127.0.0.1:{0}/", port);
+            Log("listening on http://127.0.0.1:{0}/", Port);
         }
 
         public void Stop()
         {
             if (listener != null)
-                listener.Close();
+                listener.Stop();
         }
 
         /// <summary>Gives the allowance n more bags. Only tests call this, in-process; nothing the program sends can.</summary>
@@ -86,32 +79,82 @@ namespace StandIns
 
         private void Listen()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); }
                 catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 
-        private void Handle(HttpListenerContext context)
+        // One HTTP/1.x request per connection (blocking reads on this thread), answered with "Connection: close".
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            {
+                try
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.ReadTimeout = 10000;
+                    List<byte> head = new List<byte>();
+                    while (head.Count < 4 || head[head.Count - 4] != '\r' || head[head.Count - 3] != '\n' || head[head.Count - 2] != '\r' || head[head.Count - 1] != '\n')
+                    {
+                        int b = stream.ReadByte();
+                        if (b < 0)
+                            return;
+                        head.Add((byte)b);
+                    }
+                    string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] request = lines[0].Split(' ');
+                    Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    foreach (string line in lines.Skip(1))
+                    {
+                        int colon = line.IndexOf(':');
+                        if (colon > 0)
+                            headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                    }
+                    string value;
+                    if (headers.TryGetValue("Expect", out value) && value.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
+                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
+                    byte[] body = new byte[headers.TryGetValue("Content-Length", out value) ? int.Parse(value) : 0];
+                    for (int read = 0, n; read < body.Length; read += n)
+                        if ((n = stream.Read(body, read, body.Length - read)) == 0)
+                            return;
+                    headers.TryGetValue("Host", out value);
+                    Answer answer = Handle(request[0], request[1].Split('?')[0], value, Encoding.UTF8.GetString(body));
+                    byte[] top = Encoding.ASCII.GetBytes(string.Format("HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\n\r\n",
+                        answer.Status, answer.Status == 200 ? "OK" : "Error", answer.Type, answer.Data.Length));
+                    stream.Write(top, 0, top.Length);
+                    stream.Write(answer.Data, 0, answer.Data.Length);
+                    // The client closes first, once it has read the answer.
+                    client.Client.Shutdown(SocketShutdown.Send);
+                    while (stream.Read(body = new byte[256], 0, 256) > 0) { }
+                }
+                catch (Exception ex)
+                {
+                    Log("connection: {0}", ex.Message);
+                }
+            }
+        }
+
+        private class Answer
+        {
+            public int Status = 200;
+            public string Type = "application/json";
+            public byte[] Data;
+        }
+
+        private Answer Handle(string method, string path, string authority, string body)
         {
             try
             {
-                string path = context.Request.Url.AbsolutePath;
-                string body;
-                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    body = reader.ReadToEnd();
                 string name = path.Substring(path.LastIndexOf('/') + 1);
                 object answer;
                 if (path.StartsWith("/download/"))
-                {
-                    Download(context, Uri.UnescapeDataString(name));
-                    return;
-                }
+                    return Download(Uri.UnescapeDataString(name));
                 else if (path == "/api/version/latest")
-                    answer = Latest(context.Request.Url.Authority);
+                    answer = Latest(authority);
                 else if (path == "/stand-in/uploads")
                     lock (sync) answer = new JArray(Uploads);
                 else if (path == "/stand-in/bags")
@@ -123,13 +166,13 @@ namespace StandIns
                 else
                     answer = Platform(name, body);
                 string text = answer is JToken ? ((JToken)answer).ToString(Formatting.None) : JsonConvert.SerializeObject(answer);
-                Log("{0} {1} {2} -> {3}", context.Request.HttpMethod, path, body, text);
-                Reply(context, 200, "application/json", Encoding.UTF8.GetBytes(text));
+                Log("{0} {1} {2} -> {3}", method, path, body, text);
+                return new Answer { Data = Encoding.UTF8.GetBytes(text) };
             }
             catch (Exception ex)
             {
                 Log("error: {0}", ex.Message);
-                try { Reply(context, 500, "text/plain", Encoding.UTF8.GetBytes(ex.Message)); } catch (Exception) { }
+                return new Answer { Status = 500, Type = "text/plain", Data = Encoding.UTF8.GetBytes(ex.Message) };
             }
         }
 
@@ -255,28 +298,18 @@ namespace StandIns
             return new { code = 200, status = true, msg = "success", data = new { versionNo = Version, versionUrl, fileName, forced = Forced } };
         }
 
-        private void Download(HttpListenerContext context, string fileName)
+        private Answer Download(string fileName)
         {
             if (string.IsNullOrEmpty(File) || fileName != Path.GetFileName(File))
             {
                 Log("GET /download/{0} -> 404", fileName);
-                Reply(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
-                return;
+                return new Answer { Status = 404, Type = "text/plain", Data = Encoding.UTF8.GetBytes("not found") };
             }
             byte[] data = System.IO.File.ReadAllBytes(File);
             Log("GET /download/{0} -> {1} bytes", fileName, data.Length);
-            Reply(context, 200, "application/octet-stream", data);
+            return new Answer { Type = "application/octet-stream", Data = data };
         }
         #endregion
-
-        private static void Reply(HttpListenerContext context, int status, string type, byte[] data)
-        {
-            context.Response.StatusCode = status;
-            context.Response.ContentType = type;
-            context.Response.ContentLength64 = data.Length;
-            context.Response.OutputStream.Write(data, 0, data.Length);
-            context.Response.OutputStream.Close();
-        }
 
         private static void Log(string format, params object[] args)
         {

@@ -41,11 +41,6 @@ namespace Automation.Tests
             ManualResetEvent ready = new ManualResetEvent(false);
             thread = new Thread(() =>
             {
-                // The loop's own form (1x1, off screen): Mono sends the end of the loop to a thread's main form,
-                // so every host thread needs one for ExitThread to end its loop.
-                Form loop = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(-2000, -2000), Size = new System.Drawing.Size(1, 1) };
-                loop.Show();
-                marshal = loop;
                 try
                 {
                     Form = new MainForm();
@@ -56,6 +51,14 @@ namespace Automation.Tests
                 {
                     error = ex;
                 }
+                // The loop's own form (1x1, off screen): Mono sends the end of a loop to the thread's main form,
+                // so every host thread needs one for ExitThread to end its loop. It is made after MainForm so that
+                // Application.Exit asks MainForm first, and it refuses to close before Dispose, so that the loop
+                // outlives an exit the form's question declined.
+                Form loop = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(-2000, -2000), Size = new System.Drawing.Size(1, 1) };
+                loop.FormClosing += (s, e) => e.Cancel = !stopping;
+                loop.Show();
+                marshal = loop;
                 ready.Set();
                 Application.Run(new ApplicationContext(loop));
             });
@@ -147,6 +150,11 @@ namespace Automation.Tests
             }
             catch (Exception) { }
             thread.Join(10000);
+            if (Form != null && !Form.IsDisposed)
+            {
+                try { Form.Dispose(); }
+                catch (Exception) { }
+            }
         }
 
         private object Member(string name, object value, bool set)

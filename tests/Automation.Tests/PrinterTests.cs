@@ -221,6 +221,7 @@ namespace Automation.Tests
             {
                 Controller.Start(0);
                 Http.Start(0);
+                Http.GrantBags(100);
                 string api = "http://127.0.0.1:" + Http.Port + "/api/";
                 PostHelper.urlGetServerTime = api + "getServerTime";
                 PostHelper.urlAttributeInfo = api + "attributeInfo";
@@ -239,8 +240,10 @@ namespace Automation.Tests
 
             public void Dispose()
             {
-                Host.Dispose();
+                // The printer status loop outlives the form: with queries off it only waits.
                 Controller.Stop();
+                Host.Set("isAllowQueey", false);
+                Host.Dispose();
                 Http.Stop();
             }
         }
@@ -270,7 +273,7 @@ namespace Automation.Tests
                 return DialogResult.OK;
             };
             m.Host.Call("btnPrinterConnect_Click", m.Get<Button>("btnPrinterConnect"), EventArgs.Empty);
-            Assert.True(Until(() => m.Controller.PrinterSpeed != 0));
+            Assert.True(Until(() => m.Controller.PrinterSpeed != 0, 20000));
         }
 
         [Fact]

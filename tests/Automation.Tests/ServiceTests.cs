@@ -25,6 +25,8 @@ namespace Automation.Tests
 
         public ServiceTests()
         {
+            int w, io, mw, mio; System.Threading.ThreadPool.GetAvailableThreads(out w, out io); System.Threading.ThreadPool.GetMinThreads(out mw, out mio);
+            Console.WriteLine("DIAG pool avail " + w + "/" + io + " min " + mw + "/" + mio + " threads " + System.Diagnostics.Process.GetCurrentProcess().Threads.Count);
             http.Start(0);
             controller.Start(0);
             string url = "http://127.0.0.1:" + http.Port;
