@@ -121,8 +121,8 @@ namespace StandIns
                     for (int read = 0, n; read < body.Length; read += n)
                         if ((n = stream.Read(body, read, body.Length - read)) == 0)
                             return;
-                    headers.TryGetValue("Host", out value);
-                    Answer answer = Handle(request[0], request[1].Split('?')[0], value, Encoding.UTF8.GetString(body));
+                    string host = headers.TryGetValue("Host", out value) ? value : "127.0.0.1:" + Port;
+                    Answer answer = Handle(request[0], request[1].Split('?')[0], host, Encoding.UTF8.GetString(body));
                     byte[] top = Encoding.ASCII.GetBytes(string.Format("HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\n\r\n",
                         answer.Status, answer.Status == 200 ? "OK" : "Error", answer.Type, answer.Data.Length));
                     stream.Write(top, 0, top.Length);
@@ -313,7 +313,8 @@ namespace StandIns
 
         private static void Log(string format, params object[] args)
         {
-            Console.WriteLine("[http " + DateTime.Now.ToString("HH:mm:ss") + "] " + string.Format(format, args));
+            try { Console.WriteLine("[http " + DateTime.Now.ToString("HH:mm:ss") + "] " + string.Format(format, args)); }
+            catch (IOException) { }
         }
     }
 }

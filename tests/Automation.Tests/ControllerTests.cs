@@ -68,6 +68,9 @@ namespace Automation.Tests
         private static void Click(FormHost host, string button) => host.Call("ButtonClick", host.Get<Button>(button), EventArgs.Empty);
         private static string Text(FormHost host, string control) => host.Invoke(() => host.Get<Control>(control).Text);
         private static string Tag(FormHost host, Button button) => host.Invoke(() => (string)button.Tag);
+        // The dialog with this text has been shown (times times) and every dialog is closed again.
+        private static void Answered(FormHost host, string text, int times = 1) => Assert.True(host.WaitFor(() =>
+            host.DialogTexts().Count(t => t == text) >= times && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)), text);
         private static int Code(Control box) => Array.IndexOf(Boxes, box.Name.Substring(3));
         private static byte[] Records(params int[] codeValues) =>
             Enumerable.Range(0, codeValues.Length / 2).SelectMany(i => new[] { (byte)codeValues[2 * i] }.Concat(Main.ConvertUtil.Int_4byte(codeValues[2 * i + 1]))).ToArray();
@@ -97,7 +100,7 @@ namespace Automation.Tests
                 Assert.Equal(0, ctl.State);
 
                 Click(host, "btnProdeceCountClear");
-                Assert.True(host.WaitFor(() => host.DialogTexts().Contains(language.ClearProduceCount)));
+                Answered(host, language.ClearProduceCount);
                 Assert.NotEqual(0, ctl.BagCount);
                 host.Answer = (f, t) => t == language.ClearProduceCount ? DialogResult.Yes : DialogResult.Cancel;
                 Click(host, "btnProdeceCountClear");
@@ -126,7 +129,7 @@ namespace Automation.Tests
                 Assert.True(host.WaitFor(() => Text(host, "lbStatus") == language.DeviceAbnormality));
                 Assert.Contains(language.ErrorMsg6, Text(host, "rtbErrorLog"));
                 Click(host, "btnDeviceStart");
-                Assert.True(host.WaitFor(() => host.DialogTexts().Contains(language.Error2)));
+                Answered(host, language.Error2);
                 ctl.ClearFaults();
                 Assert.True(host.WaitFor(() => Text(host, "lbStatus") == language.DeviceProperly));
                 Assert.Equal(0, ctl.State);
@@ -134,7 +137,7 @@ namespace Automation.Tests
                 ctl.SetStartKey(false);
                 Assert.True(host.WaitFor(() => !host.Get<bool>("isButtonStart")));
                 Click(host, "btnDeviceStop");
-                Assert.True(host.WaitFor(() => host.DialogTexts().Contains(language.Error3)));
+                Answered(host, language.Error3);
                 ctl.SetStartKey(true);
                 Assert.True(host.WaitFor(() => host.Get<bool>("isButtonStart")));
                 Click(host, "btnDeviceStart");
@@ -217,6 +220,8 @@ namespace Automation.Tests
                     Assert.True(host.WaitFor(() => boxes.All(n => n.Value == ctl.Param(Code(n)))), "tab " + tab);
                     Assert.True(host.WaitFor(() => buttons.All(b => (string)b.Tag == (ctl.Switch(Switches.First(s => s.Item1 == b.Name).Item2) == 1 ? "true" : "false"))));
                 }
+                // The factory tab also asks the printer, which is not connected here.
+                Answered(host, language.Error6, 0);
             }
         }
 
@@ -373,12 +378,19 @@ namespace Automation.Tests
             ctl.Stop();
             using (FormHost host = new FormHost())
             {
-                Click(host, "btnReset");
-                Click(host, "btnDeviceStart");
-                host.Call("numericUpDown_Validated", host.Get<NumericUpDown>("nudBagLength"), EventArgs.Empty);
-                host.Call("SwitchButton_Click1", host.Get<Button>("btnTightBag1"), EventArgs.Empty);
-                host.Invoke(() => host.Get<TabControl>("SwitchTabs").SelectedIndex = 2);
-                Assert.True(host.WaitFor(() => host.DialogTexts().Count(t => t == language.BalerConnectFailed) == 5));
+                Action[] commands =
+                {
+                    () => Click(host, "btnReset"),
+                    () => Click(host, "btnDeviceStart"),
+                    () => host.Call("numericUpDown_Validated", host.Get<NumericUpDown>("nudBagLength"), EventArgs.Empty),
+                    () => host.Call("SwitchButton_Click1", host.Get<Button>("btnTightBag1"), EventArgs.Empty),
+                    () => host.Invoke(() => host.Get<TabControl>("SwitchTabs").SelectedIndex = 2),
+                };
+                for (int i = 0; i < commands.Length; i++)
+                {
+                    commands[i]();
+                    Answered(host, language.BalerConnectFailed, i + 1);
+                }
                 Assert.False(host.Get<bool>("isReset"));
                 Assert.Equal("false", Tag(host, host.Get<Button>("btnTightBag1")));
             }

@@ -26,6 +26,7 @@ namespace Automation.Tests
         public ServiceTests()
         {
             int w, io, mw, mio; System.Threading.ThreadPool.GetAvailableThreads(out w, out io); System.Threading.ThreadPool.GetMinThreads(out mw, out mio);
+            System.Threading.ThreadPool.SetMinThreads(16, 16);
             Console.WriteLine("DIAG pool avail " + w + "/" + io + " min " + mw + "/" + mio + " threads " + System.Diagnostics.Process.GetCurrentProcess().Threads.Count);
             http.Start(0);
             controller.Start(0);
