@@ -20,8 +20,8 @@ namespace StandIns
         /// <summary>Parameter codes answered for 00 0E [1] (settings tab) and [2] (factory tab), as the boxes
         /// sit on tabPage3 and tabPage4 (20, the pushrod test on the debug tab, goes with the factory group).
         /// 23/24 are the production count and total; 29…35 are the switches 15…21 as records.</summary>
-        public static readonly byte[] Group1 = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 22, 23, 29, 30, 31, 32, 33 };
-        public static readonly byte[] Group2 = { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 24, 25, 26, 27, 28, 34, 35 };
+        static readonly byte[] Group1 = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 22, 23, 29, 30, 31, 32, 33 };
+        static readonly byte[] Group2 = { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 24, 25, 26, 27, 28, 34, 35 };
         /// <summary>Factory values: parameter code → value (00 0D restores them).</summary>
         static readonly Dictionary<int, int> FactoryParams = new Dictionary<int, int>
         {
@@ -47,18 +47,16 @@ namespace StandIns
         readonly byte[] faults = { 0xFF, 0xFF, 0xFF, 0xFF };
         byte warnings = 0xFF;
         bool keyOn = true;
+        int totalCount;
         readonly List<NetworkStream> clients = new List<NetworkStream>();
         TcpListener listener;
         volatile bool running;
 
         public byte State { get; private set; }
         public int BagCount { get; private set; }
-        public int TotalCount { get; private set; }
         public int PrinterSpeed { get; private set; }
         public int SealCount { get; private set; }
         public int LastSensor { get; private set; } = -1;
-        public byte[] Faults { get { lock (gate) return (byte[])faults.Clone(); } }
-        public byte Warnings { get { lock (gate) return warnings; } }
         public int Param(int code) { lock (gate) return parameters[code]; }
         public int Switch(int index) { lock (gate) return switches.TryGetValue(index, out int v) ? v : 0; }
 
@@ -241,7 +239,7 @@ namespace StandIns
                         if (State != 1 && State != 2) break;
                         if (step < 13) { Broadcast(Frame(CommandHelper.ReportState, step)); continue; }
                         BagCount++;
-                        TotalCount++;
+                        totalCount++;
                         Broadcast(Frame(CommandHelper.ReportState, step), ParamFrame(CommandHelper.ReportParam, 23));
                         // A requested stop takes effect once the bag in hand is done.
                         if (State == 2) { State = 0; Broadcast(Frame(CommandHelper.ReportState, 0)); }
@@ -333,12 +331,12 @@ namespace StandIns
                 return ex.Message;
             }
             lock (gate)
-                return $"state {State}, bags {BagCount} (total {TotalCount}), faults {BitConverter.ToString(faults)}, warnings {warnings:X2}, key {(keyOn ? "on" : "off")}";
+                return $"state {State}, bags {BagCount} (total {totalCount}), faults {BitConverter.ToString(faults)}, warnings {warnings:X2}, key {(keyOn ? "on" : "off")}";
         }
 
         IEnumerable<byte> ParamRecord(int code)
         {
-            int value = code == 23 ? BagCount : code == 24 ? TotalCount : code >= 29 ? Switch(code - 14) : parameters[code];
+            int value = code == 23 ? BagCount : code == 24 ? totalCount : code >= 29 ? Switch(code - 14) : parameters[code];
             return new[] { (byte)code }.Concat(ConvertUtil.Int_4byte(value));
         }
 

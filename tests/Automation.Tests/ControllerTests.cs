@@ -203,7 +203,9 @@ namespace Automation.Tests
             using (FormHost host = Open())
             {
                 TabControl tabs = host.Get<TabControl>("SwitchTabs");
-                foreach (int tab in new[] { 2, 3 })
+                // The factory tab first: opening it after the settings tab also asks the printer (isPrinterPage, set by
+                // the settings group's code 33 record) and its message box is no part of this job.
+                foreach (int tab in new[] { 3, 2 })
                 {
                     NumericUpDown[] boxes = host.Invoke(() => tabs.TabPages[tab].Controls.OfType<NumericUpDown>().Where(n => Code(n) >= 0).ToArray());
                     Button[] buttons = host.Invoke(() => tabs.TabPages[tab].Controls.OfType<Button>().Where(b => Switches.Any(s => s.Item1 == b.Name)).ToArray());
@@ -220,8 +222,6 @@ namespace Automation.Tests
                     Assert.True(host.WaitFor(() => boxes.All(n => n.Value == ctl.Param(Code(n)))), "tab " + tab);
                     Assert.True(host.WaitFor(() => buttons.All(b => (string)b.Tag == (ctl.Switch(Switches.First(s => s.Item1 == b.Name).Item2) == 1 ? "true" : "false"))));
                 }
-                // The factory tab also asks the printer, which is not connected here.
-                Answered(host, language.Error6, 0);
             }
         }
 

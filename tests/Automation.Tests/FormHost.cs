@@ -21,6 +21,13 @@ namespace Automation.Tests
     /// </summary>
     public sealed class FormHost : IDisposable
     {
+        static FormHost()
+        {
+            // Mono starts with as many pool threads as cores; the program's blocking calls and the in-process
+            // stand-ins need more at once, or a web request waits for a free thread until it times out.
+            System.Threading.ThreadPool.SetMinThreads(64, 64);
+        }
+
         public MainForm Form { get; private set; }
         public readonly List<string> Dialogs = new List<string>();
         public Func<Form, string, DialogResult> Answer = (dialog, text) => DialogResult.Cancel;

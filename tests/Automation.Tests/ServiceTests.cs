@@ -23,10 +23,11 @@ namespace Automation.Tests
         private readonly string updateFile = Path.Combine(Path.GetTempPath(), "Automation_" + Guid.NewGuid().ToString("N") + ".zip");
         private readonly byte[] updateBytes = Guid.NewGuid().ToByteArray();
 
+        private readonly System.Threading.Timer tick = new System.Threading.Timer(_ => { }, null, 0, 100);
+
         public ServiceTests()
         {
             int w, io, mw, mio; System.Threading.ThreadPool.GetAvailableThreads(out w, out io); System.Threading.ThreadPool.GetMinThreads(out mw, out mio);
-            System.Threading.ThreadPool.SetMinThreads(16, 16);
             Console.WriteLine("DIAG pool avail " + w + "/" + io + " min " + mw + "/" + mio + " threads " + System.Diagnostics.Process.GetCurrentProcess().Threads.Count);
             http.Start(0);
             controller.Start(0);
@@ -49,6 +50,7 @@ namespace Automation.Tests
             http.Stop();
             controller.Stop();
             File.Delete(updateFile);
+            tick.Dispose();
         }
 
         private string Downloaded()
@@ -191,8 +193,7 @@ namespace Automation.Tests
             MainForm.HeartInterval = 200;
             using (FormHost host = new FormHost())
             {
-                Assert.True(host.WaitFor(() => ReadFrom(log, start).Contains("上传打包机设备信息失败"), 20000));
-                Assert.Contains("上传打包机参数失败", ReadFrom(log, start));
+                Assert.True(host.WaitFor(() => ReadFrom(log, start).Contains("上传打包机设备信息失败") && ReadFrom(log, start).Contains("上传打包机参数失败"), 20000));
                 Assert.Empty(http.Uploads);
             }
         }
