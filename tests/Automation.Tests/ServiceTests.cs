@@ -23,12 +23,8 @@ namespace Automation.Tests
         private readonly string updateFile = Path.Combine(Path.GetTempPath(), "Automation_" + Guid.NewGuid().ToString("N") + ".zip");
         private readonly byte[] updateBytes = Guid.NewGuid().ToByteArray();
 
-        private readonly System.Threading.Timer tick = new System.Threading.Timer(_ => { }, null, 0, 100);
-
         public ServiceTests()
         {
-            int w, io, mw, mio; System.Threading.ThreadPool.GetAvailableThreads(out w, out io); System.Threading.ThreadPool.GetMinThreads(out mw, out mio);
-            Console.WriteLine("DIAG pool avail " + w + "/" + io + " min " + mw + "/" + mio + " threads " + System.Diagnostics.Process.GetCurrentProcess().Threads.Count);
             http.Start(0);
             controller.Start(0);
             string url = "http://127.0.0.1:" + http.Port;
@@ -46,11 +42,12 @@ namespace Automation.Tests
 
         public void Dispose()
         {
+            // AutomaticDetection asks the update service 3 s after the window opened: let it ask this test's stand-in.
+            System.Threading.Thread.Sleep(3500);
             MainForm.HeartInterval = 60000;
             http.Stop();
             controller.Stop();
             File.Delete(updateFile);
-            tick.Dispose();
         }
 
         private string Downloaded()
