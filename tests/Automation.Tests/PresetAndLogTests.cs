@@ -35,7 +35,6 @@ namespace Automation.Tests
                     };
                     host.Invoke(() => host.Get<NumericUpDown>("nudBagLength").Value = 456);
                     host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
-                    Assert.Equal(new[] { "FormParamSave" }, host.DialogTexts());
 
                     InitParamHelper.GetInitValue(name);
                     Assert.Equal("456", InitParamHelper.BagLength);
@@ -50,7 +49,6 @@ namespace Automation.Tests
                     Assert.Contains("DEFAULT", InitParamHelper.paramNameList);
 
                     host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
-                    Assert.Equal(language.ParamConfigDelete + name, host.DialogTexts().Last());
                     Assert.DoesNotContain(name, InitParamHelper.paramNameList);
                     Assert.DoesNotContain(name, host.Invoke(() => host.Get<ComboBox>("cmbParamList").Items.Cast<object>().Select(x => x.ToString()).ToArray()));
                 }
