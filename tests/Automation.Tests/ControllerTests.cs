@@ -230,32 +230,42 @@ namespace Automation.Tests
         public void APresetIsSavedUsedOnTheMachineAndDeleted()
         {
             string name = "controller-test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            using (FormHost host = Open())
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "ParamConfig.xml");
+            byte[] shipped = File.ReadAllBytes(file);
+            try
             {
-                NumericUpDown bag = host.Get<NumericUpDown>("nudBagLength"), rewind = host.Get<NumericUpDown>("nudRewindSpeed");
-                ComboBox list = host.Get<ComboBox>("cmbParamList");
-                host.Answer = (f, t) =>
+                using (FormHost host = Open())
                 {
-                    if (f is FormParamSave)
+                    NumericUpDown bag = host.Get<NumericUpDown>("nudBagLength"), rewind = host.Get<NumericUpDown>("nudRewindSpeed");
+                    ComboBox list = host.Get<ComboBox>("cmbParamList");
+                    host.Answer = (f, t) =>
                     {
-                        f.Controls["tbxName"].Text = name;
-                        ((Button)f.Controls["btnOK"]).PerformClick();
-                        return DialogResult.OK;
-                    }
-                    return t.StartsWith(language.ParamConfigUse) || t.StartsWith(language.ParamConfigDelete) ? DialogResult.Yes : DialogResult.Cancel;
-                };
-                host.Invoke(() => { bag.Value = 421; rewind.Value = 37; });
-                host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
-                Assert.Contains(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                        if (f is FormParamSave)
+                        {
+                            f.Controls["tbxName"].Text = name;
+                            ((Button)f.Controls["btnOK"]).PerformClick();
+                            return DialogResult.OK;
+                        }
+                        return t.StartsWith(language.ParamConfigUse) || t.StartsWith(language.ParamConfigDelete) ? DialogResult.Yes : DialogResult.Cancel;
+                    };
+                    host.Invoke(() => { bag.Value = 421; rewind.Value = 37; });
+                    host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
+                    Assert.Contains(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
 
-                host.Invoke(() => { bag.Value = 300; rewind.Value = 40; list.Text = name; });
-                host.Call("btnUseConfig_Click", null, EventArgs.Empty);
-                Assert.Equal(421, ctl.Param(0));
-                Assert.Equal(37, ctl.Param(11));
-                Assert.Equal(421, host.Invoke(() => bag.Value));
+                    host.Invoke(() => { bag.Value = 300; rewind.Value = 40; list.Text = name; });
+                    host.Call("btnUseConfig_Click", null, EventArgs.Empty);
+                    Assert.Equal(421, ctl.Param(0));
+                    Assert.Equal(37, ctl.Param(11));
+                    Assert.Equal(421, host.Invoke(() => bag.Value));
 
-                host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
-                Assert.DoesNotContain(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                    host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
+                    Assert.DoesNotContain(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                }
+            }
+            finally
+            {
+                File.WriteAllBytes(file, shipped);
+                MainForm.paramName = "";
             }
         }
 

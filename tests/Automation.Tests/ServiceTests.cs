@@ -25,6 +25,7 @@ namespace Automation.Tests
 
         public ServiceTests()
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             http.Start(0);
             controller.Start(0);
             string url = "http://127.0.0.1:" + http.Port;
