@@ -12,6 +12,8 @@ namespace Automation
         [STAThread]
         static void Main()
         {
+            // Mono 的 HttpWebRequest 在 GetResponse 内部回到调用方的同步上下文，界面线程上的请求会因此卡到超时
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Splasher.Show();

@@ -23,9 +23,9 @@ namespace Automation.Tests
     {
         static FormHost()
         {
-            // Mono starts with as many pool threads as cores; the program's blocking calls and the in-process
-            // stand-ins need more at once, or a web request waits for a free thread until it times out.
-            System.Threading.ThreadPool.SetMinThreads(64, 64);
+            // As Program.Main: Mono's HttpWebRequest resumes on the caller's SynchronizationContext inside GetResponse,
+            // which deadlocks the form's thread waiting for it (until the 100 s timeout).
+            WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         public MainForm Form { get; private set; }

@@ -25,7 +25,6 @@ namespace Automation.Tests
 
         public ServiceTests()
         {
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             http.Start(0);
             controller.Start(0);
             string url = "http://127.0.0.1:" + http.Port;
@@ -100,10 +99,14 @@ namespace Automation.Tests
         public void HeartbeatAndParametersAreUploaded()
         {
             http.GrantBags(20);
+            string log = SimpleLog_sdk.GetLogPath(SimpleLog_sdk.Error);
+            long start = File.Exists(log) ? new FileInfo(log).Length : 0;
             MainForm.HeartInterval = 200;
             using (FormHost host = new FormHost())
             {
-                Assert.True(host.WaitFor(() => http.Uploads.Any(u => (string)u["interface"] == "attributeInfo"), 20000));
+                // uploadParams ends with the printer part, which fails (no printer here) and is logged.
+                Assert.True(host.WaitFor(() => http.Uploads.Any(u => (string)u["interface"] == "attributeInfo")
+                    && ReadFrom(log, start).Contains("上传打印机参数失败"), 20000));
                 JObject heart = http.Uploads.First(u => (string)u["interface"] == "uploadStatus");
                 Assert.Equal("SERVICE-TEST-01", (string)heart["deviceId"]);
                 Assert.Equal("1", (string)heart["status"]);
@@ -148,7 +151,7 @@ namespace Automation.Tests
         public void NoBagsLeftStopsMachineAndDisablesStart()
         {
             http.GrantBags(10);
-            controller.BagIntervalMs = 100;
+            controller.BagIntervalMs = 300;
             using (FormHost host = new FormHost())
             {
                 Assert.Contains(language.BalerConsumeOuting, host.DialogTexts());
@@ -191,7 +194,8 @@ namespace Automation.Tests
             MainForm.HeartInterval = 200;
             using (FormHost host = new FormHost())
             {
-                Assert.True(host.WaitFor(() => ReadFrom(log, start).Contains("上传打包机设备信息失败") && ReadFrom(log, start).Contains("上传打包机参数失败"), 20000));
+                Assert.True(host.WaitFor(() => ReadFrom(log, start).Contains("上传打包机设备信息失败") && ReadFrom(log, start).Contains("上传打包机参数失败")
+                    && ReadFrom(log, start).Contains("上传打印机参数失败"), 20000));
                 Assert.Empty(http.Uploads);
             }
         }
