@@ -22,9 +22,9 @@ mosquitto_passwd -b -c "$RUN/passwd" automation automation-pass
 printf 'listener %s 127.0.0.1\nallow_anonymous false\npassword_file %s/passwd\n' "$MQTT_PORT" "$RUN" > "$RUN/mosquitto.conf"
 mosquitto -c "$RUN/mosquitto.conf" -v > "$RUN/mosquitto.log" 2>&1 & pids+=($!)
 
-# Services; the update service offers a newer version (UPDATE_VERSION) with a small file.
+# Services; the update service offers a newer version (UPDATE_VERSION) with a small file, forced if UPDATE_FORCED is set.
 echo "update package" > "$RUN/Automation-update.zip"
-mono "$STANDINS" http "$HTTP_PORT" --version "${UPDATE_VERSION:-2.0.0.0}" --file "$RUN/Automation-update.zip" \
+mono "$STANDINS" http "$HTTP_PORT" --version "${UPDATE_VERSION:-2.0.0.0}" --file "$RUN/Automation-update.zip" ${UPDATE_FORCED:+--forced} \
     --mqtt "127.0.0.1:$MQTT_PORT:automation:automation-pass" > "$RUN/http.log" 2>&1 & pids+=($!)
 mkfifo "$RUN/controller.in"
 mono "$STANDINS" controller "$CONTROLLER_PORT" < <(tail -f "$RUN/controller.in") > "$RUN/controller.log" 2>&1 & pids+=($!)
@@ -48,3 +48,5 @@ if [ -z "${DISPLAY:-}" ]; then
     echo "display: $DISPLAY"
 fi
 mono Automation.exe
+# A language change restarts the program as a new process: the stand-ins stay while it runs.
+while pgrep -f "$RUN/app/Automation.exe" > /dev/null; do sleep 1; done
