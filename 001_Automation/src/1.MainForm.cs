@@ -386,35 +386,7 @@ namespace Automation
                 t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
                 t.num = count.ToString();
                 t.sn = PostHelper.deviceId;
-                //按规则组合
-                IDictionary<string, string> bind = new SortedDictionary<string, string>();
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    if (f.Name == "signature")
-                    {
-                        bind.Add("appKey", PostHelper.appKey);
-                        continue;
-                    }
-                    // A null field value throws here, and the catch then returns false with no UI
-                    // change.
-                    bind.Add(f.Name, f.GetValue(t).ToString());
-                }
-                //获取sign
-                t.signature = PostHelper.SHA(PostHelper.GetSignContent(bind));
-                NameValueCollection nvcv = new NameValueCollection();
-                //赋值
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    nvcv.Add(f.Name, f.GetValue(t).ToString());
-                }
-                WebClient client = new WebClient();
-                // These ServicePointManager settings are process-wide and affect every later
-                // connection, not only this client.
-                ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                client.Headers.Add("language", Default._DefaultLanguage);
-                byte[] bytes = client.UploadValues(PostHelper.urlRegister, "POST", nvcv);
-                string r = Encoding.UTF8.GetString(bytes);
+                string r = PostHelper.PostConsume(t);
                 var Mydata = JsonConvert.DeserializeObject<PostHelper.ConsumeReturn>(r);
                 if (Mydata.ResultCode == 200)
                 {
@@ -493,8 +465,6 @@ namespace Automation
         {
             try
             {
-                // Signed and posted the same way as in getBalerConsume, so both must change
-                // together.
                 PostHelper.checkBalerControl t = new PostHelper.checkBalerControl();
                 t.signature = "";
                 t.requestType = "Consume";
@@ -502,31 +472,7 @@ namespace Automation
                 t.appId = PostHelper.appID;
                 t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
                 t.sn = PostHelper.deviceId;
-                //按规则组合
-                IDictionary<string, string> bind = new SortedDictionary<string, string>();
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    if (f.Name == "signature")
-                    {
-                        bind.Add("appKey", PostHelper.appKey);
-                        continue;
-                    }
-                    bind.Add(f.Name, f.GetValue(t).ToString());
-                }
-                //获取sign
-                t.signature = PostHelper.SHA(PostHelper.GetSignContent(bind));
-                NameValueCollection nvcv = new NameValueCollection();
-                //赋值
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    nvcv.Add(f.Name, f.GetValue(t).ToString());
-                }
-                WebClient client = new WebClient();
-                ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                client.Headers.Add("language", Default._DefaultLanguage);
-                byte[] bytes = client.UploadValues(PostHelper.urlRegister, "POST", nvcv);
-                string r = Encoding.UTF8.GetString(bytes);
+                string r = PostHelper.PostConsume(t);
                 var Mydata = JsonConvert.DeserializeObject<PostHelper.checkBalerStatus>(r);
                 if (Mydata.ResultCode == 200)
                 {

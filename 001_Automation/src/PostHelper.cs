@@ -3,9 +3,11 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -250,6 +252,42 @@ namespace Automation
         public static string SHA(string content)
         {
             return SHA1(content, Encoding.UTF8).ToLower();//小写
+        }
+
+        /// <summary>
+        /// 计费服务的请求（decBalerConsume、checkBalerControl、AddBalerConsume）：按规则签名，字段以表单 POST 到 urlRegister，返回回复
+        /// </summary>
+        public static string PostConsume(object t)
+        {
+            //按规则组合
+            IDictionary<string, string> bind = new SortedDictionary<string, string>();
+            foreach (FieldInfo f in t.GetType().GetFields())
+            {
+                if (f.Name == "signature")
+                {
+                    bind.Add("appKey", appKey);
+                    continue;
+                }
+                // A null field value throws here, and the caller's catch then handles it with no UI
+                // change.
+                bind.Add(f.Name, f.GetValue(t).ToString());
+            }
+            //获取sign
+            t.GetType().GetField("signature").SetValue(t, SHA(GetSignContent(bind)));
+            NameValueCollection nvcv = new NameValueCollection();
+            //赋值
+            foreach (FieldInfo f in t.GetType().GetFields())
+            {
+                nvcv.Add(f.Name, f.GetValue(t).ToString());
+            }
+            WebClient client = new WebClient();
+            // These ServicePointManager settings are process-wide and affect every later
+            // connection, not only this client.
+            ServicePointManager.Expect100Continue = true;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            client.Headers.Add("language", Default._DefaultLanguage);
+            byte[] bytes = client.UploadValues(urlRegister, "POST", nvcv);
+            return Encoding.UTF8.GetString(bytes);
         }
 
         /// <summary>

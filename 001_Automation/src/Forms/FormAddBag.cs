@@ -1,17 +1,12 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Drawing;
-using System.Net;
-using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 
 namespace Automation
 {
     /// <summary>
-    /// 充值袋子：输入充值码，按 AddBalerConsume 发给计费服务（签名规则同 getBalerConsume），显示服务的回复
+    /// 充值袋子：输入充值码，按 AddBalerConsume 发给计费服务（PostHelper.PostConsume 签名并发送），显示服务的回复
     /// </summary>
     public class FormAddBag : Form
     {
@@ -57,31 +52,7 @@ namespace Automation
                 t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
                 t.enc = code;
                 t.sn = PostHelper.deviceId;
-                //按规则组合
-                IDictionary<string, string> bind = new SortedDictionary<string, string>();
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    if (f.Name == "signature")
-                    {
-                        bind.Add("appKey", PostHelper.appKey);
-                        continue;
-                    }
-                    bind.Add(f.Name, f.GetValue(t).ToString());
-                }
-                //获取sign
-                t.signature = PostHelper.SHA(PostHelper.GetSignContent(bind));
-                NameValueCollection nvcv = new NameValueCollection();
-                //赋值
-                foreach (FieldInfo f in t.GetType().GetFields())
-                {
-                    nvcv.Add(f.Name, f.GetValue(t).ToString());
-                }
-                WebClient client = new WebClient();
-                ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                client.Headers.Add("language", Default._DefaultLanguage);
-                byte[] bytes = client.UploadValues(PostHelper.urlRegister, "POST", nvcv);
-                string r = Encoding.UTF8.GetString(bytes);
+                string r = PostHelper.PostConsume(t);
                 var Mydata = JsonConvert.DeserializeObject<PostHelper.ConsumeReturn>(r);
                 if (Mydata.ResultCode == 200)
                 {
