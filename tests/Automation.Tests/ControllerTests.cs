@@ -7,6 +7,7 @@ using Atlas;
 using Newtonsoft.Json.Linq;
 using StandIns;
 using Xunit;
+using static Automation.Tests.FormHost;
 
 namespace Automation.Tests
 {
@@ -403,16 +404,6 @@ namespace Automation.Tests
                 }
                 Assert.False(host.Get<bool>("isReset"));
                 Assert.Equal("false", Tag(host, host.Get<Button>("btnTightBag1")));
-            }
-        }
-
-        private static string ReadFrom(string path, long start)
-        {
-            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader sr = new StreamReader(fs))
-            {
-                fs.Seek(start, SeekOrigin.Begin);
-                return sr.ReadToEnd();
             }
         }
     }

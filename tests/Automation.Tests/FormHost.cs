@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -229,6 +230,19 @@ namespace Automation.Tests
                     }
                     catch (Exception) { }
                 }
+            }
+        }
+
+        /// <summary>What a log file holds from byte start on ("" while it does not exist).</summary>
+        public static string ReadFrom(string path, long start)
+        {
+            if (!File.Exists(path))
+                return "";
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader sr = new StreamReader(fs))
+            {
+                fs.Seek(start, SeekOrigin.Begin);
+                return sr.ReadToEnd();
             }
         }
     }

@@ -7,6 +7,7 @@ using Atlas;
 using Newtonsoft.Json.Linq;
 using StandIns;
 using Xunit;
+using static Automation.Tests.FormHost;
 
 namespace Automation.Tests
 {
@@ -217,18 +218,6 @@ namespace Automation.Tests
                 http.Version = "0.9.0.0";
                 host.Call("InitAbout");
                 Assert.False(host.Invoke(() => renew.Visible));
-            }
-        }
-
-        private static string ReadFrom(string path, long start)
-        {
-            if (!File.Exists(path))
-                return "";
-            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader sr = new StreamReader(fs))
-            {
-                fs.Seek(start, SeekOrigin.Begin);
-                return sr.ReadToEnd();
             }
         }
     }
