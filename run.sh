@@ -27,7 +27,7 @@ echo "update package" > "$RUN/Automation-update.zip"
 mono "$STANDINS" http "$HTTP_PORT" --version "${UPDATE_VERSION:-2.0.0.0}" --file "$RUN/Automation-update.zip" ${UPDATE_FORCED:+--forced} \
     --mqtt "127.0.0.1:$MQTT_PORT:automation:automation-pass" > "$RUN/http.log" 2>&1 & pids+=($!)
 mkfifo "$RUN/controller.in"
-mono "$STANDINS" controller "$CONTROLLER_PORT" < <(tail -f "$RUN/controller.in") > "$RUN/controller.log" 2>&1 & pids+=($!)
+mono "$STANDINS" controller "$CONTROLLER_PORT" < <(tail -f --pid=$$ "$RUN/controller.in") > "$RUN/controller.log" 2>&1 & pids+=($!)
 mono "$STANDINS" printer "$PRINTER_PORT" > "$RUN/printer.log" 2>&1 & pids+=($!)
 sleep 2
 
