@@ -158,6 +158,8 @@ namespace Automation.Tests
             }
             catch (Exception) { }
             thread.Join(10000);
+            // (Application.OpenForms is the process's: a watcher left running would answer the next host's dialogs)
+            watcher.Join();
             if (Form != null && !Form.IsDisposed)
             {
                 try { Form.Dispose(); }
