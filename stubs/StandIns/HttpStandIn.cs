@@ -15,7 +15,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -40,7 +39,7 @@ namespace StandIns
         public readonly List<JObject> Uploads = new List<JObject>();
 
         private readonly object sync = new object();
-        private TcpListener listener;
+        private HttpListener listener;
         private bool limited = true;
         private int bagsLeft;
         private int bagsUsed;
@@ -51,18 +50,26 @@ namespace StandIns
         /// <summary>Starts listening on 127.0.0.1:port (0 = a free port, see Port) and returns.</summary>
         public void Start(int port)
         {
-            listener = new TcpListener(IPAddress.Loopback, port);
+            if (port == 0)
+            {
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+            }
+            Port = port;
+            listener = new HttpListener();
+            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             Thread thread = new Thread(Listen) { IsBackground = true, Name = "HttpStandIn" };
             thread.Start();
-            Log("listening on http://127.0.0.1:{0}/", Port);
+            Log("listening on http://127.0.0.1:{0}/", port);
         }
 
         public void Stop()
         {
             if (listener != null)
-                listener.Stop();
+                listener.Close();
         }
 
         /// <summary>Gives the allowance n more bags. Only tests call this, in-process; nothing the program sends can.</summary>
@@ -79,82 +86,32 @@ namespace StandIns
 
         private void Listen()
         {
-            while (true)
+            while (listener.IsListening)
             {
-                TcpClient client;
-                try { client = listener.AcceptTcpClient(); }
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
                 catch (Exception) { return; }
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                ThreadPool.QueueUserWorkItem(_ => Handle(context));
             }
         }
 
-        // One HTTP/1.x request per connection (blocking reads on this thread), answered with "Connection: close".
-        private void Serve(TcpClient client)
-        {
-            using (client)
-            {
-                try
-                {
-                    NetworkStream stream = client.GetStream();
-                    stream.ReadTimeout = 10000;
-                    List<byte> head = new List<byte>();
-                    while (head.Count < 4 || head[head.Count - 4] != '\r' || head[head.Count - 3] != '\n' || head[head.Count - 2] != '\r' || head[head.Count - 1] != '\n')
-                    {
-                        int b = stream.ReadByte();
-                        if (b < 0)
-                            return;
-                        head.Add((byte)b);
-                    }
-                    string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                    string[] request = lines[0].Split(' ');
-                    Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    foreach (string line in lines.Skip(1))
-                    {
-                        int colon = line.IndexOf(':');
-                        if (colon > 0)
-                            headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
-                    }
-                    string value;
-                    if (headers.TryGetValue("Expect", out value) && value.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
-                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-                    byte[] body = new byte[headers.TryGetValue("Content-Length", out value) ? int.Parse(value) : 0];
-                    for (int read = 0, n; read < body.Length; read += n)
-                        if ((n = stream.Read(body, read, body.Length - read)) == 0)
-                            return;
-                    string host = headers.TryGetValue("Host", out value) ? value : "127.0.0.1:" + Port;
-                    Answer answer = Handle(request[0], request[1].Split('?')[0], host, Encoding.UTF8.GetString(body));
-                    byte[] top = Encoding.ASCII.GetBytes(string.Format("HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\n\r\n",
-                        answer.Status, answer.Status == 200 ? "OK" : "Error", answer.Type, answer.Data.Length));
-                    stream.Write(top, 0, top.Length);
-                    stream.Write(answer.Data, 0, answer.Data.Length);
-                    // The client closes first, once it has read the answer.
-                    client.Client.Shutdown(SocketShutdown.Send);
-                    while (stream.Read(body = new byte[256], 0, 256) > 0) { }
-                }
-                catch (Exception ex)
-                {
-                    Log("connection: {0}", ex.Message);
-                }
-            }
-        }
-
-        private class Answer
-        {
-            public int Status = 200;
-            public string Type = "application/json";
-            public byte[] Data;
-        }
-
-        private Answer Handle(string method, string path, string authority, string body)
+        private void Handle(HttpListenerContext context)
         {
             try
             {
+                string path = context.Request.Url.AbsolutePath;
+                string body;
+                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                    body = reader.ReadToEnd();
                 string name = path.Substring(path.LastIndexOf('/') + 1);
                 object answer;
                 if (path.StartsWith("/download/"))
-                    return Download(Uri.UnescapeDataString(name));
+                {
+                    Download(context, Uri.UnescapeDataString(name));
+                    return;
+                }
                 else if (path == "/api/version/latest")
-                    answer = Latest(authority);
+                    answer = Latest(context.Request.Url.Authority);
                 else if (path == "/stand-in/uploads")
                     lock (sync) answer = new JArray(Uploads);
                 else if (path == "/stand-in/bags")
@@ -166,13 +123,13 @@ namespace StandIns
                 else
                     answer = Platform(name, body);
                 string text = answer is JToken ? ((JToken)answer).ToString(Formatting.None) : JsonConvert.SerializeObject(answer);
-                Log("{0} {1} {2} -> {3}", method, path, body, text);
-                return new Answer { Data = Encoding.UTF8.GetBytes(text) };
+                Log("{0} {1} {2} -> {3}", context.Request.HttpMethod, path, body, text);
+                Reply(context, 200, "application/json", Encoding.UTF8.GetBytes(text));
             }
             catch (Exception ex)
             {
                 Log("error: {0}", ex.Message);
-                return new Answer { Status = 500, Type = "text/plain", Data = Encoding.UTF8.GetBytes(ex.Message) };
+                try { Reply(context, 500, "text/plain", Encoding.UTF8.GetBytes(ex.Message)); } catch (Exception) { }
             }
         }
 
@@ -298,18 +255,28 @@ namespace StandIns
             return new { code = 200, status = true, msg = "success", data = new { versionNo = Version, versionUrl, fileName, forced = Forced } };
         }
 
-        private Answer Download(string fileName)
+        private void Download(HttpListenerContext context, string fileName)
         {
             if (string.IsNullOrEmpty(File) || fileName != Path.GetFileName(File))
             {
                 Log("GET /download/{0} -> 404", fileName);
-                return new Answer { Status = 404, Type = "text/plain", Data = Encoding.UTF8.GetBytes("not found") };
+                Reply(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+                return;
             }
             byte[] data = System.IO.File.ReadAllBytes(File);
             Log("GET /download/{0} -> {1} bytes", fileName, data.Length);
-            return new Answer { Type = "application/octet-stream", Data = data };
+            Reply(context, 200, "application/octet-stream", data);
         }
         #endregion
+
+        private static void Reply(HttpListenerContext context, int status, string type, byte[] data)
+        {
+            context.Response.StatusCode = status;
+            context.Response.ContentType = type;
+            context.Response.ContentLength64 = data.Length;
+            context.Response.OutputStream.Write(data, 0, data.Length);
+            context.Response.OutputStream.Close();
+        }
 
         private static void Log(string format, params object[] args)
         {
