@@ -26,8 +26,9 @@ mosquitto -c "$RUN/mosquitto.conf" -v > "$RUN/mosquitto.log" 2>&1 & pids+=($!)
 echo "update package" > "$RUN/Automation-update.zip"
 mono "$STANDINS" http "$HTTP_PORT" --version "${UPDATE_VERSION:-2.0.0.0}" --file "$RUN/Automation-update.zip" ${UPDATE_FORCED:+--forced} \
     --mqtt "127.0.0.1:$MQTT_PORT:automation:automation-pass" > "$RUN/http.log" 2>&1 & pids+=($!)
-mkfifo "$RUN/controller.in"
-mono "$STANDINS" controller "$CONTROLLER_PORT" < <(tail -f --pid=$$ "$RUN/controller.in") > "$RUN/controller.log" 2>&1 & pids+=($!)
+# Its console is a FIFO that this script holds open (read-write, so no open blocks and no echo ends its input).
+mkfifo "$RUN/controller.in"; exec 3<> "$RUN/controller.in"
+mono "$STANDINS" controller "$CONTROLLER_PORT" <&3 > "$RUN/controller.log" 2>&1 & pids+=($!)
 mono "$STANDINS" printer "$PRINTER_PORT" > "$RUN/printer.log" 2>&1 & pids+=($!)
 sleep 2
 
