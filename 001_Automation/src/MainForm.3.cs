@@ -337,7 +337,6 @@ namespace Automation
         {
             try
             {
-                isBalerReceived = false;
                 string FilePath = tbxSelectFile_Printer.Text.Trim();
                 if (string.IsNullOrEmpty(FilePath))
                 {
@@ -352,6 +351,7 @@ namespace Automation
                 this.printerhandle.SetPrinter(printerObject);
                 //报错下载 状态监控
                 btnUpdate.Visible = false;
+                isBalerReceived = false;
                 this.printerhandle.ClearDelegate();
                 this.printerhandle.DownloadAction += new PrinterHandle.DownloadActionDelegate(this.DownloadAction_Printer);
                 this.printerhandle.StopFlag = false;

@@ -340,7 +340,8 @@ namespace Automation
         {
             if (button.InvokeRequired)
             {
-                button.BeginInvoke(new Action(() => setConnectStaus(status, button)));
+                if (IsHandleCreated)
+                    button.BeginInvoke(new Action(() => setConnectStaus(status, button)));
                 return;
             }
             button.BackgroundImage = status ? Resources.Button_Green : Resources.ButtonBackground;
