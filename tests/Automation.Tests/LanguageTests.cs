@@ -11,7 +11,7 @@ namespace Automation.Tests
 {
     /// <summary>
     /// Language (job 15): the language saved in Default.dll is what the main window starts in, with every
-    /// message of `language` (Lang\Languge.xml) and every text of Lang\&lt;lang&gt;.xml on its controls.
+    /// message of `language` (Lang\Languge.xml) and every text of Lang\&lt;lang&gt;.xml on its controls and on the dialogs'.
     /// </summary>
     public class LanguageTests
     {
@@ -49,7 +49,7 @@ namespace Automation.Tests
                         {
                             MainForm form = host.Form;
                             Assert.Equal(Localization.FormLang["MainForm.MainForm"], form.Text);
-                            foreach (var item in Localization.FormLang.Where(k => k.Key != "MainForm.MainForm"))
+                            foreach (var item in Localization.FormLang.Where(k => k.Key.StartsWith("MainForm.") && k.Key != "MainForm.MainForm"))
                             {
                                 string name = item.Key.Substring("MainForm.".Length);
                                 Control[] found = form.Controls.Find(name, true);
@@ -65,6 +65,11 @@ namespace Automation.Tests
                             }
                             Assert.Equal(language.Reset, form.Controls.Find("btnReset", true)[0].Text);
                             Assert.Equal(i, ((ComboBox)form.Controls.Find("cbxLanguage", true)[0]).SelectedIndex);
+                            // the dialogs: every label and button in the language
+                            foreach (Form dialog in new Form[] { new FormAddBag(), new FormParamSave(), new FormPrinterConnect() })
+                                using (dialog)
+                                    foreach (Control c in dialog.Controls.Cast<Control>().Where(c => !(c is TextBox)))
+                                        Assert.Equal(Localization.FormLang[dialog.Name + "." + c.Name], c.Text);
                         });
                     }
                 }

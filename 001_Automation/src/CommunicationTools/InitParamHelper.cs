@@ -9,7 +9,7 @@ namespace CommunicationTools.Helper
     /// <summary>
     /// 参数配置（预设）：保存在程序目录 Config\ParamConfig.xml，
     /// 每个预设是一个 &lt;Param Name="..."&gt;，其下每个参数一个元素（元素名 = 参数键，文本 = 值）。
-    /// 随程序发布的 DEFAULT 预设不出现在列表里，但可以读取。
+    /// 随程序发布的 DEFAULT 预设也在 paramNameList 里，可以读取；窗体的预设列表不显示它。
     /// </summary>
     public class InitParamHelper
     {

@@ -30,7 +30,7 @@ namespace ZenteTo.EnumType
         Download_Start = Start,
         DownloadSuccess = Progress,
         DownloadSuccess_Complete = Success,
-        Download_IMGCompleted = Success,
+        Download_IMGCompleted = Progress,
         Download_Stop = Cancel,
         Download_Exception = Exception,
         DownloadFaild = SlaveResponseFailed,
