@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Administration.helper;
 using Atlas;
+using CommunicationTools.Helper;
 using Newtonsoft.Json.Linq;
 using StandIns;
 using Xunit;
@@ -252,6 +253,10 @@ namespace Automation.Tests
                     host.Invoke(() => { bag.Value = 421; rewind.Value = 37; });
                     host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
                     Assert.Contains(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                    Assert.Equal(name, host.Invoke(() => list.Text));
+                    // DEFAULT is in the file's list but not in the form's
+                    Assert.Contains("DEFAULT", InitParamHelper.paramNameList);
+                    Assert.DoesNotContain("DEFAULT", host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
 
                     host.Invoke(() => { bag.Value = 300; rewind.Value = 40; list.Text = name; });
                     host.Call("btnUseConfig_Click", null, EventArgs.Empty);
@@ -261,12 +266,26 @@ namespace Automation.Tests
 
                     host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
                     Assert.DoesNotContain(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                    Assert.DoesNotContain(name, InitParamHelper.paramNameList);
                 }
             }
             finally
             {
                 File.WriteAllBytes(file, shipped);
                 MainForm.paramName = "";
+            }
+        }
+
+        // Job 11's guard: an update that does not start (no file chosen) leaves the controller link reading its answers.
+        [Fact]
+        public void AnUpdateThatDoesNotStartLeavesTheControllerAnswering()
+        {
+            using (FormHost host = Open())
+            {
+                host.Call("btnUpdate_Click", host.Get<Button>("btnUpdate"), EventArgs.Empty);
+                Answered(host, language.SelectFile);
+                Click(host, "btnManualSealing");
+                Assert.True(host.WaitFor(() => ctl.SealCount == 1 && host.Get<int>("Results") == 1));
             }
         }
 

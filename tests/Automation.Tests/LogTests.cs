@@ -3,63 +3,15 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Atlas;
-using CommunicationTools.Helper;
 using Xunit;
 
 namespace Automation.Tests
 {
     /// <summary>
-    /// Presets (job 8, without the controller) and logs (job 17), through the form's own handlers.
+    /// Logs (job 17), through the form's own handlers.
     /// </summary>
-    public class PresetAndLogTests
+    public class LogTests
     {
-        [Fact]
-        public void PresetIsSavedUnderNewNameListedAndDeleted()
-        {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "ParamConfig.xml");
-            byte[] shipped = File.ReadAllBytes(file);
-            string name = "test" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            MainForm.BalerPort = "TCP,127.0.0.1,1";
-            try
-            {
-                using (FormHost host = new FormHost(false))
-                {
-                    // the name typed into FormParamSave and OK pressed; every question answered Yes
-                    host.Answer = (dialog, text) =>
-                    {
-                        if (!(dialog is FormParamSave))
-                            return DialogResult.Yes;
-                        dialog.Controls["tbxName"].Text = name;
-                        ((Button)dialog.Controls["btnOK"]).PerformClick();
-                        return DialogResult.OK;
-                    };
-                    host.Invoke(() => host.Get<NumericUpDown>("nudBagLength").Value = 456);
-                    host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
-
-                    InitParamHelper.GetInitValue(name);
-                    Assert.Equal("456", InitParamHelper.BagLength);
-                    host.Call("cmbParamList_DropDown", null, EventArgs.Empty);
-                    host.Invoke(() =>
-                    {
-                        ComboBox list = host.Get<ComboBox>("cmbParamList");
-                        Assert.Contains(name, list.Items.Cast<object>().Select(x => x.ToString()));
-                        Assert.DoesNotContain("DEFAULT", list.Items.Cast<object>().Select(x => x.ToString()));
-                        Assert.Equal(name, list.Text);
-                    });
-                    Assert.Contains("DEFAULT", InitParamHelper.paramNameList);
-
-                    host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
-                    Assert.DoesNotContain(name, InitParamHelper.paramNameList);
-                    Assert.DoesNotContain(name, host.Invoke(() => host.Get<ComboBox>("cmbParamList").Items.Cast<object>().Select(x => x.ToString()).ToArray()));
-                }
-            }
-            finally
-            {
-                File.WriteAllBytes(file, shipped);
-                MainForm.paramName = "";
-            }
-        }
-
         [Fact]
         public void LogsWrittenAreWhatTheFormShows()
         {

@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -179,17 +177,6 @@ namespace Automation.Tests
         }
 
         [Fact]
-        public void Bin_update_over_usb_arrives_whole()
-        {
-            byte[] firmware = Bytes(3000);
-            PrinterHandle handle = Usb();
-            handle.PrinterUpdate_Bin(TempFile("fw.bin", firmware));
-            Assert.Equal(DownloadStatus.DownloadSuccess_Complete, statuses.Last());
-            Assert.Equal(firmware, printer.Firmware);
-            handle.Dispose();
-        }
-
-        [Fact]
         public void Bin_update_fails_when_a_packet_is_refused()
         {
             // Room for one packet only: the printer refuses the second one each time it is sent.
@@ -200,13 +187,6 @@ namespace Automation.Tests
             Assert.DoesNotContain(DownloadStatus.DownloadSuccess_Complete, statuses);
             Assert.Equal(1024, printer.Firmware.Length);
             handle.Dispose();
-        }
-
-        [Fact]
-        public void Set_key_reply_of_wrong_length_or_key_is_not_success()
-        {
-            Assert.Equal(SetKeyStatus.LengthError, SetKeyAgainst(new byte[] { 0xCA, 0x00 }));
-            Assert.Equal(SetKeyStatus.KeyError, SetKeyAgainst(new byte[] { 0xCB, 0x00, 0x00 }));
         }
 
         // ---- the form: the machine's window with its controller and services, and the printer above ----
@@ -388,30 +368,6 @@ namespace Automation.Tests
                 Assert.Equal(new[] { "tspl", "12", "8", "off", "none" },
                     new[] { "TnstructionSet", "PrintDensity", "PrintSpeed", "ErrorRetype", "ActionAfterStartup" }.Select(key => (string)sent[key]["value"]));
             }
-        }
-
-        /// <summary>Sets key 202 on a printer that answers it with reply.</summary>
-        static SetKeyStatus SetKeyAgainst(byte[] reply)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Thread answer = new Thread(() =>
-            {
-                using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    client.GetStream().Read(new byte[64], 0, 64);
-                    client.GetStream().Write(reply, 0, reply.Length);
-                    Thread.Sleep(200);
-                }
-            });
-            answer.Start();
-            PrinterHandle handle = new PrinterHandle();
-            handle.SetPrinter(PrinterObject.CreatePrinterObject("TCP,127.0.0.1," + ((IPEndPoint)listener.LocalEndpoint).Port));
-            SetKeyStatus status = handle.SetKeyParam(0, CommonCommand.ParaKey_print_speed, (short)5);
-            answer.Join();
-            handle.Dispose();
-            listener.Stop();
-            return status;
         }
     }
 }

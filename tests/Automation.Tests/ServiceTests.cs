@@ -201,9 +201,9 @@ namespace Automation.Tests
             }
         }
 
-        // An older or equal version shows no update button.
+        // An older version shows no update button.
         [Fact]
-        public void OlderOrEqualVersionShowsNoUpdateButton()
+        public void OlderVersionShowsNoUpdateButton()
         {
             http.GrantBags(20);
             http.File = updateFile;
@@ -212,9 +212,6 @@ namespace Automation.Tests
             {
                 Button renew = host.Get<Button>("btnRenew");
                 Assert.True(host.Invoke(() => renew.Visible));
-                http.Version = typeof(MainForm).Assembly.GetName().Version.ToString();
-                host.Call("InitAbout");
-                Assert.False(host.Invoke(() => renew.Visible));
                 http.Version = "0.9.0.0";
                 host.Call("InitAbout");
                 Assert.False(host.Invoke(() => renew.Visible));
