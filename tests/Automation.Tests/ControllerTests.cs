@@ -252,11 +252,12 @@ namespace Automation.Tests
                     };
                     host.Invoke(() => { bag.Value = 421; rewind.Value = 37; });
                     host.Call("btnSaveParamConfig_Click", null, EventArgs.Empty);
-                    Assert.Contains(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                    string[] listed = host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray());
+                    Assert.Contains(name, listed);
                     Assert.Equal(name, host.Invoke(() => list.Text));
                     // DEFAULT is in the file's list but not in the form's
                     Assert.Contains("DEFAULT", InitParamHelper.paramNameList);
-                    Assert.DoesNotContain("DEFAULT", host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+                    Assert.DoesNotContain("DEFAULT", listed);
 
                     host.Invoke(() => { bag.Value = 300; rewind.Value = 40; list.Text = name; });
                     host.Call("btnUseConfig_Click", null, EventArgs.Empty);
