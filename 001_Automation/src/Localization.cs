@@ -56,6 +56,8 @@ namespace Automation
             try
             {
                 success = readLanguage(_lang);
+                if (!success)
+                    Lang = null; //未加载成功，下次重新加载
             }
             catch (Exception e)
             {
@@ -88,11 +90,16 @@ namespace Automation
                 paraseXml(reader, "Menu", menu);
                 paraseXml(reader, "Toolbar", toolbar);
                 paraseXml(reader, "Form", formlang);
+                paraseXml(reader, "Dialog", dialog);
             }
             catch (Exception e)
             {
                 SimpleLog_sdk.CommunicateLog(e.Message);
                 return false;
+            }
+            finally
+            {
+                reader.Close();
             }
 
             return true;
@@ -113,7 +120,10 @@ namespace Automation
                             path = read.Name;
                 }
             }
-            catch (Exception e) { }
+            catch (Exception e)
+            {
+                throw new XmlException(item + ": " + e.Message, e);
+            }
         }
 
         /// <summary>

@@ -85,8 +85,9 @@ namespace Automation
 
                 res = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SimpleLog_sdk.ExceptionLog("订阅主题失败：" + ex.Message);
             }
             return res;
         }

@@ -482,9 +482,12 @@ namespace Automation
                 if (result == DialogResult.Yes)
                 {
                     // Application.Exit raises FormClosing, so the exit confirmation in
-                    // MainForm_FormClosing is shown at this point too.
-                    Application.Exit();
-                    System.Diagnostics.Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    // MainForm_FormClosing is shown at this point too; answering No there keeps
+                    // this process and starts no other.
+                    System.ComponentModel.CancelEventArgs exit = new System.ComponentModel.CancelEventArgs();
+                    Application.Exit(exit);
+                    if (!exit.Cancel)
+                        System.Diagnostics.Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 }
             }
         }

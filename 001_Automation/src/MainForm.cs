@@ -910,6 +910,8 @@ namespace Automation
                                  // command is sent.
                                  balerHandle.SendCommand(new byte[] { 0x00, 0x03 }, new byte[] { 0x00, 0x02 }, new byte[] { byte.Parse(speed.ToString()) });
                                  Thread.Sleep(500);
+                                 // A fault the speed command caused is posted to this thread: take it in first.
+                                 Application.DoEvents();
                                  if (boolException)
                                  {
                                      MessageBox.Show(language.Error2);

@@ -240,7 +240,7 @@ namespace Automation
         /// <returns></returns>
         public static string SHA(string str1, string str2, string str3, string str4, string str5, string str6, string str7, string str8, string str9, string str10)
         {
-            string _SHA = string.Format("{0}&{1}&{2}&{3}&{4}&{5}&{6}", str1, str1, str1, str1);
+            string _SHA = string.Format("{0}&{1}&{2}&{3}&{4}&{5}&{6}&{7}&{8}&{9}", str1, str2, str3, str4, str5, str6, str7, str8, str9, str10);
             return SHA1(_SHA, Encoding.UTF8);
         }
 

@@ -1610,6 +1610,8 @@ namespace Automation
                                         boolWriteResult = true;
                                     }
                                 }
+                                else
+                                    boolWriteResult = false;
                             }
                             if (!boolWriteResult)
                             {
@@ -1619,8 +1621,8 @@ namespace Automation
                             else
                             {
                                 //已打印数据大小
-                                intPrintedSize += packageSize;
-                                intPrintedSize += packageSize;
+                                if (!blnDataStart)
+                                    intPrintedSize += packageSize;
                                 object[] param = new object[2];
                                 param[0] = string.Format("{0}KB/{1}KB", Math.Ceiling(intPrintedSize / 1024.0), Math.Ceiling(fs.Length / 1024.0 + 1));
                                 param[1] = intSubpackage++;
@@ -1748,7 +1750,7 @@ namespace Automation
                 {
                     //计算升级该文件需要分割的包数
                     int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
-                    if (intPackage % intPakcetSize == 0)
+                    if (intPackage > 0 && fs.Length % intPakcetSize == 0)
                     {
                         intPackage += 1;
                     }
@@ -1784,6 +1786,7 @@ namespace Automation
                         {
                             //本次读取大小等于剩余数据大小
                             intReadSize = intRemainder;
+                            intRemainder -= intReadSize; //之后的包为空包
                         }
                         for (int j = packageSize; j < writeByte.Length; j++)
                         {
@@ -1993,7 +1996,7 @@ namespace Automation
                 {
                     //计算升级该文件需要分割的包数
                     int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
-                    if (intPackage % intPakcetSize == 0)
+                    if (intPackage > 0 && fs.Length % intPakcetSize == 0)
                     {
                         intPackage += 1;
                     }
@@ -2029,6 +2032,7 @@ namespace Automation
                         {
                             //本次读取大小等于剩余数据大小
                             intReadSize = intRemainder;
+                            intRemainder -= intReadSize; //之后的包为空包
                         }
                         for (int j = packageSize; j < writeByte.Length; j++)
                         {
@@ -2771,8 +2775,8 @@ namespace Automation
                     {
                         int intWidth = (int)(pBitmap.Width * dblMultiple);
                         int intHeight = (int)(pBitmap.Height * dblMultiple);
-                        Bitmap pImage = new Bitmap(pBitmap, intWidth, intHeight);
-                        Bitmap btm = pImage.Clone(
+                        using Bitmap pImage = new Bitmap(pBitmap, intWidth, intHeight);
+                        using Bitmap btm = pImage.Clone(
                                     new System.Drawing.Rectangle(0, 0, pImage.Width, pImage.Height),
                                     PixelFormat.Format1bppIndexed);
                         int height = (btm.Width + 7) / 8;
@@ -2788,7 +2792,9 @@ namespace Automation
                         try
                         {
                             IntPtr ptr = btmData.Scan0;
-                            Marshal.Copy(ptr, bmpBytes, 0, bmpBytes.Length);
+                            // Row by row: a locked row takes Stride bytes, of which the first height hold the dots.
+                            for (int h = 0; h < btm.Height; h++)
+                                Marshal.Copy(ptr + h * btmData.Stride, bmpBytes, h * height, height);
                         }
                         finally
                         {

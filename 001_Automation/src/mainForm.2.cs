@@ -364,8 +364,8 @@ namespace Automation
                             byte[] dpis = new byte[2];
                             printerHandle.GetKeyParam((byte)0, 202, ref dpis);
                             Int16 speeds = BitConverter.ToInt16(dpis, 0);
-                            // A value outside the control's Minimum and Maximum throws. The empty
-                            // catch below swallows that and every other failure without a message.
+                            // A value outside the control's Minimum and Maximum throws. The catch
+                            // below shows that and every other failure.
                             nudPrintSpeed.Value = speeds;
                         }
                         else
@@ -380,6 +380,7 @@ namespace Automation
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
@@ -911,8 +912,8 @@ namespace Automation
                                 printerHandle.Dispose();
                                 PrinterObject printer = PrinterObject.CreatePrinterObject(strPrinterSetting);
                                 printerHandle.SetPrinter(printer);
-                                // The printer counts as connected from here on, even if the
-                                // controller check below keeps the status thread from starting.
+                                // The printer counts as connected from here on; if the controller
+                                // check below fails, the catch marks it lost again.
                                 printerStatu = true;
                                 setConnectStaus(true, btnPrinterStatus);
                                 lbPrinterIP.Text = string.Format(language.PrinterAddress + "{0}:{1}", dlg.IP, dlg.Port);
@@ -922,10 +923,7 @@ namespace Automation
                                 if (statusThread == null)
                                 {
                                     if (!CheckConnect())
-                                    {
-                                        MessageBox.Show(language.BalerConnectFailed);
-                                        return;
-                                    }
+                                        throw new Exception(language.BalerConnectFailed);
                                     statusThread = new Thread(StatusLoop);
                                     statusThread.IsBackground = true;
                                     statusThread.Start();

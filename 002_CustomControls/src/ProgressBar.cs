@@ -42,8 +42,7 @@ namespace CustomControls
 
         private void btnZoomReset_Click(object sender, EventArgs e)
         {
-            // Does nothing when the slider sits at its maximum of 250.
-            if (trackBarRatio.Value < trackBarRatio.Maximum) trackBarRatio.Value = 100;
+            trackBarRatio.Value = 100;
         }
     }
 }

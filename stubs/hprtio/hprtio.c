@@ -10,7 +10,7 @@
  * Mono maps DllImport("hprtio.dll") to libhprtio.so placed beside the program (see the README).
  *
  * The eight functions and their argument lists are the ones UsbObject imports (Cdecl); the result
- * codes are UsbObject.Constants: 0 = success, negative = error, positive from a read = device gone.
+ * codes are UsbObject.Constants: 0 = success, negative = error (a read from a device gone: read failed).
  */
 #include <errno.h>
 #include <netdb.h>
@@ -180,7 +180,7 @@ int dalnerix_io_close(void *handle)
     return DALNERIX_SUCCESS;
 }
 
-/* Reads up to nBytesToRead bytes into buf + offset without blocking past the wait; a closed device gives 1. */
+/* Reads up to nBytesToRead bytes into buf + offset without blocking past the wait; a closed device fails the read. */
 static int read_some(hprt_port *port, unsigned char *buf, int nBytesToRead, int wait_ms, int *got)
 {
     int r = wait_readable(port->fd, wait_ms);
@@ -196,7 +196,7 @@ static int read_some(hprt_port *port, unsigned char *buf, int nBytesToRead, int 
     if (n < 0)
         return (errno == EAGAIN || errno == EWOULDBLOCK) ? DALNERIX_SUCCESS : DALNERIX_E_IO_READ_FAILED;
     if (n == 0)
-        return 1; /* the device went away */
+        return DALNERIX_E_IO_READ_FAILED; /* the device went away */
     *got = (int)n;
     return DALNERIX_SUCCESS;
 }

@@ -73,6 +73,22 @@ namespace Automation.Tests
         // The dialog with this text has been shown (times times) and every dialog is closed again.
         private static void Answered(FormHost host, string text, int times = 1) => Assert.True(host.WaitFor(() =>
             host.DialogTexts().Count(t => t == text) >= times && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)), text);
+        // Programs started from the tests' folder (a restart), ended here; how many there were.
+        private static int EndRestarted()
+        {
+            int count = 0;
+            foreach (string dir in Directory.GetDirectories("/proc"))
+                try
+                {
+                    if (File.ReadAllText(Path.Combine(dir, "cmdline")).Contains("Automation.exe"))
+                    {
+                        System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+                        count++;
+                    }
+                }
+                catch (Exception) { }
+            return count;
+        }
         private static int Code(Control box) => Array.IndexOf(Boxes, box.Name.Substring(3));
         private static byte[] Records(params int[] codeValues) =>
             Enumerable.Range(0, codeValues.Length / 2).SelectMany(i => new[] { (byte)codeValues[2 * i] }.Concat(Main.ConvertUtil.Int_4byte(codeValues[2 * i + 1]))).ToArray();
@@ -142,6 +158,17 @@ namespace Automation.Tests
                 Answered(host, language.Error3);
                 ctl.SetStartKey(true);
                 Assert.True(host.WaitFor(() => host.Get<bool>("isButtonStart")));
+                // a fault that comes while Start waits after the speed command holds back the run command
+                System.Threading.Tasks.Task fault = System.Threading.Tasks.Task.Run(() =>
+                {
+                    while (ctl.PrinterSpeed == 0) System.Threading.Thread.Sleep(5);
+                    ctl.RaiseFault(3, 2);
+                });
+                Click(host, "btnDeviceStart");
+                Answered(host, language.Error2, 2);
+                Assert.False(host.Get<bool>("isStart"));
+                ctl.ClearFaults();
+                Assert.True(host.WaitFor(() => !host.Get<bool>("boolException")));
                 Click(host, "btnDeviceStart");
                 Assert.True(host.WaitFor(() => ctl.State == 1));
             }
@@ -331,6 +358,22 @@ namespace Automation.Tests
                 host.Call("SwitchButton_Click1", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
                 int used = http.BagsUsed, bags = host.Get<int>("BagPackingCount");
 
+                // a language restart that the exit question declines keeps this program and starts no other
+                string current = host.Get<string>("CurrentLanguage");
+                host.Answer = (f, t) => t == language.Restart ? DialogResult.Yes : DialogResult.Cancel;
+                try
+                {
+                    host.Call("LanguageSet", current == "en-US" ? "pt-BR" : "en-US");
+                }
+                finally
+                {
+                    Default.WriteDefaultLanguage(current);
+                }
+                Assert.Contains(language.isExit, host.DialogTexts());
+                System.Threading.Thread.Sleep(2000);
+                Assert.Equal(0, EndRestarted());
+                host.Answer = (f, t) => DialogResult.Cancel;
+
                 host.Invoke(() => host.Form.Close());
                 Assert.Contains(language.isExit, host.DialogTexts());
                 Assert.False(host.Invoke(() => host.Form.IsDisposed));
@@ -378,8 +421,11 @@ namespace Automation.Tests
             {
                 NumericUpDown grating = host.Get<NumericUpDown>("nudGratingSensitivity");
                 decimal kept = host.Invoke(() => grating.Value);
-                host.Call("SetParamAll", Records(0, 401, 7, 999, 19, 999, 1, 57, 21, 999, 0, 602, 5, 100000, 8, 33));
+                host.Set("isPrinterPage", true);
+                host.Call("SetParamAll", Records(0, 401, 7, 999, 19, 999, 1, 57, 21, 999, 0, 602, 5, 100000, 8, 33, 33, 1));
                 Assert.True(host.WaitFor(() => host.Get<NumericUpDown>("nudPressingTime").Value == 33));
+                // the sheet-printing record (33) takes its own value, not the first record's
+                Assert.False(host.Get<bool>("isPrinterPage"));
                 Assert.Equal(401, host.Invoke(() => host.Get<NumericUpDown>("nudBagLength").Value));
                 Assert.Equal(57, host.Invoke(() => host.Get<NumericUpDown>("nudSealingPosition").Value));
                 Assert.Equal(kept, host.Invoke(() => grating.Value));

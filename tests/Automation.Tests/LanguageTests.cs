@@ -69,7 +69,7 @@ namespace Automation.Tests
                             foreach (Form dialog in new Form[] { new FormAddBag(), new FormParamSave(), new FormPrinterConnect() })
                                 using (dialog)
                                     foreach (Control c in dialog.Controls.Cast<Control>().Where(c => !(c is TextBox)))
-                                        Assert.Equal(Localization.FormLang[dialog.Name + "." + c.Name], c.Text);
+                                        Assert.Equal(Localization.Dialog[dialog.Name + "." + c.Name], c.Text);
                         });
                     }
                 }

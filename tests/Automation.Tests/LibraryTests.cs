@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
@@ -118,6 +119,10 @@ namespace Automation.Tests
             Assert.Equal(1, raised);
             Assert.Equal(200, bar.Tag);
             Assert.ThrowsAny<ArgumentException>(() => bar.Setvalue(251));
+            // the reset button brings the zoom back to 100, also from the slider's maximum
+            bar.Setvalue(250);
+            typeof(CustomControls.ProgressBar).GetMethod("btnZoomReset_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { null, EventArgs.Empty });
+            Assert.Equal(100, bar.Tag);
         }
     }
 }

@@ -186,6 +186,9 @@ namespace Automation.Tests
             Assert.Equal(DownloadStatus.DownloadFaild, statuses.Last());
             Assert.DoesNotContain(DownloadStatus.DownloadSuccess_Complete, statuses);
             Assert.Equal(1024, printer.Firmware.Length);
+            // the printer gone: a failed read marks the USB port closed
+            printer.Stop();
+            Assert.True(Until(() => { handle.printer.ReadData(1); return !handle.printer.IsOpen; }));
             handle.Dispose();
         }
 
@@ -240,8 +243,9 @@ namespace Automation.Tests
             return true;
         }
 
-        /// <summary>Connects through FormPrinterConnect and waits for the status loop's first pass (speed to the controller).</summary>
-        void ConnectPrinter(Machine m)
+        /// <summary>Connects through FormPrinterConnect and waits for the status loop's first pass (speed to the controller),
+        /// unless the controller is offline.</summary>
+        void ConnectPrinter(Machine m, bool online = true)
         {
             m.Host.Answer = (dialog, text) =>
             {
@@ -253,7 +257,7 @@ namespace Automation.Tests
                 return DialogResult.OK;
             };
             m.Host.Call("btnPrinterConnect_Click", m.Get<Button>("btnPrinterConnect"), EventArgs.Empty);
-            Assert.True(Until(() => m.Controller.PrinterSpeed != 0, 20000));
+            Assert.True(!online || Until(() => m.Controller.PrinterSpeed != 0, 20000));
         }
 
         [Fact]
@@ -261,6 +265,13 @@ namespace Automation.Tests
         {
             using (Machine m = new Machine())
             {
+                // while the controller is offline the printer is refused and left unconnected, so a later click connects it
+                m.Host.Invoke(() => m.Get<PrinterHandle>("balerHandle").printer.IsOpen = false);
+                ConnectPrinter(m, false);
+                Assert.True(m.Host.WaitFor(() => m.Host.DialogTexts().Contains(language.BalerConnectFailed)));
+                Assert.False(m.Get<bool>("printerStatu"));
+                Assert.Equal(language.Disconnected, m.Host.Invoke(() => m.Get<Button>("btnPrinterStatus").Text));
+                m.Host.Invoke(() => m.Get<PrinterHandle>("balerHandle").printer.IsOpen = true);
                 ConnectPrinter(m);
                 Assert.Equal(6, m.Controller.PrinterSpeed);
                 Assert.True(m.Host.WaitFor(() => m.Get<Button>("btnPrinterStatus").Text == language.Connected));

@@ -144,6 +144,8 @@ namespace Automation.Tests
                 Assert.Equal(0, http.BagsLeft);
                 Assert.False(host.Invoke(() => host.Get<Button>("btnDeviceStart").Enabled));
             }
+            // the ten-field signature joins the ten fields in order
+            Assert.Equal(PostHelper.SHA1("a&b&c&d&e&f&g&h&i&j", System.Text.Encoding.UTF8), PostHelper.SHA("a", "b", "c", "d", "e", "f", "g", "h", "i", "j"));
         }
 
         // Job 14 and the unpaid branch: the use is reported every 10 bags; when none are left the machine is stopped and

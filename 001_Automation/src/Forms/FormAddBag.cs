@@ -31,7 +31,7 @@ namespace Automation
             this.Controls.AddRange(new Control[] { lblCode, tbxCode, btnOK, btnCancel });
             this.AcceptButton = btnOK;
             this.CancelButton = btnCancel;
-            Localization.RefreshFormLanguage(this);
+            Localization.RefreshDialogLanguage(this);
         }
 
         private void btnOK_Click(object sender, EventArgs e)

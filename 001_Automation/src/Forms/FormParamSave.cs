@@ -33,7 +33,7 @@ namespace Automation
             this.Controls.AddRange(new Control[] { lblName, tbxName, btnOK, btnCancel });
             this.AcceptButton = btnOK;
             this.CancelButton = btnCancel;
-            Localization.RefreshFormLanguage(this);
+            Localization.RefreshDialogLanguage(this);
         }
 
         private void btnOK_Click(object sender, EventArgs e)

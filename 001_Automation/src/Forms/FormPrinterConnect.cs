@@ -38,7 +38,7 @@ namespace Automation
             this.Controls.AddRange(new Control[] { lblIP, tbxIP, lblPort, tbxPort, btnOK, btnCancel });
             this.AcceptButton = btnOK;
             this.CancelButton = btnCancel;
-            Localization.RefreshFormLanguage(this);
+            Localization.RefreshDialogLanguage(this);
         }
 
         private void btnOK_Click(object sender, EventArgs e)

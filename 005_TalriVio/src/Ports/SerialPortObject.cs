@@ -191,9 +191,9 @@ namespace TalriVio.Ports
                     System.Threading.Thread.Sleep(5);
                 }
 
-                // If CTS never showed, the rest of the data is dropped without an exception.
+                // If CTS never showed, the rest of the data is not sent: the caller is told.
                 if (isReady)
-                    return;
+                    throw new TimeoutException();
 
                 int writeSize = 0;
 

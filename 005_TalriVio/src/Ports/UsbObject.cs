@@ -342,9 +342,8 @@ public class UsbObject : PrinterObject
         // Uses the read-existing call, which may hand back fewer bytes than asked for; readCount
         // is the number actually filled, from 0 up to data.Length.
         int r = dalnerix_io_readexist(usbport, data, 0, data.Length, ref readCount);
-        // Only a positive return clears IsOpen; zero and the negative error codes leave it
-        // unchanged, and no read failure is thrown from here.
-        if (r>0) IsOpen = false;
+        // A failed read (any code but success) clears IsOpen; no read failure is thrown from here.
+        if (r != 0) IsOpen = false;
         // The result is sized to readCount, so an empty read gives an empty array rather than
         // null. The copy length is capped at intLength so it never runs past the buffer.
         byte[] ans = new byte[readCount];
