@@ -159,7 +159,7 @@ namespace Automation.Tests
                 ctl.SetStartKey(true);
                 Assert.True(host.WaitFor(() => host.Get<bool>("isButtonStart")));
                 // a fault that comes while Start waits after the speed command holds back the run command
-                System.Threading.Tasks.Task fault = System.Threading.Tasks.Task.Run(() =>
+                System.Threading.Tasks.Task.Run(() =>
                 {
                     while (ctl.PrinterSpeed == 0) System.Threading.Thread.Sleep(5);
                     ctl.RaiseFault(3, 2);

@@ -257,7 +257,8 @@ namespace Automation.Tests
                 return DialogResult.OK;
             };
             m.Host.Call("btnPrinterConnect_Click", m.Get<Button>("btnPrinterConnect"), EventArgs.Empty);
-            Assert.True(!online || Until(() => m.Controller.PrinterSpeed != 0, 20000));
+            if (online)
+                Assert.True(Until(() => m.Controller.PrinterSpeed != 0, 20000));
         }
 
         [Fact]
