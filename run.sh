@@ -33,7 +33,7 @@ mono "$STANDINS" printer "$PRINTER_PORT" > "$RUN/printer.log" 2>&1 & pids+=($!)
 sleep 2
 
 # The program's copy, its settings pointed at the stand-ins.
-cp -r 001_Automation/bin/Debug/net48 "$RUN/app"
+cp -r Automation/bin/Debug/net48 "$RUN/app"
 setting() { sed -i "s|<add key=\"$1\" value=\"[^\"]*\"|<add key=\"$1\" value=\"$2\"|" "$RUN/app/Automation.exe.config"; }
 setting BalerPort "TCP,127.0.0.1,$CONTROLLER_PORT"
 setting DeviceId "${DEVICE_ID:-DEMO-0001}"

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the printer vendor's USB library hprtio.dll (used by 005_TalriVio/src/Ports/UsbObject.cs).
+ * Stand-in for the printer vendor's USB library hprtio.dll (used by TalriVio/src/Ports/UsbObject.cs).
  *
  * The real library talks to the label printer over USB. This one carries the same bytes to the
  * printer stand-in (stubs/StandIns/PrinterStandIn.cs) over TCP: "opening the USB port" connects
