@@ -13,8 +13,9 @@ using static Automation.Tests.FormHost;
 namespace Automation.Tests
 {
     /// <summary>
-    /// The machine jobs (2–8, 12's machine keys, 18) and the rules they rest on, through MainForm (FormHost) against
-    /// the controller stand-in and the HTTP stand-in (allowance granted by the test), both started here on free ports.
+    /// The machine's commands, parameters, switches, presets, remote machine keys, sensor query and exit, and the
+    /// rules they rest on, through MainForm (FormHost) against the controller stand-in and the HTTP stand-in
+    /// (allowance granted by the test), both started here on free ports.
     /// </summary>
     [Collection("PostHelper")]
     public class ControllerTests : IDisposable
@@ -93,7 +94,7 @@ namespace Automation.Tests
         private static byte[] Records(params int[] codeValues) =>
             Enumerable.Range(0, codeValues.Length / 2).SelectMany(i => new[] { (byte)codeValues[2 * i] }.Concat(Main.ConvertUtil.Int_4byte(codeValues[2 * i + 1]))).ToArray();
 
-        // Jobs 2 and 3: Reset, Start, pause, Stop, Manual sealing, Clear count (with its question) and both Factory resets
+        // Reset, Start, pause, Stop, Manual sealing, Clear count (with its question) and both Factory resets
         // reach the machine, and its state frames drive the buttons and the count.
         [Fact]
         public void MachineCommandsReachTheControllerAndItsStateDrivesTheButtons()
@@ -136,7 +137,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 2 and the guards of job 3: a fault shows on the label and in the error log and holds back Start; the start
+        // A fault shows on the label and in the error log and holds back Start; the start
         // key off holds back Start and Stop until the machine is idle again.
         [Fact]
         public void FaultAndStartKeyShowAndHoldBackTheMachine()
@@ -174,7 +175,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 4: each box is sent when it loses focus; bag length 450+ and 300 set the fallback length, which is resent.
+        // Each box is sent when it loses focus; bag length 450+ and 300 set the fallback length, which is resent.
         [Fact]
         public void EachBoxIsSentWhenItLosesFocus()
         {
@@ -201,7 +202,7 @@ namespace Automation.Tests
             }
         }
 
-        // Jobs 5 and 6: the two lists and every slide switch are sent, and show the machine's new state.
+        // The two lists and every slide switch are sent, and show the machine's new state.
         [Fact]
         public void ListsAndSwitchesAreSentAndShown()
         {
@@ -225,7 +226,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 7: opening the settings tab and the factory tab fills their boxes and switches with the machine's values.
+        // Opening the settings tab and the factory tab fills their boxes and switches with the machine's values.
         [Fact]
         public void OpeningTheSettingsAndFactoryTabsFillsThem()
         {
@@ -233,7 +234,7 @@ namespace Automation.Tests
             {
                 TabControl tabs = host.Get<TabControl>("SwitchTabs");
                 // The factory tab first: opening it after the settings tab also asks the printer (isPrinterPage, set by
-                // the settings group's code 33 record) and its message box is no part of this job.
+                // the settings group's code 33 record) and its message box is no part of this test.
                 foreach (int tab in new[] { 3, 2 })
                 {
                     NumericUpDown[] boxes = host.Invoke(() => tabs.TabPages[tab].Controls.OfType<NumericUpDown>().Where(n => Code(n) >= 0).ToArray());
@@ -254,7 +255,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 8: a preset saved under a new name is listed, its values reach the machine when used, and it is deleted.
+        // A preset saved under a new name is listed, its values reach the machine when used, and it is deleted.
         [Fact]
         public void APresetIsSavedUsedOnTheMachineAndDeleted()
         {
@@ -304,7 +305,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 11's guard: an update that does not start (no file chosen) leaves the controller link reading its answers.
+        // An update that does not start (no file chosen) leaves the controller link reading its answers.
         [Fact]
         public void AnUpdateThatDoesNotStartLeavesTheControllerAnswering()
         {
@@ -317,7 +318,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 12: the machine keys of a remote message reach the controller, and the upload after them carries its values.
+        // The machine keys of a remote message reach the controller, and the upload after them carries its values.
         [Fact]
         public void RemoteMachineKeysReachTheControllerAndAreUploaded()
         {
@@ -334,7 +335,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 18: the sensor query is sent and its result logged as Send does (refused while running), the Settings button
+        // The sensor query is sent and its result logged as Send does (refused while running), the Settings button
         // answers, and exit asks, reports the bags used and resets the machine.
         [Fact]
         public void SensorQuerySettingsButtonAndExit()

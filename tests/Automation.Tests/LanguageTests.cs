@@ -10,7 +10,7 @@ using Xunit;
 namespace Automation.Tests
 {
     /// <summary>
-    /// Language (job 15): the language saved in Default.dll is what the main window starts in, with every
+    /// Language: the language saved in Default.dll is what the main window starts in, with every
     /// message of `language` (Lang\Languge.xml) and every text of Lang\&lt;lang&gt;.xml on its controls and on the dialogs'.
     /// </summary>
     public class LanguageTests

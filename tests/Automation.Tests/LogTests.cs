@@ -8,7 +8,7 @@ using Xunit;
 namespace Automation.Tests
 {
     /// <summary>
-    /// Logs (job 17), through the form's own handlers.
+    /// Logs, through the form's own handlers.
     /// </summary>
     public class LogTests
     {

@@ -17,7 +17,7 @@ using Xunit;
 namespace Automation.Tests
 {
     /// <summary>
-    /// Remote settings over MQTT (job 12): MQTTHelper against Debian's mosquitto, started here on a free
+    /// Remote settings over MQTT: MQTTHelper against Debian's mosquitto, started here on a free
     /// port with a password file, and a second client of the MQTTnet stand-in on the other side.
     /// The helper subscribes to Send_Command_&lt;PostHelper.deviceId&gt;, a static: tests that set it share
     /// the collection "PostHelper" so they don't run at the same time.

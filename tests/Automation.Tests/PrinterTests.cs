@@ -1,4 +1,4 @@
-// The label printer (issue 6): PrinterHandle and the form against the printer stand-in started here. USB goes
+// The label printer: PrinterHandle and the form against the printer stand-in started here. USB goes
 // through the stand-in libhprtio.so (beside the test assembly), pointed at the stand-in with HPRTIO_ADDR.
 using System;
 using System.Collections.Generic;

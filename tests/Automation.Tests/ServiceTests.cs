@@ -12,7 +12,7 @@ using static Automation.Tests.FormHost;
 namespace Automation.Tests
 {
     /// <summary>
-    /// Start, upload, bag allowance and software update (jobs 1, 13, 14, 16) through MainForm (FormHost), PostHelper
+    /// Start, upload, bag allowance and software update through MainForm (FormHost), PostHelper
     /// and Administration.helper, against the HTTP stand-in (platform, consumption, update) and the controller
     /// stand-in, both started here on free ports.
     /// </summary>
@@ -56,7 +56,7 @@ namespace Automation.Tests
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Update", Path.GetFileName(updateFile));
         }
 
-        // Job 1 and 16: the window opens with the allowance the service gives and the update button for a newer version,
+        // The window opens with the allowance the service gives and the update button for a newer version,
         // which downloads the file and asks to exit (answered No here).
         [Fact]
         public void StartShowsAllowanceAndUpdateButtonDownloads()
@@ -80,7 +80,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 16, forced: AutomaticDetection (3 s after start) downloads the forced update and exits (answered No).
+        // Forced update: AutomaticDetection (3 s after start) downloads the forced update and exits (answered No).
         [Fact]
         public void ForcedUpdateIsDownloadedAtStart()
         {
@@ -95,7 +95,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 13: the heartbeat and, once, uploadParams (device info and the controller's parameters) reach the platform.
+        // The heartbeat and, once, uploadParams (device info and the controller's parameters) reach the platform.
         [Fact]
         public void HeartbeatAndParametersAreUploaded()
         {
@@ -120,7 +120,7 @@ namespace Automation.Tests
             }
         }
 
-        // Job 14: unpaid at start (Start disabled, no-bags message); a recharge code goes out and its refusal is shown.
+        // Unpaid at start (Start disabled, no-bags message); a recharge code goes out and its refusal is shown.
         [Fact]
         public void UnpaidAtStartAndRechargeCodeRefused()
         {
@@ -148,7 +148,7 @@ namespace Automation.Tests
             Assert.Equal(PostHelper.SHA1("a&b&c&d&e&f&g&h&i&j", System.Text.Encoding.UTF8), PostHelper.SHA("a", "b", "c", "d", "e", "f", "g", "h", "i", "j"));
         }
 
-        // Job 14 and the unpaid branch: the use is reported every 10 bags; when none are left the machine is stopped and
+        // The use is reported every 10 bags; when none are left the machine is stopped and
         // Start disabled.
         [Fact]
         public void NoBagsLeftStopsMachineAndDisablesStart()
