@@ -44,7 +44,7 @@ namespace Automation
         private bool isStop = false;
         private bool isButtonStart = false;
         //打包机空闲或准备运行时才查询（打印机速度、传感器）
-        private bool isAllowQueey = false;
+        private bool isAllowQuery = false;
         //打印机相关的提示框是否弹出
         private bool isPrinterPage = false;
         //打印机已连接

@@ -961,11 +961,11 @@ namespace Automation
         private void StatusLoop()
         {
             // Runs for the life of the process on a background thread, so it does not keep the
-            // application from exiting. Polling happens only while isAllowQueey is true; otherwise
+            // application from exiting. Polling happens only while isAllowQuery is true; otherwise
             // it checks again once a second.
             while (true)
             {
-                if (isAllowQueey)
+                if (isAllowQuery)
                 {
                     try
                     {

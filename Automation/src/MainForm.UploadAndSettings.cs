@@ -494,7 +494,7 @@ namespace Automation
         private void btnGetCurrenStatus_Click(object sender, EventArgs e)
         {
             // The selected sensor type index is sent as a single parameter byte.
-            if (isAllowQueey)
+            if (isAllowQuery)
                 Send(new byte[] { 0, 0 }, new byte[] { 0x00, 0x08 }, new byte[] { (byte)cbxSensorType.SelectedIndex }, "获取打包机传感器侦测值");
             else
                 MessageBox.Show(language.QuerySensorTips);

@@ -199,9 +199,9 @@ namespace Automation
                     this.BeginInvoke(new MethodInvoker(() =>
                     {
                         string strState = "";
-                        // isAllowQueey is cleared for every state code and set again only for 0
+                        // isAllowQuery is cleared for every state code and set again only for 0
                         // and 255. Unknown codes clear it too.
-                        isAllowQueey = false;
+                        isAllowQuery = false;
                         switch (code)
                         {
                             // Idle clears isReset, isStart and isStop, so Reset, Start and Stop
@@ -209,7 +209,7 @@ namespace Automation
                             // and Stop are accepted.
                             case 0:
                                 //更换状态到空闲
-                                isAllowQueey = true;
+                                isAllowQuery = true;
                                 strState = language.DeviceStart;
                                 btnDeviceStop.BackgroundImage = Resources.ButtonBackground;
                                 btnDeviceStop.Text = language.DeviceStop;
@@ -316,7 +316,7 @@ namespace Automation
                             // Start and Stop presses then show Error3 until state 0 arrives.
                             case 255:
                                 //更换状态到准备运行
-                                isAllowQueey = true;
+                                isAllowQuery = true;
                                 btnDeviceStop.BackgroundImage = Resources.ButtonBackground;
                                 btnDeviceStop.Text = language.DeviceStop;
                                 btnDeviceStart.BackgroundImage = Resources.ButtonBackground;

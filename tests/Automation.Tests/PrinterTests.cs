@@ -225,7 +225,7 @@ namespace Automation.Tests
             {
                 // The printer status loop outlives the form: with queries off it only waits.
                 Controller.Stop();
-                Host.Set("isAllowQueey", false);
+                Host.Set("isAllowQuery", false);
                 Host.Dispose();
                 Http.Stop();
             }
