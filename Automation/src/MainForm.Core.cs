@@ -48,7 +48,7 @@ namespace Automation
         //打印机相关的提示框是否弹出
         private bool isPrinterPage = false;
         //打印机已连接
-        private bool printerStatu = false;
+        private bool printerStatus = false;
         //需要上传参数到平台：启动后先上传一次
         private bool isAllowMQTT = true;
         //启动完成

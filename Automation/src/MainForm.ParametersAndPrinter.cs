@@ -884,7 +884,7 @@ namespace Automation
             {
                 // While a printer is marked connected, a click only refreshes the indicator and
                 // never reconnects. The printer must be marked lost first.
-                if (printerStatu)
+                if (printerStatus)
                 {
                     setConnectStaus(true, btnPrinterStatus);
 
@@ -914,7 +914,7 @@ namespace Automation
                                 printerHandle.SetPrinter(printer);
                                 // The printer counts as connected from here on; if the controller
                                 // check below fails, the catch marks it lost again.
-                                printerStatu = true;
+                                printerStatus = true;
                                 setConnectStaus(true, btnPrinterStatus);
                                 lbPrinterIP.Text = string.Format(language.PrinterAddress + "{0}:{1}", dlg.IP, dlg.Port);
 
@@ -931,7 +931,7 @@ namespace Automation
                             }
                             catch (Exception ex)
                             {
-                                printerStatu = false;
+                                printerStatus = false;
                                 // Speed is reset to 12 on failure, the same value the other
                                 // failure paths use.
                                 speed = 12;
@@ -948,7 +948,7 @@ namespace Automation
             catch (Exception ex)
             {
                 speed = 12;
-                printerStatu = false;
+                printerStatus = false;
                 setConnectStaus(false, btnPrinterStatus);
                 lbPrinterIP.Text = language.PrinterAddress;
                 MessageBox.Show(ex.Message);
@@ -978,7 +978,7 @@ namespace Automation
                                 Action addInvoke = () =>
                                 {
                                     printerHandle.printer.IsOpen = false;
-                                    printerStatu = false;
+                                    printerStatus = false;
                                     speed = 12;
                                     setConnectStaus(false, btnPrinterStatus);
                                     lbPrinterIP.Text = language.PrinterAddress;
@@ -1049,7 +1049,7 @@ namespace Automation
                     {
                         // Any exception marks the printer as lost and resets speed to 12. The loop
                         // keeps running and tries again a second later.
-                        printerStatu = false;
+                        printerStatus = false;
                         speed = 12;
                         setConnectStaus(false, btnPrinterStatus);
                         SimpleLog_sdk.ExceptionLog("获取打印机速度异常，错误代码：" + ex.Message);

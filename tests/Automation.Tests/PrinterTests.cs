@@ -270,7 +270,7 @@ namespace Automation.Tests
                 m.Host.Invoke(() => m.Get<PrinterHandle>("balerHandle").printer.IsOpen = false);
                 ConnectPrinter(m, false);
                 Assert.True(m.Host.WaitFor(() => m.Host.DialogTexts().Contains(language.BalerConnectFailed)));
-                Assert.False(m.Get<bool>("printerStatu"));
+                Assert.False(m.Get<bool>("printerStatus"));
                 Assert.Equal(language.Disconnected, m.Host.Invoke(() => m.Get<Button>("btnPrinterStatus").Text));
                 m.Host.Invoke(() => m.Get<PrinterHandle>("balerHandle").printer.IsOpen = true);
                 ConnectPrinter(m);
@@ -280,7 +280,7 @@ namespace Automation.Tests
 
                 printer.Stop();
                 Assert.True(m.Host.WaitFor(() => m.Get<Button>("btnPrinterStatus").Text == language.Disconnected, 20000));
-                Assert.False(m.Get<bool>("printerStatu"));
+                Assert.False(m.Get<bool>("printerStatus"));
             }
         }
 
