@@ -59,7 +59,7 @@ namespace Automation
         private int speed = 12;
         //耗材计数：本次计数、当前产量、基准产量
         private int BagPackingCount = 0;
-        private int currenPackingCount = 0;
+        private int currentPackingCount = 0;
         private int lastPackingCount = 0;
         //耗材限制状态：0 不限制，其它限制；服务回复前按限制处理
         private int BalerBagStatus = 1;

@@ -399,7 +399,7 @@ namespace Automation
                         // the baseline. A count of 0 only refreshes the remaining number.
                         if (count != 0)
                         {
-                            lastPackingCount = currenPackingCount;
+                            lastPackingCount = currentPackingCount;
                             BagPackingCount = 0;
                         }
                         // Zero remaining stops the machine and disables Start only when tips are

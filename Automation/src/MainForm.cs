@@ -516,7 +516,7 @@ namespace Automation
                                  if (BalerBagStatus == 1)
                                  {
                                      //--------比较数值大小获得单次数量
-                                     currenPackingCount = int.Parse(lbProduceCount.Text);
+                                     currentPackingCount = int.Parse(lbProduceCount.Text);
                                      // A lastPackingCount of 0 means no baseline yet. The first
                                      // count seen while BalerBagStatus is 1 becomes the baseline
                                      // and nothing is reported. A real counter value of 0 looks
@@ -524,7 +524,7 @@ namespace Automation
                                      // the next count frame.
                                      if (lastPackingCount == 0)
                                      {
-                                         lastPackingCount = currenPackingCount;
+                                         lastPackingCount = currentPackingCount;
                                          BagPackingCount = 0;
                                      }
                                      else
@@ -534,7 +534,7 @@ namespace Automation
                                          // 120 and counter 130 give 10, which is reported; counter
                                          // 135 gives 15, which is not; counter 140 gives 20, which
                                          // is reported as 20.
-                                         BagPackingCount = currenPackingCount - lastPackingCount;
+                                         BagPackingCount = currentPackingCount - lastPackingCount;
                                      }
                                      //----每满10个时更新后台数据
                                      if (BagPackingCount != 0 && BagPackingCount % 10 == 0)
@@ -549,7 +549,7 @@ namespace Automation
                                          }
                                      }
 
-                                     SimpleLog_sdk.ExceptionLog($"打包机数量：{currenPackingCount.ToString()}，当前计数{BagPackingCount.ToString()}");
+                                     SimpleLog_sdk.ExceptionLog($"打包机数量：{currentPackingCount.ToString()}，当前计数{BagPackingCount.ToString()}");
 
 
                                  }
