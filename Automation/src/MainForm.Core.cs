@@ -32,7 +32,7 @@ namespace Automation
         //标签打印机
         private PrinterHandle printerHandle = new PrinterHandle();
         //打印机固件升级（USB）
-        private PrinterHandle printerhandle = new PrinterHandle();
+        private PrinterHandle firmwarePrinterHandle = new PrinterHandle();
         //打包机（控制器）
         private PrinterHandle balerHandle = new PrinterHandle();
         //打包机异常、警告

@@ -348,13 +348,13 @@ namespace Automation
                 string ConnentType = "USB";
                 TalriVio.PrinterObject printerObject = TalriVio.PrinterObject.CreatePrinterObject(ConnentType);
                 //设置通信方式
-                this.printerhandle.SetPrinter(printerObject);
+                this.firmwarePrinterHandle.SetPrinter(printerObject);
                 //报错下载 状态监控
                 btnUpdate.Visible = false;
                 isBalerReceived = false;
-                this.printerhandle.ClearDelegate();
-                this.printerhandle.DownloadAction += new PrinterHandle.DownloadActionDelegate(this.DownloadAction_Printer);
-                this.printerhandle.StopFlag = false;
+                this.firmwarePrinterHandle.ClearDelegate();
+                this.firmwarePrinterHandle.DownloadAction += new PrinterHandle.DownloadActionDelegate(this.DownloadAction_Printer);
+                this.firmwarePrinterHandle.StopFlag = false;
                 object[] Param = new object[] { 0, FilePath };
                 Thread DownloadFileThread = new Thread(new ParameterizedThreadStart(this.DownloadFile_Printer));
                 // As a background thread it does not keep the process alive after the form closes.
@@ -393,7 +393,7 @@ namespace Automation
                 switch (ModelIndex)
                 {
                     case 0:     //通用升级模式
-                        printerhandle.PrinterUpdate_Bin(FilePath);
+                        firmwarePrinterHandle.PrinterUpdate_Bin(FilePath);
                         break;
                     default:
                         break;
