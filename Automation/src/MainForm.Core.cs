@@ -336,12 +336,12 @@ namespace Automation
         #endregion
 
         #region 状态显示与日志
-        private void setConnectStaus(bool status, Button button)
+        private void setConnectStatus(bool status, Button button)
         {
             if (button.InvokeRequired)
             {
                 if (IsHandleCreated)
-                    button.BeginInvoke(new Action(() => setConnectStaus(status, button)));
+                    button.BeginInvoke(new Action(() => setConnectStatus(status, button)));
                 return;
             }
             button.BackgroundImage = status ? Resources.Button_Green : Resources.ButtonBackground;

@@ -886,7 +886,7 @@ namespace Automation
                 // never reconnects. The printer must be marked lost first.
                 if (printerStatus)
                 {
-                    setConnectStaus(true, btnPrinterStatus);
+                    setConnectStatus(true, btnPrinterStatus);
 
                     MessageBox.Show(language.BalerConnected);
                     return;
@@ -915,7 +915,7 @@ namespace Automation
                                 // The printer counts as connected from here on; if the controller
                                 // check below fails, the catch marks it lost again.
                                 printerStatus = true;
-                                setConnectStaus(true, btnPrinterStatus);
+                                setConnectStatus(true, btnPrinterStatus);
                                 lbPrinterIP.Text = string.Format(language.PrinterAddress + "{0}:{1}", dlg.IP, dlg.Port);
 
                                 // Only one status thread is ever created. Later reconnects reuse
@@ -935,7 +935,7 @@ namespace Automation
                                 // Speed is reset to 12 on failure, the same value the other
                                 // failure paths use.
                                 speed = 12;
-                                setConnectStaus(false, btnPrinterStatus);
+                                setConnectStatus(false, btnPrinterStatus);
                                 lbPrinterIP.Text = language.PrinterAddress;
                                 MessageBox.Show(ex.Message);
                             }
@@ -949,7 +949,7 @@ namespace Automation
             {
                 speed = 12;
                 printerStatus = false;
-                setConnectStaus(false, btnPrinterStatus);
+                setConnectStatus(false, btnPrinterStatus);
                 lbPrinterIP.Text = language.PrinterAddress;
                 MessageBox.Show(ex.Message);
             }
@@ -980,7 +980,7 @@ namespace Automation
                                     printerHandle.printer.IsOpen = false;
                                     printerStatus = false;
                                     speed = 12;
-                                    setConnectStaus(false, btnPrinterStatus);
+                                    setConnectStatus(false, btnPrinterStatus);
                                     lbPrinterIP.Text = language.PrinterAddress;
                                 };
                                 if (IsHandleCreated)
@@ -1051,7 +1051,7 @@ namespace Automation
                         // keeps running and tries again a second later.
                         printerStatus = false;
                         speed = 12;
-                        setConnectStaus(false, btnPrinterStatus);
+                        setConnectStatus(false, btnPrinterStatus);
                         SimpleLog_sdk.ExceptionLog("获取打印机速度异常，错误代码：" + ex.Message);
                         Thread.Sleep(1000);
                     }
