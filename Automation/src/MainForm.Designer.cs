@@ -841,7 +841,7 @@ namespace Automation
             this.btnDelectConfig.Name = "btnDelectConfig";
             this.btnDelectConfig.Size = new System.Drawing.Size(100, 32);
             this.btnDelectConfig.Text = "删除配置";
-            this.btnDelectConfig.Click += new System.EventHandler(this.btnDelectConfig_Click);
+            this.btnDelectConfig.Click += new System.EventHandler(this.btnDeleteConfig_Click);
             // 
             // label20
             // 
@@ -1303,7 +1303,7 @@ namespace Automation
             this.btnGetCurrenStatus.Name = "btnGetCurrenStatus";
             this.btnGetCurrenStatus.Size = new System.Drawing.Size(80, 32);
             this.btnGetCurrenStatus.Text = "查询";
-            this.btnGetCurrenStatus.Click += new System.EventHandler(this.btnGetCurrenStatus_Click);
+            this.btnGetCurrenStatus.Click += new System.EventHandler(this.btnGetCurrentStatus_Click);
             // 
             // btnPrinterConnect
             // 

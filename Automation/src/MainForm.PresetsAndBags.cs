@@ -342,7 +342,7 @@ namespace Automation
             catch (Exception) { }
         }
 
-        private void btnDelectConfig_Click(object sender, EventArgs e)
+        private void btnDeleteConfig_Click(object sender, EventArgs e)
         {
             // With no set selected, the user is told to choose one and nothing is deleted.
             if (string.IsNullOrEmpty(this.cmbParamList.Text))

@@ -491,7 +491,7 @@ namespace Automation
                 }
             }
         }
-        private void btnGetCurrenStatus_Click(object sender, EventArgs e)
+        private void btnGetCurrentStatus_Click(object sender, EventArgs e)
         {
             // The selected sensor type index is sent as a single parameter byte.
             if (isAllowQuery)

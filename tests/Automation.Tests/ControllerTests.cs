@@ -293,7 +293,7 @@ namespace Automation.Tests
                     Assert.Equal(37, ctl.Param(11));
                     Assert.Equal(421, host.Invoke(() => bag.Value));
 
-                    host.Call("btnDelectConfig_Click", null, EventArgs.Empty);
+                    host.Call("btnDeleteConfig_Click", null, EventArgs.Empty);
                     Assert.DoesNotContain(name, host.Invoke(() => list.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
                     Assert.DoesNotContain(name, InitParamHelper.paramNameList);
                 }
@@ -346,7 +346,7 @@ namespace Automation.Tests
             using (FormHost host = Open())
             {
                 host.Invoke(() => host.Get<ComboBox>("cbxSensorType").SelectedIndex = 2);
-                host.Call("btnGetCurrenStatus_Click", null, EventArgs.Empty);
+                host.Call("btnGetCurrentStatus_Click", null, EventArgs.Empty);
                 Assert.Equal(2, ctl.LastSensor);
                 Assert.Contains("获取打包机传感器侦测值成功", ReadFrom(log, start));
                 host.Call("btnSetting_Click", null, EventArgs.Empty);
@@ -354,7 +354,7 @@ namespace Automation.Tests
 
                 Click(host, "btnDeviceStart");
                 Assert.True(host.WaitFor(() => host.Get<int>("BagPackingCount") >= 2));
-                host.Call("btnGetCurrenStatus_Click", null, EventArgs.Empty);
+                host.Call("btnGetCurrentStatus_Click", null, EventArgs.Empty);
                 Assert.Contains(language.QuerySensorTips, host.DialogTexts());
                 host.Call("SwitchButton_Click1", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
                 int used = http.BagsUsed, bags = host.Get<int>("BagPackingCount");
