@@ -278,7 +278,7 @@ namespace Automation
             }
             catch (Exception ex)
             {
-                // When a remote setting arrives through paramSeeting_MQTT, a failure here also
+                // When a remote setting arrives through paramSetting_MQTT, a failure here also
                 // opens a message box on the machine.
                 MessageBox.Show(ex.Message);
             }
@@ -414,7 +414,7 @@ namespace Automation
             // BeginInvoke. This handler returns before the settings are applied.
             this.BeginInvoke(new MethodInvoker(() =>
             {
-                paramSeeting_MQTT(entity.Command);
+                paramSetting_MQTT(entity.Command);
             }));
         }
 
@@ -422,7 +422,7 @@ namespace Automation
         /// 参数设置
         /// </summary>
         /// <param name="list"></param>
-        private void paramSeeting_MQTT(Dictionary<string, string> keyValues)
+        private void paramSetting_MQTT(Dictionary<string, string> keyValues)
         {
             try
             {

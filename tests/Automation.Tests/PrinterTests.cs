@@ -370,7 +370,7 @@ namespace Automation.Tests
             using (Machine m = new Machine())
             {
                 ConnectPrinter(m);
-                m.Host.Call("paramSeeting_MQTT", new Dictionary<string, string>
+                m.Host.Call("paramSetting_MQTT", new Dictionary<string, string>
                 {
                     ["TnstructionSet"] = "TSPL", ["PrintDensity"] = "12", ["PrintSpeed"] = "8", ["ErrorRetype"] = "off", ["ActionAfterStartup"] = "none",
                 });
