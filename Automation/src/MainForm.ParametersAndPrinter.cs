@@ -355,11 +355,11 @@ namespace Automation
                         // Key 4 returns the model name in a 20-byte buffer padded with NUL
                         // characters, which are stripped before the comparison.
                         printerHandle.GetKeyParam((byte)0, 4, ref model);
-                        printName = Encoding.ASCII.GetString(model).Replace("\0", "");
+                        printerModel = Encoding.ASCII.GetString(model).Replace("\0", "");
                         // An "iQ4" printer reports speed as a 2-byte value under key 202 instead
                         // of the "speed" text parameter. BitConverter reads it in the machine's
                         // byte order.
-                        if ("iQ4" == printName)
+                        if ("iQ4" == printerModel)
                         {
                             byte[] dpis = new byte[2];
                             printerHandle.GetKeyParam((byte)0, 202, ref dpis);
@@ -838,8 +838,8 @@ namespace Automation
                             printerHandle.GetKeyParam((byte)0, 4, ref model);
                             // Uses the same model check as GetParam, so the settings page and the
                             // upload report the printer speed the same way.
-                            printName = Encoding.ASCII.GetString(model).Replace("\0", "");
-                            if ("iQ4" == printName)
+                            printerModel = Encoding.ASCII.GetString(model).Replace("\0", "");
+                            if ("iQ4" == printerModel)
                             {
                                 byte[] dpis = new byte[2];
                                 printerHandle.GetKeyParam((byte)0, 202, ref dpis);
@@ -994,8 +994,8 @@ namespace Automation
                             {
                                 byte[] model = new byte[20];
                                 printerHandle.GetKeyParam((byte)0, 4, ref model);
-                                printName = Encoding.ASCII.GetString(model).Replace("\0", "");
-                                if ("iQ4" == printName)
+                                printerModel = Encoding.ASCII.GetString(model).Replace("\0", "");
+                                if ("iQ4" == printerModel)
                                 {
                                     byte[] dpis = new byte[2];
                                     printerHandle.GetKeyParam((byte)0, 202, ref dpis);

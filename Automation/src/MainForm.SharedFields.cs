@@ -11,7 +11,7 @@ namespace Automation
         /// Static, so every MainForm instance and outside class shares one value.
         /// </summary>
         public static string paramName = "";
-        static string printName = "";
+        static string printerModel = "";
 
     }
 }

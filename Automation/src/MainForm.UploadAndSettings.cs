@@ -132,11 +132,11 @@ namespace Automation
                     printerHandle.GetKeyParam(0x00, 0x04, ref types);
                     // The name fills at most 20 bytes, and trailing NULs are stripped before it is
                     // compared.
-                    printName = System.Text.Encoding.ASCII.GetString(types).Replace("\0", "");
+                    printerModel = System.Text.Encoding.ASCII.GetString(types).Replace("\0", "");
                     // Only the "iQ4" model reads speed from key parameter 202, as 2 bytes in host
                     // order (little-endian on x86/x64): { 0x05, 0x00 } gives 5. Other models read
                     // it from the "speed" parameter.
-                    if ("iQ4" == printName)
+                    if ("iQ4" == printerModel)
                     {
                         byte[] bs = new byte[2];
                         printerHandle.GetKeyParam(0x00, 202, ref bs);
