@@ -361,12 +361,11 @@ namespace Automation
                         // byte order.
                         if ("iQ4" == printerModel)
                         {
-                            byte[] dpis = new byte[2];
-                            printerHandle.GetKeyParam((byte)0, 202, ref dpis);
-                            Int16 speeds = BitConverter.ToInt16(dpis, 0);
+                            byte[] speedBytes = new byte[2];
+                            printerHandle.GetKeyParam((byte)0, 202, ref speedBytes);
                             // A value outside the control's Minimum and Maximum throws. The catch
                             // below shows that and every other failure.
-                            nudPrintSpeed.Value = speeds;
+                            nudPrintSpeed.Value = BitConverter.ToInt16(speedBytes, 0);
                         }
                         else
                         {
@@ -841,10 +840,9 @@ namespace Automation
                             printerModel = Encoding.ASCII.GetString(model).Replace("\0", "");
                             if ("iQ4" == printerModel)
                             {
-                                byte[] dpis = new byte[2];
-                                printerHandle.GetKeyParam((byte)0, 202, ref dpis);
-                                Int16 speeds = BitConverter.ToInt16(dpis, 0);
-                                addParamJobject("PrintSpeed", speeds, ref serialService);
+                                byte[] speedBytes = new byte[2];
+                                printerHandle.GetKeyParam((byte)0, 202, ref speedBytes);
+                                addParamJobject("PrintSpeed", BitConverter.ToInt16(speedBytes, 0), ref serialService);
                             }
                             else
                                 addParamJobject("PrintSpeed", int.Parse(GetPrinterParam("speed")), ref serialService);
@@ -997,9 +995,9 @@ namespace Automation
                                 printerModel = Encoding.ASCII.GetString(model).Replace("\0", "");
                                 if ("iQ4" == printerModel)
                                 {
-                                    byte[] dpis = new byte[2];
-                                    printerHandle.GetKeyParam((byte)0, 202, ref dpis);
-                                    speedtemp = BitConverter.ToInt16(dpis, 0).ToString();
+                                    byte[] speedBytes = new byte[2];
+                                    printerHandle.GetKeyParam((byte)0, 202, ref speedBytes);
+                                    speedtemp = BitConverter.ToInt16(speedBytes, 0).ToString();
                                 }
                                 else
                                     speedtemp = GetPrinterParam("speed");

@@ -128,19 +128,19 @@ namespace Automation
                     // printer upload.
                     addParamJobject("PrintDensity", int.Parse(GetPrinterParam("density")), ref ParamValue);
 
-                    byte[] types = new byte[20];
-                    printerHandle.GetKeyParam(0x00, 0x04, ref types);
+                    byte[] model = new byte[20];
+                    printerHandle.GetKeyParam(0x00, 0x04, ref model);
                     // The name fills at most 20 bytes, and trailing NULs are stripped before it is
                     // compared.
-                    printerModel = System.Text.Encoding.ASCII.GetString(types).Replace("\0", "");
+                    printerModel = System.Text.Encoding.ASCII.GetString(model).Replace("\0", "");
                     // Only the "iQ4" model reads speed from key parameter 202, as 2 bytes in host
                     // order (little-endian on x86/x64): { 0x05, 0x00 } gives 5. Other models read
                     // it from the "speed" parameter.
                     if ("iQ4" == printerModel)
                     {
-                        byte[] bs = new byte[2];
-                        printerHandle.GetKeyParam(0x00, 202, ref bs);
-                        addParamJobject("PrintSpeed", BitConverter.ToInt16(bs, 0), ref ParamValue);
+                        byte[] speedBytes = new byte[2];
+                        printerHandle.GetKeyParam(0x00, 202, ref speedBytes);
+                        addParamJobject("PrintSpeed", BitConverter.ToInt16(speedBytes, 0), ref ParamValue);
                     }
                     else
                         addParamJobject("PrintSpeed", int.Parse(GetPrinterParam("speed")), ref ParamValue);
