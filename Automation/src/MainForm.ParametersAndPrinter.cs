@@ -47,19 +47,19 @@ namespace Automation
                 {
                     case "nudBagLength":
                         // The cast drops any fractional part of the control value.
-                        int lenght = (int)num.Value;
+                        int length = (int)num.Value;
                         data[0] = 0x00;
-                        var bytes = ConvertUtil.Int_4byte(lenght);
+                        var bytes = ConvertUtil.Int_4byte(length);
                         Array.Copy(bytes, 0, data, 1, bytes.Length);
                         paramSetting(new byte[] { 0x00, 0x0C }, data, "袋子长度设置");
                         // Lengths of 450 and above force the fallback length to 20, and exactly
                         // 300 forces 70. Any other length keeps the current fallback value, so 500
                         // gives 20, 300 gives 70 and 350 leaves it unchanged.
-                        if (lenght >= 450)
+                        if (length >= 450)
                         {
                             nudFallbackLength.Value = 20;
                         }
-                        else if (lenght == 300)
+                        else if (length == 300)
                         {
                             nudFallbackLength.Value = 70;
                         }

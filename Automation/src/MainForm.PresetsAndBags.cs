@@ -525,12 +525,12 @@ namespace Automation
                 {
                     System.Threading.Thread.Sleep(3000);
                     string Reurl, Version, VersionUrl;
-                    bool FrocedUpdate;
-                    if (Administration.helper.PostRequest.RenewI(out Reurl, out VersionUrl, out Version, out FrocedUpdate))
+                    bool ForcedUpdate;
+                    if (Administration.helper.PostRequest.RenewI(out Reurl, out VersionUrl, out Version, out ForcedUpdate))
                     {
                         // CheckUpdate runs even when the update is not forced, because it is
                         // evaluated before the flag.
-                        if (Administration.helper.Update.CheckUpdate(Reurl) && FrocedUpdate)
+                        if (Administration.helper.Update.CheckUpdate(Reurl) && ForcedUpdate)
                         {
                             if (Administration.helper.HttpDown.HttpDownloadUpdate(VersionUrl))
                                 Application.Exit();

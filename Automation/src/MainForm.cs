@@ -14,7 +14,7 @@ namespace Automation
         /// <summary>
         /// 截取byte数组从指定位置开始后面的元素组成新的byte数组,含skip位
         /// </summary>
-        private void byteSkip(ref byte[] byteRource, int intSkip)
+        private void byteSkip(ref byte[] byteSource, int intSkip)
         {
             // This replaces the caller's array with the elements from intSkip onward. Example: 10
             // bytes with intSkip 3 give 7 bytes, starting at old element 3. An intSkip equal to
@@ -25,14 +25,14 @@ namespace Automation
                 // An intSkip above the length gives a negative size and throws. The exception is
                 // rethrown, and the caller's array is unchanged because it is assigned only after
                 // the copy.
-                bytRet = new byte[byteRource.Length - intSkip];
-                Array.Copy(byteRource, intSkip, bytRet, 0, byteRource.Length - intSkip);
+                bytRet = new byte[byteSource.Length - intSkip];
+                Array.Copy(byteSource, intSkip, bytRet, 0, byteSource.Length - intSkip);
             }
             catch (Exception)
             {
                 throw;
             }
-            byteRource = bytRet;
+            byteSource = bytRet;
         }
 
         /// <summary>
