@@ -369,9 +369,9 @@ namespace Automation
                         }
                         else
                         {
-                            var speed = GetPrinterParam("speed");
-                            if (!string.IsNullOrEmpty(speed))
-                                nudPrintSpeed.Value = int.Parse(speed);
+                            var speedText = GetPrinterParam("speed");
+                            if (!string.IsNullOrEmpty(speedText))
+                                nudPrintSpeed.Value = int.Parse(speedText);
                         }
                         break;
                         #endregion
