@@ -183,24 +183,24 @@ namespace Automation
         /// </summary>
         private void addParamJobject(string key, string val, ref JObject jObject)
         {
-            JObject strObject = new JObject();
-            strObject.Add("value", val);
-            strObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
-            jObject.Add(key, strObject);
+            JObject paramObject = new JObject();
+            paramObject.Add("value", val);
+            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            jObject.Add(key, paramObject);
         }
         private void addParamJobject(string key, bool val, ref JObject jObject)
         {
-            JObject strObject = new JObject();
-            strObject.Add("value", val);
-            strObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
-            jObject.Add(key, strObject);
+            JObject paramObject = new JObject();
+            paramObject.Add("value", val);
+            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            jObject.Add(key, paramObject);
         }
         private void addParamJobject(string key, int val, ref JObject jObject)
         {
-            JObject strObject = new JObject();
-            strObject.Add("value", val);
-            strObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
-            jObject.Add(key, strObject);
+            JObject paramObject = new JObject();
+            paramObject.Add("value", val);
+            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            jObject.Add(key, paramObject);
         }
         #endregion
 
