@@ -391,7 +391,7 @@ namespace Automation
                 if (Mydata.ResultCode == 200)
                 {
                     //成功
-                    Action ss = delegate ()
+                    Action updateControls = delegate ()
                     {
                         lbBagCount.Text = Mydata.data.num.ToString();
                         // Only a non-zero count reports consumed bags. Once it is accepted, the
@@ -430,7 +430,7 @@ namespace Automation
                     // Invoke blocks this thread until the UI thread has run the update. Without a
                     // window handle the update is skipped, but the method still returns true.
                     if (this.IsHandleCreated)
-                        this.Invoke(ss);
+                        this.Invoke(updateControls);
                     isTrue = true;
                 }
                 //过期
@@ -439,14 +439,14 @@ namespace Automation
                     // Code 220 switches to unlimited mode: status 0, counter and add button
                     // hidden, 999999 shown, Start enabled.
                     this.BalerBagStatus = 0;
-                    Action ss = delegate ()
+                    Action updateControls = delegate ()
                     {
                         btnAddBag.Visible = lbBagCount.Visible = this.label64.Visible = false;
                         lbBagCount.Text = "999999";
                         btnDeviceStart.Enabled = true;
                     };
                     if (this.IsHandleCreated)
-                        this.Invoke(ss);
+                        this.Invoke(updateControls);
                     isTrue = true;
                 }
             }
@@ -479,7 +479,7 @@ namespace Automation
                     // Stored before the UI update, so it is set even when no window handle exists.
                     this.BalerBagStatus = Mydata.data.status;
                     //成功
-                    Action ss = delegate ()
+                    Action updateControls = delegate ()
                     {
                         if (this.BalerBagStatus == 0)
                         {
@@ -497,7 +497,7 @@ namespace Automation
 
                     };
                     if (this.IsHandleCreated)
-                        this.Invoke(ss);
+                        this.Invoke(updateControls);
                 }
             }
             catch (Exception)
