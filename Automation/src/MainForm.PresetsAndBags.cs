@@ -375,7 +375,7 @@ namespace Automation
         /// </summary>
         private bool getBalerConsume(int count = 0, bool isShowTips = true)
         {
-            bool isTrue = false;
+            bool isSuccess = false;
             try
             {
                 PostHelper.DecBalerConsume t = new PostHelper.DecBalerConsume();
@@ -431,7 +431,7 @@ namespace Automation
                     // window handle the update is skipped, but the method still returns true.
                     if (this.IsHandleCreated)
                         this.Invoke(updateControls);
-                    isTrue = true;
+                    isSuccess = true;
                 }
                 //过期
                 else if (Mydata.ResultCode == 220)
@@ -447,14 +447,14 @@ namespace Automation
                     };
                     if (this.IsHandleCreated)
                         this.Invoke(updateControls);
-                    isTrue = true;
+                    isSuccess = true;
                 }
             }
             catch (Exception)
             {
 
             }
-            return isTrue;
+            return isSuccess;
         }
         /// <summary>
         /// Asks whether the allowance limit applies. Status 0 means unlimited mode; any other
