@@ -345,8 +345,7 @@ namespace Automation
                 }
 
                 //构建连接类，使用USB
-                string ConnentType = "USB";
-                TalriVio.PrinterObject printerObject = TalriVio.PrinterObject.CreatePrinterObject(ConnentType);
+                TalriVio.PrinterObject printerObject = TalriVio.PrinterObject.CreatePrinterObject("USB");
                 //设置通信方式
                 this.firmwarePrinterHandle.SetPrinter(printerObject);
                 //报错下载 状态监控
@@ -474,10 +473,9 @@ namespace Automation
         {
             if (!CurrentLanguage.Equals(tag))
             {
-                string tageq = tag;
                 // The choice is saved before the prompt, so it takes effect at the next start even
                 // if the user declines the restart.
-                Default.WriteDefaultLanguage(tageq);
+                Default.WriteDefaultLanguage(tag);
                 DialogResult result = MessageBox.Show(language.Restart, language.Prompt, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
