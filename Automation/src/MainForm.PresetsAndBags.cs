@@ -524,13 +524,13 @@ namespace Automation
                 try
                 {
                     System.Threading.Thread.Sleep(3000);
-                    string Reurl, Version, VersionUrl;
+                    string VersionNo, FileName, VersionUrl;
                     bool ForcedUpdate;
-                    if (Administration.helper.PostRequest.RenewI(out Reurl, out VersionUrl, out Version, out ForcedUpdate))
+                    if (Administration.helper.PostRequest.RenewI(out VersionNo, out VersionUrl, out FileName, out ForcedUpdate))
                     {
                         // CheckUpdate runs even when the update is not forced, because it is
                         // evaluated before the flag.
-                        if (Administration.helper.Update.CheckUpdate(Reurl) && ForcedUpdate)
+                        if (Administration.helper.Update.CheckUpdate(VersionNo) && ForcedUpdate)
                         {
                             if (Administration.helper.HttpDown.HttpDownloadUpdate(VersionUrl))
                                 Application.Exit();
