@@ -897,7 +897,7 @@ namespace Automation
                     {
                         // The connection is made through BeginInvoke after this click handler
                         // returns.
-                        Action addInvoke = () =>
+                        Action connectPrinter = () =>
                         {
                             try
                             {
@@ -939,7 +939,7 @@ namespace Automation
                             }
                         };
                         if (IsHandleCreated)
-                            BeginInvoke(addInvoke);
+                            BeginInvoke(connectPrinter);
                     }
                 }
             }
@@ -973,7 +973,7 @@ namespace Automation
                             {
                                 // This is a worker thread, so the UI changes go through
                                 // BeginInvoke.
-                                Action addInvoke = () =>
+                                Action markPrinterLost = () =>
                                 {
                                     printerHandle.printer.IsOpen = false;
                                     printerStatus = false;
@@ -982,7 +982,7 @@ namespace Automation
                                     lbPrinterIP.Text = language.PrinterAddress;
                                 };
                                 if (IsHandleCreated)
-                                    BeginInvoke(addInvoke);
+                                    BeginInvoke(markPrinterLost);
                                 continue;
                             }
                             string speedtemp = "";
