@@ -43,7 +43,7 @@ namespace Automation
 
             bool success = false;
             
-            string _lang = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lang", lang + ".xml");
+            string langFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lang", lang + ".xml");
 
             Lang = lang;
             menu.Clear();
@@ -55,7 +55,7 @@ namespace Automation
 
             try
             {
-                success = readLanguage(_lang);
+                success = readLanguage(langFile);
                 if (!success)
                     Lang = null; //未加载成功，下次重新加载
             }
@@ -87,10 +87,10 @@ namespace Automation
                 reader.ReadToFollowing("Resource");
                 Lang = reader.GetAttribute("language");
 
-                paraseXml(reader, "Menu", menu);
-                paraseXml(reader, "Toolbar", toolbar);
-                paraseXml(reader, "Form", formlang);
-                paraseXml(reader, "Dialog", dialog);
+                parseXml(reader, "Menu", menu);
+                parseXml(reader, "Toolbar", toolbar);
+                parseXml(reader, "Form", formlang);
+                parseXml(reader, "Dialog", dialog);
             }
             catch (Exception e)
             {
@@ -104,7 +104,7 @@ namespace Automation
 
             return true;
         }
-        private static void paraseXml(XmlReader reader, string item, Dictionary<string, string> obj)
+        private static void parseXml(XmlReader reader, string item, Dictionary<string, string> obj)
         {
             try
             {
@@ -142,7 +142,7 @@ namespace Automation
                 }
                 else if (cControl is ComboBox)
                 {
-                    SetComBoBoxItemsLanguage((ComboBox)cControl, formName);
+                    SetComboBoxItemsLanguage((ComboBox)cControl, formName);
                 }
                 else 
                 {
@@ -194,7 +194,7 @@ namespace Automation
         /// </summary>
         /// <param name="cbx">ComboBox</param>
         /// <param name="formName"></param>
-        public static void SetComBoBoxItemsLanguage(ComboBox cbx, string formName)
+        public static void SetComboBoxItemsLanguage(ComboBox cbx, string formName)
         {
             for (int i = 0; i < cbx.Items.Count ; i++)
             {
