@@ -151,11 +151,10 @@ namespace Automation
                     {
                         if (cControl.Name.Contains("tabControl"))
                         {
-                            string[] page = val.Split(',').ToArray();
+                            string[] page = val.Split(',');
                             for (int j = 0; j < page.Length; j++)
                             {
-                                TabControl tabCtrl = ((TabControl)cControl);
-                                tabCtrl.TabPages[j].Text = page[j];
+                                ((TabControl)cControl).TabPages[j].Text = page[j];
                             }
                         }
                         cControl.Text = val;
