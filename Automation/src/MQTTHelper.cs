@@ -95,15 +95,15 @@ namespace Automation
         /// <summary>  
         /// 发布主题  
         /// </summary>  
-        /// <param name="message"></param>  
+        /// <param name="topic"></param>  
         /// <returns></returns>  
-        public async Task<bool> PublishSync(string message, string contant = "")
+        public async Task<bool> PublishAsync(string topic, string content = "")
         {
             bool res = false;
-            SimpleLog_sdk.CommunicateLog("开始发布主题：" + message);
+            SimpleLog_sdk.CommunicateLog("开始发布主题：" + topic);
             try
             {
-                if (string.IsNullOrEmpty(message))
+                if (string.IsNullOrEmpty(topic))
                 {
                     SimpleLog_sdk.ExceptionLog("发布主题不能为空");
                     return res;
@@ -114,7 +114,7 @@ namespace Automation
                     await ConnectMqttServerAsync();
                 }
 
-                MqttApplicationMessage appMsg = new MqttApplicationMessage(message, Encoding.UTF8.GetBytes(contant), MqttQualityOfServiceLevel.AtMostOnce, false);
+                MqttApplicationMessage appMsg = new MqttApplicationMessage(topic, Encoding.UTF8.GetBytes(content), MqttQualityOfServiceLevel.AtMostOnce, false);
 
                 await mqttClient.PublishAsync(
                 new MqttApplicationMessage[]
@@ -123,7 +123,7 @@ namespace Automation
                     }
                 );
 
-                SimpleLog_sdk.CommunicateLog("发布主题：" + message);
+                SimpleLog_sdk.CommunicateLog("发布主题：" + topic);
 
                 res = true;
             }

@@ -26,7 +26,7 @@ namespace Automation.Tests
     public class MqttTests
     {
         [Fact]
-        public async Task HelperGetsItsCommandTopicAndPublishSyncPublishes()
+        public async Task HelperGetsItsCommandTopicAndPublishAsyncPublishes()
         {
             string dir = Path.Combine(Path.GetTempPath(), "mqtt-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -61,7 +61,7 @@ namespace Automation.Tests
                 Assert.True(received.Task.IsCompleted, "MQTTHelper did not hand on the command");
                 Assert.Equal(command, await received.Task);
 
-                Assert.True(await helper.PublishSync("Receive_Status_MQTT-TEST-01", "{\"status\":\"运行\"}"));
+                Assert.True(await helper.PublishAsync("Receive_Status_MQTT-TEST-01", "{\"status\":\"运行\"}"));
                 Assert.Same(published.Task, await Task.WhenAny(published.Task, Task.Delay(5000)));
                 MqttApplicationMessage message = await published.Task;
                 Assert.Equal("Receive_Status_MQTT-TEST-01", message.Topic);
