@@ -166,8 +166,7 @@ namespace Automation
                 JObject data = JObject.Parse(content);
                 cont.Add("items", data);
             }
-            string jsonGet = JsonConvert.SerializeObject(cont);
-            val = PostHelper.Post(url, jsonGet);
+            val = PostHelper.Post(url, JsonConvert.SerializeObject(cont));
             return val;
         }
 
@@ -192,8 +191,7 @@ namespace Automation
                 JObject data = JObject.Parse(content);
                 cont.Add("EquipmentInfo", data);
             }
-            string jsonGet = JsonConvert.SerializeObject(cont);
-            val = PostHelper.Post(url, jsonGet);
+            val = PostHelper.Post(url, JsonConvert.SerializeObject(cont));
             return val;
         }
 
@@ -212,8 +210,7 @@ namespace Automation
             cont.Add("gmtCreate", time);
             cont.Add("encryption", Encryption.AesEncrypt(deviceId + time, key, offSet));
             cont.Add("status", status);
-            string jsonGet = JsonConvert.SerializeObject(cont);
-            val = PostHelper.Post(urlUploadStatus, jsonGet);
+            val = PostHelper.Post(urlUploadStatus, JsonConvert.SerializeObject(cont));
             return val;
         }
 
@@ -314,8 +311,7 @@ namespace Automation
                 }
             }
             //去掉多余的‘&’
-            string _query = query.ToString().Substring(0, query.Length - 1);
-            return _query;
+            return query.ToString().Substring(0, query.Length - 1);
         }
 
         /// <summary>
