@@ -271,11 +271,11 @@ namespace Automation
             }
             //获取sign
             t.GetType().GetField("signature").SetValue(t, SHA(GetSignContent(bind)));
-            NameValueCollection nvcv = new NameValueCollection();
+            NameValueCollection values = new NameValueCollection();
             //赋值
             foreach (FieldInfo f in t.GetType().GetFields())
             {
-                nvcv.Add(f.Name, f.GetValue(t).ToString());
+                values.Add(f.Name, f.GetValue(t).ToString());
             }
             WebClient client = new WebClient();
             // These ServicePointManager settings are process-wide and affect every later
@@ -283,7 +283,7 @@ namespace Automation
             ServicePointManager.Expect100Continue = true;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             client.Headers.Add("language", Default._DefaultLanguage);
-            byte[] bytes = client.UploadValues(urlRegister, "POST", nvcv);
+            byte[] bytes = client.UploadValues(urlRegister, "POST", values);
             return Encoding.UTF8.GetString(bytes);
         }
 
