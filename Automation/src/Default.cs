@@ -13,7 +13,7 @@ namespace Automation
     public class Default
     {
         private static string LanguageDefine = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Default.dll");
-        private const string DefaultLanguage = "Default//DefaultLanguage";
+        private const string DefaultLanguageNode = "Default//DefaultLanguage";
         public static string _DefaultLanguage;
         public static string ReadDefaultLanguage()
         {
@@ -28,7 +28,7 @@ namespace Automation
             }
             else
             {
-                string dlg = XmlHelper<object>.Read(LanguageDefine, DefaultLanguage, "");
+                string dlg = XmlHelper<object>.Read(LanguageDefine, DefaultLanguageNode, "");
                 _DefaultLanguage = dlg.Length == 0? "en-US" : dlg;
 
                 return _DefaultLanguage;
@@ -38,7 +38,7 @@ namespace Automation
         //写默认语言节点
         public static void WriteDefaultLanguage(string lang)
         {
-            XmlHelper<object>.Update(LanguageDefine, DefaultLanguage, "", lang);
+            XmlHelper<object>.Update(LanguageDefine, DefaultLanguageNode, "", lang);
         }
 
         //写文件实体
