@@ -101,8 +101,7 @@ namespace Automation
                     {
                         //获取实体Properties集合
                         FieldInfo field = null;
-                        var fields = myType.GetFields();
-                        field = fields.FirstOrDefault(f => f.Name == keyValue.Key);
+                        field = myType.GetFields().FirstOrDefault(f => f.Name == keyValue.Key);
 
                         //设置实体属性Value
                         field?.SetValue(keyValue.Value, keyValue.Value);
