@@ -131,11 +131,11 @@ namespace Automation
             public string Success { get; set; }
             public int ResultCode { get; set; }
             public string Reason { get; set; }
-            public Data2 data { get; set; }
+            public StatusData data { get; set; }
 
         }
 
-        public class Data2
+        public class StatusData
         {
             public int status { get; set; }
         }
