@@ -185,21 +185,21 @@ namespace Automation
         {
             JObject paramObject = new JObject();
             paramObject.Add("value", val);
-            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            paramObject.Add("time", PostHelper.GetTimeStamp(DateTime.Now));
             jObject.Add(key, paramObject);
         }
         private void addParamJobject(string key, bool val, ref JObject jObject)
         {
             JObject paramObject = new JObject();
             paramObject.Add("value", val);
-            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            paramObject.Add("time", PostHelper.GetTimeStamp(DateTime.Now));
             jObject.Add(key, paramObject);
         }
         private void addParamJobject(string key, int val, ref JObject jObject)
         {
             JObject paramObject = new JObject();
             paramObject.Add("value", val);
-            paramObject.Add("time", PostHelper.GettimeStamp(DateTime.Now));
+            paramObject.Add("time", PostHelper.GetTimeStamp(DateTime.Now));
             jObject.Add(key, paramObject);
         }
         #endregion
@@ -554,7 +554,7 @@ namespace Automation
                     {
                         // The name match is exact and case-sensitive, and only covers names listed
                         // in cmbParamList, which never includes DEFAULT.
-                        if (item.ToString() == frm.fileName)
+                        if (item.ToString() == frm.paramName)
                         {
                             MessageBox.Show(language.SameNameError);
                             return;
@@ -562,7 +562,7 @@ namespace Automation
                     }
                     // The order matters: the preset is written under the new name, reloaded, and
                     // then the list is rebuilt so that the new name is selected.
-                    paramName = frm.fileName;
+                    paramName = frm.paramName;
                     saveParams();
                     InitParamHelper.GetInitValue(paramName);
                     InitParamList();

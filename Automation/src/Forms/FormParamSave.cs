@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace Automation
 {
     /// <summary>
-    /// 保存参数配置：输入配置名称，确定后名称在 fileName 中
+    /// 保存参数配置：输入配置名称，确定后名称在 paramName 中
     /// </summary>
     public class FormParamSave : Form
     {
@@ -14,7 +14,7 @@ namespace Automation
         /// <summary>
         /// 输入的配置名称（确定时设置）
         /// </summary>
-        public string fileName { get; private set; }
+        public string paramName { get; private set; }
 
         public FormParamSave()
         {
@@ -50,7 +50,7 @@ namespace Automation
                 MessageBox.Show(language.SameNameError, language.Tips);
                 return;
             }
-            fileName = name;
+            paramName = name;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
