@@ -383,7 +383,7 @@ namespace Automation
                 t.requestType = "Consume";
                 t.fun = "decBalerConsume";
                 t.appId = PostHelper.appID;
-                t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
+                t.timestamp = PostHelper.GetTimeStamp(DateTime.Now);
                 t.num = count.ToString();
                 t.sn = PostHelper.deviceId;
                 string r = PostHelper.PostConsume(t);
@@ -470,7 +470,7 @@ namespace Automation
                 t.requestType = "Consume";
                 t.fun = "checkBalerControl";
                 t.appId = PostHelper.appID;
-                t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
+                t.timestamp = PostHelper.GetTimeStamp(DateTime.Now);
                 t.sn = PostHelper.deviceId;
                 string r = PostHelper.PostConsume(t);
                 var Mydata = JsonConvert.DeserializeObject<PostHelper.checkBalerStatus>(r);

@@ -373,7 +373,7 @@ namespace Automation
         /// </summary>
         /// <param name="now"></param>
         /// <returns></returns>
-        public static string GettimeStamp(DateTime now)
+        public static string GetTimeStamp(DateTime now)
         {
             DateTime startTime = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
             long timeStamp = (long)(now - startTime).TotalMilliseconds;

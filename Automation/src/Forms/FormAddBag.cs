@@ -49,7 +49,7 @@ namespace Automation
                 t.requestType = "Consume";
                 t.fun = "AddBalerConsume";
                 t.appId = PostHelper.appID;
-                t.timestamp = PostHelper.GettimeStamp(DateTime.Now);
+                t.timestamp = PostHelper.GetTimeStamp(DateTime.Now);
                 t.enc = code;
                 t.sn = PostHelper.deviceId;
                 string r = PostHelper.PostConsume(t);
