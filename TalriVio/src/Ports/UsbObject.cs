@@ -232,7 +232,7 @@ public class UsbObject : PrinterObject
         int r = dalnerix_io_port_creator(ref usbport, Encoding.ASCII.GetBytes("USB"));
         // A failed create throws, so a constructed object always got a success code from the
         // creator call.
-        if (r != 0) throw new Exception(Code2Msg(r));
+        if (r != Constants.DALNERIX_SUCCESS) throw new Exception(Code2Msg(r));
 
         // PortType is set only after the port was created successfully.
         PortType = ZenteTo.EnumType.PrinterPort.USB;
@@ -267,7 +267,7 @@ public class UsbObject : PrinterObject
     public override void OpenPort()
     {
         int r = dalnerix_io_open(usbport);
-        if (r != 0) throw new Exception(Code2Msg(r));
+        if (r != Constants.DALNERIX_SUCCESS) throw new Exception(Code2Msg(r));
 
         byte[] intData = new byte[1];
         int returned = 0;
@@ -296,7 +296,7 @@ public class UsbObject : PrinterObject
         // A failed close throws before IsOpen is cleared, so the flag still reads true after a
         // close error.
         int r = dalnerix_io_close(usbport);
-        if (r != 0) throw new Exception(Code2Msg(r));
+        if (r != Constants.DALNERIX_SUCCESS) throw new Exception(Code2Msg(r));
         IsOpen = false;
     }
 
@@ -343,7 +343,7 @@ public class UsbObject : PrinterObject
         // is the number actually filled, from 0 up to data.Length.
         int r = dalnerix_io_readexist(usbport, data, 0, data.Length, ref readCount);
         // A failed read (any code but success) clears IsOpen; no read failure is thrown from here.
-        if (r != 0) IsOpen = false;
+        if (r != Constants.DALNERIX_SUCCESS) IsOpen = false;
         // The result is sized to readCount, so an empty read gives an empty array rather than
         // null. The copy length is capped at intLength so it never runs past the buffer.
         byte[] ans = new byte[readCount];
@@ -383,7 +383,7 @@ public class UsbObject : PrinterObject
         int r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writedCount);
         // On a failed write with the port marked open, the port is closed, opened again and the
         // same bytes are written once more. A second failure throws with the code from the retry.
-        if (r != 0)
+        if (r != Constants.DALNERIX_SUCCESS)
         {
             if (IsOpen)
             {
@@ -396,7 +396,7 @@ public class UsbObject : PrinterObject
                 // The retry uses the caller's original offset and length, so bytes the first
                 // attempt already sent are sent again.
                 r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writedCount);
-                if (r != 0)
+                if (r != Constants.DALNERIX_SUCCESS)
                 {
                     throw new Exception(Code2Msg(r));
                 }
