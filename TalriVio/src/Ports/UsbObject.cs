@@ -269,19 +269,19 @@ public class UsbObject : PrinterObject
         int r = dalnerix_io_open(usbport);
         if (r != Constants.DALNERIX_SUCCESS) throw new Exception(Code2Msg(r));
 
-        byte[] intData = new byte[1];
+        byte[] byteResult = new byte[1];
         int returned = 0;
-        intData[0] = 0;
-        // Asks whether the USB device behaves as a USB-LPT port, with a one-byte output. intData
+        byteResult[0] = 0;
+        // Asks whether the USB device behaves as a USB-LPT port, with a one-byte output. byteResult
         // is reset to 0 first so that a call which writes nothing reads as "no".
-        r = dalnerix_io_control(usbport, Constants.IO_CONTROL_USB_ISUSBLPT, "", null, 0, intData, 1, ref returned);
+        r = dalnerix_io_control(usbport, Constants.IO_CONTROL_USB_ISUSBLPT, "", null, 0, byteResult, 1, ref returned);
         // The result codes of both control calls are not checked, so a failure here never stops
         // the port from being marked open.
-        if (intData[0] != 0)
+        if (byteResult[0] != 0)
         {
             // The second query runs only when the first one reported a non-zero byte, and it
             // reuses the same one-byte buffer.
-            r = dalnerix_io_control(usbport, Constants.IO_CONTROL_USB_USBLPTGETREADSUPPORT, "", null, 0, intData, 1, ref returned);
+            r = dalnerix_io_control(usbport, Constants.IO_CONTROL_USB_USBLPTGETREADSUPPORT, "", null, 0, byteResult, 1, ref returned);
         }
         // IsOpen is set only after dalnerix_io_open succeeded; a failed open throws above and
         // leaves the flag as it was.
