@@ -377,10 +377,10 @@ public class UsbObject : PrinterObject
 
     public override void WriteData(byte[] byteData, int intOffset, int intLength)
     {
-        int writedCount = 0;
-        // writedCount is not checked against intLength, so a partial write with a zero result
+        int writtenCount = 0;
+        // writtenCount is not checked against intLength, so a partial write with a zero result
         // counts as success.
-        int r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writedCount);
+        int r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writtenCount);
         // On a failed write with the port marked open, the port is closed, opened again and the
         // same bytes are written once more. A second failure throws with the code from the retry.
         if (r != Constants.DALNERIX_SUCCESS)
@@ -395,7 +395,7 @@ public class UsbObject : PrinterObject
                 OpenPort();
                 // The retry uses the caller's original offset and length, so bytes the first
                 // attempt already sent are sent again.
-                r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writedCount);
+                r = dalnerix_io_write(usbport, byteData, intOffset, intLength, ref writtenCount);
                 if (r != Constants.DALNERIX_SUCCESS)
                 {
                     throw new Exception(Code2Msg(r));
