@@ -178,21 +178,21 @@ namespace TalriVio.Ports
 
             while (offset < intOffset + intLength)
             {
-                bool isReady = true;
+                bool isNotReady = true;
 
                 // Polls CTS for up to 1000 times 5 ms, about five seconds, before each slice.
                 for (int i = 0; i < 1000; ++i)
                 {
                     if (spt.CtsHolding == true)
                     {
-                        isReady = false;
+                        isNotReady = false;
                         break;
                     }
                     System.Threading.Thread.Sleep(5);
                 }
 
                 // If CTS never showed, the rest of the data is not sent: the caller is told.
-                if (isReady)
+                if (isNotReady)
                     throw new TimeoutException();
 
                 int writeSize = 0;
