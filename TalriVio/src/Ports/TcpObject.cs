@@ -196,7 +196,7 @@ namespace TalriVio.Ports
         /// </summary>
         public override void WritePrintData(string strData)
         {
-            TcpClient tcpClient = null;
+            TcpClient printClient = null;
 
             try
             {
@@ -207,28 +207,28 @@ namespace TalriVio.Ports
 
 					
                 ///Create tcpclient and connect to printer
-				tcpClient = new TcpClient(ipepServer.Address.ToString(), ipepServer.Port);
-                tcpClient.ReceiveTimeout = 1000;
-                tcpClient.SendTimeout = 1000;
+				printClient = new TcpClient(ipepServer.Address.ToString(), ipepServer.Port);
+                printClient.ReceiveTimeout = 1000;
+                printClient.SendTimeout = 1000;
 
 				try
 				{
 					///get NetworkStream and write data
-					NetworkStream ns = tcpClient.GetStream();
+					NetworkStream ns = printClient.GetStream();
 					ns.Write(bytedata, 0, bytedata.Length);
 				}
 				catch (System.Exception)
 				{
 					// One fresh connection is tried if the first write fails; a failure on that
 					// second try goes to the caller.
-					if (tcpClient != null)
-						tcpClient.Close();
+					if (printClient != null)
+						printClient.Close();
 
-					tcpClient = new TcpClient(ipepServer.Address.ToString(), ipepServer.Port);
-					tcpClient.ReceiveTimeout = 1000;
-					tcpClient.SendTimeout = 1000;
+					printClient = new TcpClient(ipepServer.Address.ToString(), ipepServer.Port);
+					printClient.ReceiveTimeout = 1000;
+					printClient.SendTimeout = 1000;
 
-					NetworkStream ns = tcpClient.GetStream();
+					NetworkStream ns = printClient.GetStream();
 					ns.Write(bytedata, 0, bytedata.Length);
 				}
 
@@ -239,8 +239,8 @@ namespace TalriVio.Ports
             }
             finally
             {
-                if (tcpClient != null)
-                    tcpClient.Close();                
+                if (printClient != null)
+                    printClient.Close();                
             }
         }
 
