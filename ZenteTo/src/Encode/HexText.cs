@@ -23,8 +23,7 @@ namespace ZenteTo.Encode
             // case this method returns an empty string.
             intResultCode = 0;
             StringBuilder builder = new StringBuilder();
-            char[] chars = strSource.ToCharArray();
-            foreach (char c in chars)
+            foreach (char c in strSource.ToCharArray())
             {
                 // All whitespace is removed before pairing, so "0A 1b" and "0A1b" both give the
                 // bytes 0x0A, 0x1B.
@@ -49,9 +48,7 @@ namespace ZenteTo.Encode
 
             // Bytes that the chosen encoding cannot map are decoded by that encoding's own
             // fallback rules.
-            string strResult = encoding.GetString(mBytes);
-
-            return strResult;
+            return encoding.GetString(mBytes);
         }
 
         /// <summary>
@@ -64,9 +61,7 @@ namespace ZenteTo.Encode
         {
             // The output uses the same spaced format as Array2Hex, so Hex2Text with the same
             // encoding reads it back.
-            byte[] value = encoding.GetBytes(strSource);
-
-            return Array2Hex(value);
+            return Array2Hex(encoding.GetBytes(strSource));
         }
 
         /// <summary>
@@ -81,8 +76,7 @@ namespace ZenteTo.Encode
             // code -1, and empty input gives an empty array with code 0.
             intResultCode = 0;
             StringBuilder builder = new StringBuilder();
-            char[] chars = strSource.ToCharArray();
-            foreach (char c in chars)
+            foreach (char c in strSource.ToCharArray())
             {
                 if (!char.IsWhiteSpace(c))
                 {
