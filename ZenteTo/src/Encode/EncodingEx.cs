@@ -20,8 +20,7 @@ namespace ZenteTo.Encode
             List<Encoding> lstEncoding = new List<Encoding>();
 
             //Get default support code pages
-            EncodingInfo[] eui = Encoding.GetEncodings();
-            foreach(EncodingInfo ei in eui)
+            foreach(EncodingInfo ei in Encoding.GetEncodings())
             {
                 // Each entry from the system list becomes an Encoding instance, in the order the
                 // runtime reports them.
