@@ -15,12 +15,11 @@ namespace ZenteTo.ParamConfig
             {
                 if (ConfigType[i, 0] == strKey)
                 {
-                    var comboBox = new ComboBoxItem()
+                    types.Add(new ComboBoxItem()
                     {
                         Value = ConfigType[i, 1],
                         Text = ConfigType[i, 2],
-                    };
-                    types.Add(comboBox);
+                    });
                 }
             }
 
