@@ -279,11 +279,6 @@ namespace Automation
         #endregion
 
         #region 开关
-        private void SwitchButton_Click1(object sender, EventArgs e)
-        {
-            SwitchButton_Click(sender, e);
-        }
-
         /// <summary>
         /// 滑动开关：切换状态并发给打包机（00 0B [序号, 0|1]），成功后显示新状态。
         /// 展会模式只在本机，开时样票扫码框可用。

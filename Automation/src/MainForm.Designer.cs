@@ -746,7 +746,7 @@ namespace Automation
             this.btnBagPushingSwitch.Size = new System.Drawing.Size(60, 30);
             this.btnBagPushingSwitch.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnBagPushingSwitch.Tag = "false";
-            this.btnBagPushingSwitch.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnBagPushingSwitch.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // label16
             // 
@@ -762,7 +762,7 @@ namespace Automation
             this.btnTightBag1.Size = new System.Drawing.Size(60, 30);
             this.btnTightBag1.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnTightBag1.Tag = "false";
-            this.btnTightBag1.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnTightBag1.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // label17
             // 
@@ -778,7 +778,7 @@ namespace Automation
             this.btnSheetPrinting.Size = new System.Drawing.Size(60, 30);
             this.btnSheetPrinting.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnSheetPrinting.Tag = "false";
-            this.btnSheetPrinting.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnSheetPrinting.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // label18
             // 
@@ -794,7 +794,7 @@ namespace Automation
             this.btnExpoMode.Size = new System.Drawing.Size(60, 30);
             this.btnExpoMode.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnExpoMode.Tag = "false";
-            this.btnExpoMode.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnExpoMode.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // btnFactoryReset
             // 
@@ -1080,7 +1080,7 @@ namespace Automation
             this.btnFanContinuous.Size = new System.Drawing.Size(60, 30);
             this.btnFanContinuous.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnFanContinuous.Tag = "false";
-            this.btnFanContinuous.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnFanContinuous.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // label35
             // 
@@ -1096,7 +1096,7 @@ namespace Automation
             this.btnHeatingSwitch.Size = new System.Drawing.Size(60, 30);
             this.btnHeatingSwitch.BackgroundImage = global::Automation.Properties.Resources.SlideSwitch_n;
             this.btnHeatingSwitch.Tag = "false";
-            this.btnHeatingSwitch.Click += new System.EventHandler(this.SwitchButton_Click1);
+            this.btnHeatingSwitch.Click += new System.EventHandler(this.SwitchButton_Click);
             // 
             // btnFactoryReset1
             // 

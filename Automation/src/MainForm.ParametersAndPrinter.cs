@@ -713,7 +713,7 @@ namespace Automation
                     }
                     else if (!string.IsNullOrEmpty(button.Name))
                     {
-                        SwitchButton_Click1(button, null);
+                        SwitchButton_Click(button, null);
                     }
                 }
                 #region "获取最新数据"

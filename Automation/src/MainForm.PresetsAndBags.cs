@@ -337,7 +337,7 @@ namespace Automation
                 else if (!string.IsNullOrEmpty(cbxTemp.Name))
                     this.ComboBox_SelectedIndexChanged(cbxTemp, null);
                 else if (!string.IsNullOrEmpty(btnTemp.Name))
-                    this.SwitchButton_Click1(btnTemp, null);
+                    this.SwitchButton_Click(btnTemp, null);
             }
             catch (Exception) { }
         }

@@ -111,10 +111,10 @@ namespace Automation.Tests
                 Assert.Equal(12, ctl.PrinterSpeed);
                 Assert.True(host.WaitFor(() => ctl.BagCount >= 2 && Text(host, "lbProduceCount") == ctl.BagCount.ToString()));
 
-                host.Call("SwitchButton_Click1", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
+                host.Call("SwitchButton_Click", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
                 Click(host, "btnDeviceStop");
                 Assert.True(host.WaitFor(() => Text(host, "btnDeviceStop") == language.PreparingToStop && ctl.State == 2));
-                host.Call("SwitchButton_Click1", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
+                host.Call("SwitchButton_Click", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
                 Assert.True(host.WaitFor(() => Text(host, "btnDeviceStop") == language.DeviceStop && Text(host, "btnDeviceStart") == language.DeviceRun));
                 Assert.Equal(0, ctl.State);
 
@@ -219,7 +219,7 @@ namespace Automation.Tests
                 {
                     Button button = host.Get<Button>(name);
                     bool on = !bool.Parse(Tag(host, button));
-                    host.Call("SwitchButton_Click1", button, EventArgs.Empty);
+                    host.Call("SwitchButton_Click", button, EventArgs.Empty);
                     Assert.Equal(on ? 1 : 0, ctl.Switch(index));
                     Assert.True(host.WaitFor(() => Tag(host, button) == (on ? "true" : "false")), name);
                 }
@@ -356,7 +356,7 @@ namespace Automation.Tests
                 Assert.True(host.WaitFor(() => host.Get<int>("BagPackingCount") >= 2));
                 host.Call("btnGetCurrentStatus_Click", null, EventArgs.Empty);
                 Assert.Contains(language.QuerySensorTips, host.DialogTexts());
-                host.Call("SwitchButton_Click1", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
+                host.Call("SwitchButton_Click", host.Get<Button>("btnPauseDevice"), EventArgs.Empty);
                 int used = http.BagsUsed, bags = host.Get<int>("BagPackingCount");
 
                 // a language restart that the exit question declines keeps this program and starts no other
@@ -461,7 +461,7 @@ namespace Automation.Tests
                     () => Click(host, "btnReset"),
                     () => Click(host, "btnDeviceStart"),
                     () => host.Call("numericUpDown_Validated", host.Get<NumericUpDown>("nudBagLength"), EventArgs.Empty),
-                    () => host.Call("SwitchButton_Click1", host.Get<Button>("btnTightBag1"), EventArgs.Empty),
+                    () => host.Call("SwitchButton_Click", host.Get<Button>("btnTightBag1"), EventArgs.Empty),
                     () => host.Invoke(() => host.Get<TabControl>("SwitchTabs").SelectedIndex = 2),
                 };
                 for (int i = 0; i < commands.Length; i++)
