@@ -842,7 +842,7 @@ namespace Automation
         {
             try
             {
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
 
@@ -877,9 +877,9 @@ namespace Automation
 
                 ClearBuffer();
                 //查询包长度
-                if (!GetValueParam("pack_length", out intPakcetSize))
+                if (!GetValueParam("pack_length", out intPacketSize))
                 {
-                    intPakcetSize = 1024;
+                    intPacketSize = 1024;
                 }
 
                 byte[] verifyByte = null;
@@ -893,7 +893,7 @@ namespace Automation
                 boolWriteResult = false;
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                 {
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
                     if (intPackage == 0)
                     {
                         DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -915,9 +915,9 @@ namespace Automation
                             return;
                         }
 
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
-                            intReadSize = (int)intPakcetSize;
+                            intReadSize = (int)intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -950,7 +950,7 @@ namespace Automation
                         if (intReadSize > 0)
                             fs.Read(writeByte, firstByte.Length, intReadSize);
 
-                        byte[] offset = BitConverter.GetBytes(i * intPakcetSize);
+                        byte[] offset = BitConverter.GetBytes(i * intPacketSize);
                         Array.Copy(offset, 0, writeByte, 17, offset.Length);
 
                         byte[] length = BitConverter.GetBytes(intReadSize);
@@ -1078,7 +1078,7 @@ namespace Automation
         {
             try
             {
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
 
@@ -1137,7 +1137,7 @@ namespace Automation
                 boolWriteResult = false;
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                 {
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
                     if (intPackage == 0)
                     {
                         DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -1232,9 +1232,9 @@ namespace Automation
                         }
 
 
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
-                            intReadSize = (int)intPakcetSize;
+                            intReadSize = (int)intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -1393,7 +1393,7 @@ namespace Automation
             try
             {
                 long totalSize = 0;
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
                 bool boolIsPortOpened = printer.IsOpen;
@@ -1438,8 +1438,8 @@ namespace Automation
                     try
                     {
                         totalSize = fs.Length;
-                        int package = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
-                        if (fs.Length % intPakcetSize == 0)
+                        int package = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
+                        if (fs.Length % intPacketSize == 0)
                             package++;
                         if (totalSize == 0)
                         {
@@ -1550,7 +1550,7 @@ namespace Automation
                                             DownloadAction(DownloadStatus.Download_Stop, null);
                                             return;
                                         }
-                                        intPackagePosition = (intFilePosition + intPakcetSize) > (intImageIndex + PackagePosition) ? (int)(intImageIndex + PackagePosition - intFilePosition) : (int)intPakcetSize;
+                                        intPackagePosition = (intFilePosition + intPacketSize) > (intImageIndex + PackagePosition) ? (int)(intImageIndex + PackagePosition - intFilePosition) : (int)intPacketSize;
 
                                         byte[] intWriteBytes = new byte[intPackagePosition];
                                         fs.Read(intWriteBytes, 0, intPackagePosition);
@@ -1660,13 +1660,13 @@ namespace Automation
             try
             {
                 //每次发送的数据长度
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 //已经下载的字库大小
                 long intPrintedSize = 0;
                 //参数件有更改，第一个参数赋值，包大小
                 if (objExtendParam.Length >= 1)
                 {
-                    intPakcetSize = (uint)objExtendParam[0];
+                    intPacketSize = (uint)objExtendParam[0];
                 }
 
                 //写入结果
@@ -1738,7 +1738,7 @@ namespace Automation
                 byte packageSize = 10;
 
                 //升级文件字节
-                byte[] writeByte = new byte[packageSize + intPakcetSize + 2];
+                byte[] writeByte = new byte[packageSize + intPacketSize + 2];
                 writeByte[0] = 0xDD;
                 writeByte[1] = 0xCC;
                 writeByte[2] = 0xBB;
@@ -1749,8 +1749,8 @@ namespace Automation
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                 {
                     //计算升级该文件需要分割的包数
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
-                    if (intPackage > 0 && fs.Length % intPakcetSize == 0)
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
+                    if (intPackage > 0 && fs.Length % intPacketSize == 0)
                     {
                         intPackage += 1;
                     }
@@ -1776,10 +1776,10 @@ namespace Automation
                             return;
                         }
                         //待发送数据大于包大小
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
                             //本次读取大小等于包大小
-                            intReadSize = (int)intPakcetSize;
+                            intReadSize = (int)intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -1800,9 +1800,9 @@ namespace Automation
 
                         buff = BitConverter.GetBytes((short)intReadSize);
                         Array.Copy(buff, 0, writeByte, 8, buff.Length);
-                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + (int)intPakcetSize);
+                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + (int)intPacketSize);
                         buff = BitConverter.GetBytes((short)sum);
-                        Array.Copy(buff, 0, writeByte, packageSize + intPakcetSize, buff.Length);
+                        Array.Copy(buff, 0, writeByte, packageSize + intPacketSize, buff.Length);
                         
                         //尝试三次写入数据
                         for (times = 0; ; times++)
@@ -1912,13 +1912,13 @@ namespace Automation
             try
             {
                 //每次发送的数据长度
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 //已经下载的字库大小
                 long intPrintedSize = 0;
                 //参数件有更改，第一个参数赋值，包大小
                 if (objExtendParam.Length >= 1)
                 {
-                    intPakcetSize = (uint)objExtendParam[0];
+                    intPacketSize = (uint)objExtendParam[0];
                 }
 
                 //写入结果
@@ -1984,7 +1984,7 @@ namespace Automation
                 byte packageSize = 10;
 
                 //升级文件字节
-                byte[] writeByte = new byte[packageSize + intPakcetSize + 2];
+                byte[] writeByte = new byte[packageSize + intPacketSize + 2];
                 writeByte[0] = 0xDD;
                 writeByte[1] = 0xCC;
                 writeByte[2] = 0xBB;
@@ -1995,8 +1995,8 @@ namespace Automation
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                 {
                     //计算升级该文件需要分割的包数
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
-                    if (intPackage > 0 && fs.Length % intPakcetSize == 0)
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
+                    if (intPackage > 0 && fs.Length % intPacketSize == 0)
                     {
                         intPackage += 1;
                     }
@@ -2022,10 +2022,10 @@ namespace Automation
                             return;
                         }
                         //待发送数据大于包大小
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
                             //本次读取大小等于包大小
-                            intReadSize = (int)intPakcetSize;
+                            intReadSize = (int)intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -2046,9 +2046,9 @@ namespace Automation
 
                         buff = BitConverter.GetBytes((short)intReadSize);
                         Array.Copy(buff, 0, writeByte, 8, buff.Length);
-                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + (int)intPakcetSize);
+                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + (int)intPacketSize);
                         buff = BitConverter.GetBytes((short)sum);
-                        Array.Copy(buff, 0, writeByte, packageSize + intPakcetSize, buff.Length);
+                        Array.Copy(buff, 0, writeByte, packageSize + intPacketSize, buff.Length);
                         
                         //尝试三次写入数据
                         for (times = 0; ; times++)
@@ -2189,7 +2189,7 @@ namespace Automation
             try
             {
                 //每次发送的数据长度
-                uint intPakcetSize = 1024;
+                uint intPacketSize = 1024;
                 //已经下载的字库大小
                 long intPrintedSize = 0;
 
@@ -2201,9 +2201,9 @@ namespace Automation
                 }
                 ClearBuffer();
                 //查询包长度
-                if (!GetValueParam("pack_length", out intPakcetSize))
+                if (!GetValueParam("pack_length", out intPacketSize))
                 {
-                    intPakcetSize = 1024;
+                    intPacketSize = 1024;
                 }
 
                 byte[] verifyByte = null;
@@ -2217,7 +2217,7 @@ namespace Automation
                 bool boolWriteResult = false;
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                 {
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
                     if (intPackage == 0)
                     {
                         DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -2239,9 +2239,9 @@ namespace Automation
                             return;
                         }
 
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
-                            intReadSize = (int)intPakcetSize;
+                            intReadSize = (int)intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -2255,7 +2255,7 @@ namespace Automation
                         if (intReadSize > 0)
                             fs.Read(writeByte, headLength, intReadSize);
 
-                        byte[] offset = BitConverter.GetBytes(i * intPakcetSize);
+                        byte[] offset = BitConverter.GetBytes(i * intPacketSize);
                         Array.Copy(offset, 0, writeByte, 27, offset.Length);
 
                         byte[] length = BitConverter.GetBytes(intReadSize);
@@ -2382,7 +2382,7 @@ namespace Automation
         {
             try
             {
-                int intPakcetSize = 1024;
+                int intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
                 //是否已打开串口 
@@ -2468,7 +2468,7 @@ namespace Automation
                 byte[] writeByte = null;
 
                 firstByte = new byte[12];
-                writeByte = new byte[packageSize + intPakcetSize + 2];
+                writeByte = new byte[packageSize + intPacketSize + 2];
                 writeByte[0] = 0xDD;
                 writeByte[1] = 0xCC;
                 writeByte[2] = 0xBB;
@@ -2482,7 +2482,7 @@ namespace Automation
                         DownloadAction(DownloadStatus.DownloadFaild_CapacitySmall, null);
                         return;
                     }
-                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPakcetSize)));
+                    int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(intPacketSize)));
                     if (intPackage == 0)
                     {
                         DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -2505,9 +2505,9 @@ namespace Automation
                             return;
                         }
 
-                        if (intRemainder > intPakcetSize)
+                        if (intRemainder > intPacketSize)
                         {
-                            intReadSize = intPakcetSize;
+                            intReadSize = intPacketSize;
                             intRemainder -= intReadSize;
                         }
                         else
@@ -2521,9 +2521,9 @@ namespace Automation
 
                         buff = BitConverter.GetBytes((short)intReadSize);
                         Array.Copy(buff, 0, writeByte, 8, buff.Length);
-                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + intPakcetSize);
+                        int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + intPacketSize);
                         buff = BitConverter.GetBytes((short)sum);
-                        Array.Copy(buff, 0, writeByte, packageSize + intPakcetSize, buff.Length);
+                        Array.Copy(buff, 0, writeByte, packageSize + intPacketSize, buff.Length);
                         
                         //尝试三次写入数据
                         for (times = 0; ; times++)
@@ -2635,7 +2635,7 @@ namespace Automation
         {
             try
             {
-                int intPakcetSize = 1024;
+                int intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
                 //是否已打开串口 
@@ -2750,7 +2750,7 @@ namespace Automation
                 byte[] writeByte = null;
 
                 firstByte = new byte[12];
-                writeByte = new byte[packageSize + intPakcetSize + 2];
+                writeByte = new byte[packageSize + intPacketSize + 2];
                 writeByte[0] = 0xDD;
                 writeByte[1] = 0xCC;
                 writeByte[2] = 0xBB;
@@ -2828,7 +2828,7 @@ namespace Automation
                     DownloadAction(DownloadStatus.DownloadFaild_CapacitySmall, null);
                     return;
                 }
-                int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(intConvertFileBytesLenght) / Convert.ToDouble(intPakcetSize)));
+                int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(intConvertFileBytesLenght) / Convert.ToDouble(intPacketSize)));
                 if (intPackage == 0)
                 {
                     DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -2851,9 +2851,9 @@ namespace Automation
                         return;
                     }
 
-                    if (intRemainder > intPakcetSize)
+                    if (intRemainder > intPacketSize)
                     {
-                        intReadSize = intPakcetSize;
+                        intReadSize = intPacketSize;
                         intRemainder -= intReadSize;
                     }
                     else
@@ -2870,9 +2870,9 @@ namespace Automation
 
                     buff = BitConverter.GetBytes((short)intReadSize);
                     Array.Copy(buff, 0, writeByte, 8, buff.Length);
-                    int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + intPakcetSize);
+                    int sum = CheckCrc.GetCheckSum(writeByte, 0, packageSize + intPacketSize);
                     buff = BitConverter.GetBytes((short)sum);
-                    Array.Copy(buff, 0, writeByte, packageSize + intPakcetSize, buff.Length);
+                    Array.Copy(buff, 0, writeByte, packageSize + intPacketSize, buff.Length);
                     
                     //尝试三次写入数据
                     for (times = 0; ; times++)
@@ -2990,7 +2990,7 @@ namespace Automation
         {
             try
             {
-                int intPakcetSize = 2048;
+                int intPacketSize = 2048;
                 long intPrintedSize = 0;
                 int intTotalPackage = 0;
                 long intTotalDataSize = 0;
@@ -3009,7 +3009,7 @@ namespace Automation
                 using (Bitmap image = new Bitmap(strFilePath))
                 {
                     intDataLength = ((image.Width + 7) / 8) * ((image.Height + 7) / 8) * 8;
-                    intTotalPackage += (intDataLength + (intPakcetSize - 1)) / intPakcetSize;
+                    intTotalPackage += (intDataLength + (intPacketSize - 1)) / intPacketSize;
                     intTotalDataSize += intDataLength;
                     intMaxDataLength = Math.Max(intMaxDataLength, intDataLength);
                     necessarysize += intDataLength;
@@ -3184,8 +3184,8 @@ namespace Automation
                         bmp.UnlockBits(data);
                     }
                     int intResidue = intLength;
-                    int packNums = (int)Math.Ceiling((double)intResidue / (double)intPakcetSize);
-                    int write = intPakcetSize;
+                    int packNums = (int)Math.Ceiling((double)intResidue / (double)intPacketSize);
+                    int write = intPacketSize;
                     int writeIndex = 0;
                     object[] param_File = new object[2];
                     param_File[0] = string.Format("{0}KB/{1}KB", 0, Math.Ceiling((byteSend.Length / 1024.0)));
@@ -3198,9 +3198,9 @@ namespace Automation
                             DownloadAction(DownloadStatus.Download_Stop, null);
                             return;
                         }
-                        if (intResidue > intPakcetSize)
+                        if (intResidue > intPacketSize)
                         {
-                            write = intPakcetSize;
+                            write = intPacketSize;
                             intResidue -= write;
                         }
                         else
@@ -3242,7 +3242,7 @@ namespace Automation
         {
             try
             {
-                int intPakcetSize = 1024;
+                int intPacketSize = 1024;
                 long intPrintedSize = 0;
                 int intTotalPackage = 0;
                 long intTotalDataSize = 0;
@@ -3261,7 +3261,7 @@ namespace Automation
                 using (Bitmap image = new Bitmap(strFilePath))
                 {
                     intDataLength = ((image.Width + 7) / 8) * ((image.Height + 7) / 8) * 8;
-                    intTotalPackage += (intDataLength + (intPakcetSize - 1)) / intPakcetSize;
+                    intTotalPackage += (intDataLength + (intPacketSize - 1)) / intPacketSize;
                     intTotalDataSize += intDataLength;
                     intMaxDataLength = Math.Max(intMaxDataLength, intDataLength);
                     
@@ -3407,8 +3407,8 @@ namespace Automation
 
                     int intRmaining = allByte.Length;
 
-                    int packNums = (int)Math.Ceiling((double)intRmaining / (double)intPakcetSize);
-                    int write = intPakcetSize;
+                    int packNums = (int)Math.Ceiling((double)intRmaining / (double)intPacketSize);
+                    int write = intPacketSize;
                     int intWriteIndex = 0;
                     object[] param_File = new object[2];
                     param_File[0] = string.Format("{0}KB/{1}KB", 0, Math.Ceiling((allByte.Length / 1024.0)));
@@ -3424,9 +3424,9 @@ namespace Automation
                             DownloadAction(DownloadStatus.Download_Stop, null);
                             return;
                         }
-                        if (intRmaining > intPakcetSize)
+                        if (intRmaining > intPacketSize)
                         {
-                            write = intPakcetSize;
+                            write = intPacketSize;
                             intRmaining -= write;
                         }
                         else
