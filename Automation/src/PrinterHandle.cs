@@ -1702,8 +1702,8 @@ namespace Automation
                         if (string.IsNullOrEmpty(strPrepareCommond))
                         {
                             //发送准备命令
-                            byte[] preparedCommond = new byte[] { 0x12, (byte)'F' };
-                            printer.WriteData(preparedCommond);
+                            byte[] preparedCommand = new byte[] { 0x12, (byte)'F' };
+                            printer.WriteData(preparedCommand);
                         }
                         else
                         {
@@ -1952,8 +1952,8 @@ namespace Automation
                     try
                     {
                         //发送准备命令
-                        byte[] preparedCommond = new byte[] { (byte)'Z', (byte)'Z', (byte)'Z', (byte)'F', (byte)'O', (byte)'N', (byte)'T', (byte)'D', (byte)'L', (byte)' ' };
-                        printer.WriteData(preparedCommond);
+                        byte[] preparedCommand = new byte[] { (byte)'Z', (byte)'Z', (byte)'Z', (byte)'F', (byte)'O', (byte)'N', (byte)'T', (byte)'D', (byte)'L', (byte)' ' };
+                        printer.WriteData(preparedCommand);
 
                         //等待打印机回复
                         Thread.Sleep(50);
@@ -2756,16 +2756,16 @@ namespace Automation
                 writeByte[2] = 0xBB;
                 writeByte[3] = 0xAA;
                 boolWriteResult = false;
-                int intConvertFileBytesLenght = 0;
+                int intConvertFileBytesLength = 0;
                 byte[] convertFileBytes = null;
                 if (downloadType == DownloadType.LABELS || downloadType == DownloadType.AUTOFORM)
                 {
                     using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
                     {
-                        intConvertFileBytesLenght = (int)fs.Length;
+                        intConvertFileBytesLength = (int)fs.Length;
 
-                        convertFileBytes = new byte[intConvertFileBytesLenght];
-                        fs.Read(convertFileBytes, 0, intConvertFileBytesLenght);
+                        convertFileBytes = new byte[intConvertFileBytesLength];
+                        fs.Read(convertFileBytes, 0, intConvertFileBytesLength);
                     }
 
                 }
@@ -2782,8 +2782,8 @@ namespace Automation
                         int height = (btm.Width + 7) / 8;
                         int width = (btm.Height + 7) / 8;
                         byte[] binaryLines = new byte[height * width * 8];
-                        intConvertFileBytesLenght = binaryLines.Length;
-                        byte[] bmpBytes = new byte[intConvertFileBytesLenght];
+                        intConvertFileBytesLength = binaryLines.Length;
+                        byte[] bmpBytes = new byte[intConvertFileBytesLength];
 
                         BitmapData btmData = btm.LockBits(
                                                 new Rectangle(0, 0, btm.Width, btm.Height),
@@ -2814,8 +2814,8 @@ namespace Automation
                                 }
                             }
                         }
-                        intConvertFileBytesLenght = intConvertFileBytesLenght + 4;
-                        convertFileBytes = new byte[intConvertFileBytesLenght];
+                        intConvertFileBytesLength = intConvertFileBytesLength + 4;
+                        convertFileBytes = new byte[intConvertFileBytesLength];
                         byte[] convertFileBuff = BitConverter.GetBytes((short)height);
                         Array.Copy(convertFileBuff, 0, convertFileBytes, 0, convertFileBuff.Length);
                         convertFileBuff = BitConverter.GetBytes((short)width);
@@ -2823,12 +2823,12 @@ namespace Automation
                         binaryLines.CopyTo(convertFileBytes, 4);
                     }
                 }
-                if (intRemainCapacity < intConvertFileBytesLenght)
+                if (intRemainCapacity < intConvertFileBytesLength)
                 {
                     DownloadAction(DownloadStatus.DownloadFaild_CapacitySmall, null);
                     return;
                 }
-                int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(intConvertFileBytesLenght) / Convert.ToDouble(intPacketSize)));
+                int intPackage = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(intConvertFileBytesLength) / Convert.ToDouble(intPacketSize)));
                 if (intPackage == 0)
                 {
                     DownloadAction(DownloadStatus.DownloadFaild_FileLength, null);
@@ -2836,12 +2836,12 @@ namespace Automation
                 }
 
                 object[] param = new object[2];
-                param[0] = string.Format("{0}KB/{1}KB", 0, Math.Ceiling((intConvertFileBytesLenght / 1024.0)));
+                param[0] = string.Format("{0}KB/{1}KB", 0, Math.Ceiling((intConvertFileBytesLength / 1024.0)));
                 param[1] = intPackage;
                 DownloadAction(DownloadStatus.Download_Start, param);
 
                 //剩余大小
-                int intRemainder = intConvertFileBytesLenght;
+                int intRemainder = intConvertFileBytesLength;
                 int intReadSize;
                 for (int i = 0; i < intPackage; i++)
                 {
@@ -2964,7 +2964,7 @@ namespace Automation
                     intPrintedSize += intReadSize;
 
                     param = new object[2];
-                    param[0] = string.Format("{0}KB/{1}KB", Math.Ceiling(intPrintedSize / 1024.0), Math.Ceiling(intConvertFileBytesLenght / 1024.0));
+                    param[0] = string.Format("{0}KB/{1}KB", Math.Ceiling(intPrintedSize / 1024.0), Math.Ceiling(intConvertFileBytesLength / 1024.0));
                     param[1] = i + 1;
                     DownloadAction(DownloadStatus.DownloadSuccess, param);
                 }
@@ -3405,9 +3405,9 @@ namespace Automation
                     imageArrayTemp.CopyTo(allByte, intByteIndex);
                     intByteIndex += imageArrayTemp.Length;
 
-                    int intRmaining = allByte.Length;
+                    int intRemaining = allByte.Length;
 
-                    int packNums = (int)Math.Ceiling((double)intRmaining / (double)intPacketSize);
+                    int packNums = (int)Math.Ceiling((double)intRemaining / (double)intPacketSize);
                     int write = intPacketSize;
                     int intWriteIndex = 0;
                     object[] param_File = new object[2];
@@ -3424,14 +3424,14 @@ namespace Automation
                             DownloadAction(DownloadStatus.Download_Stop, null);
                             return;
                         }
-                        if (intRmaining > intPacketSize)
+                        if (intRemaining > intPacketSize)
                         {
                             write = intPacketSize;
-                            intRmaining -= write;
+                            intRemaining -= write;
                         }
                         else
                         {
-                            write = intRmaining;
+                            write = intRemaining;
                         }
                         printer.WriteData(allByte, intWriteIndex, write);
                         intWriteIndex = intWriteIndex + write;
