@@ -3492,30 +3492,30 @@ namespace Automation
         {
            
             int intWidth = imageWidth / 8;
-            int hightHeight = imageHeight / 8;
+            int intHeight = imageHeight / 8;
             
             int intColumn = 0;
             int intIndex = 0;
-            newDate = new byte[hightHeight * imageWidth];
+            newDate = new byte[intHeight * imageWidth];
             while (intColumn < imageWidth)
             {
                 byte[] maskByte = { 0x80, 0x40, 0x20, 0x10, 0x8, 0x4, 0x2, 0x1 };
-                for (int i = 0; i < hightHeight; i++)
+                for (int i = 0; i < intHeight; i++)
                 {
-                    int intWidthMold = intColumn % 8;
+                    int intWidthMod = intColumn % 8;
                     int intDivision = intColumn / 8;
                     newDate[intIndex++] = (byte)(
-                          (byte)((bData[(i * 8) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x80 : 0x00)
-                        | (byte)((bData[(i * 8 + 1) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x40 : 0x00)
-                        | (byte)((bData[(i * 8 + 2) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x20 : 0x00)
-                        | (byte)((bData[(i * 8 + 3) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x10 : 0x00)
-                        | (byte)((bData[(i * 8 + 4) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x8 : 0x00)
-                        | (byte)((bData[(i * 8 + 5) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x4 : 0x00)
-                        | (byte)((bData[(i * 8 + 6) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x2 : 0x00)
-                        | (byte)((bData[(i * 8 + 7) * intWidth + intDivision] & maskByte[intWidthMold]) != 0 ? 0x1 : 0x00));
+                          (byte)((bData[(i * 8) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x80 : 0x00)
+                        | (byte)((bData[(i * 8 + 1) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x40 : 0x00)
+                        | (byte)((bData[(i * 8 + 2) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x20 : 0x00)
+                        | (byte)((bData[(i * 8 + 3) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x10 : 0x00)
+                        | (byte)((bData[(i * 8 + 4) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x8 : 0x00)
+                        | (byte)((bData[(i * 8 + 5) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x4 : 0x00)
+                        | (byte)((bData[(i * 8 + 6) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x2 : 0x00)
+                        | (byte)((bData[(i * 8 + 7) * intWidth + intDivision] & maskByte[intWidthMod]) != 0 ? 0x1 : 0x00));
                 }
                 intColumn++;
-                intIndex = intColumn * hightHeight;
+                intIndex = intColumn * intHeight;
             }
             
         }
