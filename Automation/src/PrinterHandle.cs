@@ -3041,27 +3041,27 @@ namespace Automation
                     //根据图片大小计算出数据大小并赋值
                     necessarybyte = BitConverter.GetBytes(11 + (converheight * height));
                     Array.Copy(necessarybyte, 0, preByte, 3, necessarybyte.Length);
-                    byte strKC1 = minKC;
-                    byte strKC2 = minKC;
+                    byte byteKC1 = minKC;
+                    byte byteKC2 = minKC;
                     byte[] kc = Encoding.UTF8.GetBytes("0");
                     if (kc.Length > 2 && kc[0] >= minKC && kc[0] <= maxKC && kc[1] >= minKC && kc[1] <= 126
                         && !(kc[0] == 0x3F && kc[1] == 0x3F))
                     {
-                        strKC1 = kc[0];
-                        strKC2 = kc[1];
+                        byteKC1 = kc[0];
+                        byteKC2 = kc[1];
                     }
                     else
                     {
                         //获取一组唯一能用KC
                         char[] defaultKC = "00".ToCharArray();
-                        strKC1 = (byte)defaultKC[0];
-                        strKC2 = (byte)defaultKC[1];
+                        byteKC1 = (byte)defaultKC[0];
+                        byteKC2 = (byte)defaultKC[1];
                     }
-                    GetUniqueKC(ref strKC1, ref strKC2);
+                    GetUniqueKC(ref byteKC1, ref byteKC2);
 
                     //包头赋KC
-                    preByte[10] = strKC1;
-                    preByte[11] = strKC2;
+                    preByte[10] = byteKC1;
+                    preByte[11] = byteKC2;
 
 
                     //转换图片数据
