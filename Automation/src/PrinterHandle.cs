@@ -2779,9 +2779,9 @@ namespace Automation
                         using Bitmap btm = pImage.Clone(
                                     new System.Drawing.Rectangle(0, 0, pImage.Width, pImage.Height),
                                     PixelFormat.Format1bppIndexed);
-                        int height = (btm.Width + 7) / 8;
-                        int width = (btm.Height + 7) / 8;
-                        byte[] binaryLines = new byte[height * width * 8];
+                        int widthBytes = (btm.Width + 7) / 8;
+                        int heightBytes = (btm.Height + 7) / 8;
+                        byte[] binaryLines = new byte[widthBytes * heightBytes * 8];
                         intConvertFileBytesLength = binaryLines.Length;
                         byte[] bmpBytes = new byte[intConvertFileBytesLength];
 
@@ -2792,9 +2792,9 @@ namespace Automation
                         try
                         {
                             IntPtr ptr = btmData.Scan0;
-                            // Row by row: a locked row takes Stride bytes, of which the first height hold the dots.
+                            // Row by row: a locked row takes Stride bytes, of which the first widthBytes hold the dots.
                             for (int h = 0; h < btm.Height; h++)
-                                Marshal.Copy(ptr + h * btmData.Stride, bmpBytes, h * height, height);
+                                Marshal.Copy(ptr + h * btmData.Stride, bmpBytes, h * widthBytes, widthBytes);
                         }
                         finally
                         {
@@ -2802,23 +2802,23 @@ namespace Automation
                         }
                         for (int h = 0; h < btm.Height; h++)
                         {
-                            for (int w = 0; w < height; w++)
+                            for (int w = 0; w < widthBytes; w++)
                             {
-                                if (w == (height - 1) && btm.Width % 8 != 0)
+                                if (w == (widthBytes - 1) && btm.Width % 8 != 0)
                                 {
-                                    binaryLines[h * height + w] = (byte)~(bmpBytes[h * height + w] | (0xff >> (btm.Width % 8)));
+                                    binaryLines[h * widthBytes + w] = (byte)~(bmpBytes[h * widthBytes + w] | (0xff >> (btm.Width % 8)));
                                 }
                                 else
                                 {
-                                    binaryLines[h * height + w] = (byte)~(bmpBytes[h * height + w]);
+                                    binaryLines[h * widthBytes + w] = (byte)~(bmpBytes[h * widthBytes + w]);
                                 }
                             }
                         }
                         intConvertFileBytesLength = intConvertFileBytesLength + 4;
                         convertFileBytes = new byte[intConvertFileBytesLength];
-                        byte[] convertFileBuff = BitConverter.GetBytes((short)height);
+                        byte[] convertFileBuff = BitConverter.GetBytes((short)widthBytes);
                         Array.Copy(convertFileBuff, 0, convertFileBytes, 0, convertFileBuff.Length);
-                        convertFileBuff = BitConverter.GetBytes((short)width);
+                        convertFileBuff = BitConverter.GetBytes((short)heightBytes);
                         Array.Copy(convertFileBuff, 0, convertFileBytes, 2, convertFileBuff.Length);
                         binaryLines.CopyTo(convertFileBytes, 4);
                     }
@@ -3035,11 +3035,11 @@ namespace Automation
                 int[] imageArray = null;
                 using (Bitmap bmp = new Bitmap(strFilePath))
                 {
-                    int height = (bmp.Width + 7) / 8;
+                    int widthBytes = (bmp.Width + 7) / 8;
                     int converheight = (bmp.Height % 8 == 0) ? bmp.Height : (bmp.Height + (8 - bmp.Height % 8));
                     int converwidth = (bmp.Width % 8 == 0) ? bmp.Width : (bmp.Width + (8 - bmp.Width % 8));
                     //根据图片大小计算出数据大小并赋值
-                    necessarybyte = BitConverter.GetBytes(11 + (converheight * height));
+                    necessarybyte = BitConverter.GetBytes(11 + (converheight * widthBytes));
                     Array.Copy(necessarybyte, 0, preByte, 3, necessarybyte.Length);
                     byte byteKC1 = minKC;
                     byte byteKC2 = minKC;
@@ -3083,7 +3083,7 @@ namespace Automation
 
                     int intStride = data.Stride;
                     int intBufferLength = intStride * intHeight;
-                    int intLength = height * converheight;
+                    int intLength = widthBytes * converheight;
 
                     int intSize = intWidth * intHeight;
 
@@ -3162,7 +3162,7 @@ namespace Automation
                         for (int row = 0; row < intHeight; row++)
                         {
                             index = row * intWidth;
-                            index2 = row * height;
+                            index2 = row * widthBytes;
                             result = 0;
                             ty = 0;
                             while (ty < intWidth)
