@@ -1430,7 +1430,7 @@ namespace Automation
                 byte[] ImageHeadByte = new byte[packageSize];
                 long intFilePosition = 0;
                 bool blnDataStart = true;
-                int intImageIndex = 0, SubpackageSize = 0, intReceiveSize = 0, intPackagePosition = 0, intDownloadTimes = 0, intSubpackage = 0;
+                int intImageLength = 0, SubpackageSize = 0, intReceiveSize = 0, intWriteSize = 0, intDownloadTimes = 0, intSubpackage = 0;
                 boolWriteResult = false;
 
                 using (FileStream fs = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
@@ -1463,7 +1463,7 @@ namespace Automation
                             if (blnDataStart)
                             {
                                 fs.Read(ImageHeadByte, 0, packageSize);
-                                intImageIndex = ImageHeadByte[4] + ImageHeadByte[5] * 256 + ImageHeadByte[6] * 256 * 256 + ImageHeadByte[7] * 256 * 256 * 256;
+                                intImageLength = ImageHeadByte[4] + ImageHeadByte[5] * 256 + ImageHeadByte[6] * 256 * 256 + ImageHeadByte[7] * 256 * 256 * 256;
                                 intFilePosition += packageSize;
                                 blnDataStart = false;
 
@@ -1539,25 +1539,25 @@ namespace Automation
                             }
                             else
                             {
-                                if (totalSize >= intFilePosition + intImageIndex)	//还剩多少数据需要读取
+                                if (totalSize >= intFilePosition + intImageLength)	//还剩多少数据需要读取
                                 {
                                     long PackagePosition = intFilePosition;
-                                    intPackagePosition = 0;
-                                    while (intFilePosition < intImageIndex + PackagePosition)
+                                    intWriteSize = 0;
+                                    while (intFilePosition < intImageLength + PackagePosition)
                                     {
                                         if (StopFlag)
                                         {
                                             DownloadAction(DownloadStatus.Download_Stop, null);
                                             return;
                                         }
-                                        intPackagePosition = (intFilePosition + intPacketSize) > (intImageIndex + PackagePosition) ? (int)(intImageIndex + PackagePosition - intFilePosition) : (int)intPacketSize;
+                                        intWriteSize = (intFilePosition + intPacketSize) > (intImageLength + PackagePosition) ? (int)(intImageLength + PackagePosition - intFilePosition) : (int)intPacketSize;
 
-                                        byte[] intWriteBytes = new byte[intPackagePosition];
-                                        fs.Read(intWriteBytes, 0, intPackagePosition);
-                                        printer.WriteData(intWriteBytes);
-                                        intFilePosition += intPackagePosition;
+                                        byte[] writeByte = new byte[intWriteSize];
+                                        fs.Read(writeByte, 0, intWriteSize);
+                                        printer.WriteData(writeByte);
+                                        intFilePosition += intWriteSize;
                                         intDownloadTimes++;
-                                        intPrintedSize += intPackagePosition;
+                                        intPrintedSize += intWriteSize;
 
                                         object[] param = new object[2];
                                         param[0] = string.Format("{0}KB/{1}KB", Math.Ceiling(intPrintedSize / 1024.0), Math.Ceiling(fs.Length / 1024.0 + 1));
