@@ -3558,7 +3558,7 @@ namespace Automation
                 kc2 = minKC;
 
             //获取存储的图片列表
-            List<byte[]> redundanceKeyCodes = GetImageList();
+            List<byte[]> storedKeyCodes = GetImageList();
             bool blnFind = false;
             do
             {
@@ -3578,7 +3578,7 @@ namespace Automation
                     blnFind = false;
                 }
 
-                foreach (byte[] item in redundanceKeyCodes)
+                foreach (byte[] item in storedKeyCodes)
                 {
                     if (item[0] == kc1 && item[1] == kc2)
                     {
@@ -3600,15 +3600,15 @@ namespace Automation
                 boolIsPortOpened = printer.IsOpen;
                 if (!boolIsPortOpened) printer.OpenPort();
 
-                List<byte[]> redundanceKeyCodes = new List<byte[]>();
+                List<byte[]> storedKeyCodes = new List<byte[]>();
                 //打印机返回的数据多的情况可能为45，一组KeyCode长度为2
                 int intByteLength = 1500;
                 byte[] receiveByte = new byte[intByteLength];
                 byte[] readByte = new byte[intByteLength];
-                byte[] position = { 0x1D, 0x28, 0x4C, 0x04, 0x00, 0x30, 0x40, (byte)'K', (byte)'C' };
+                byte[] queryCommand = { 0x1D, 0x28, 0x4C, 0x04, 0x00, 0x30, 0x40, (byte)'K', (byte)'C' };
                 //写一次读一次，打印机可能存在写第二次才读数据
                 //状态从图片开始位置
-                printer.WriteData(position);
+                printer.WriteData(queryCommand);
 
                 int position_P = 0;
                 try
@@ -3645,7 +3645,7 @@ namespace Automation
                 {
                     if (receiveByte[position_P - 1] != 0x00)
                     {
-                        return redundanceKeyCodes;
+                        return storedKeyCodes;
                     }
                     else
                     {
@@ -3657,20 +3657,20 @@ namespace Automation
                             else if (receiveByte[p] < '0' || receiveByte[p] > '9')
                                 p++;
                             if (p >= position_P)
-                                return redundanceKeyCodes;
+                                return storedKeyCodes;
                             while (receiveByte[p] != 0x00)
                             {
-                                redundanceKeyCodes.Add(new byte[] { receiveByte[p], receiveByte[p + 1] });
+                                storedKeyCodes.Add(new byte[] { receiveByte[p], receiveByte[p + 1] });
                                 p = p + 2;
                             }
                             p++;
                         }
-                        return redundanceKeyCodes;
+                        return storedKeyCodes;
                     }
                 }
                 else
                 {
-                    return redundanceKeyCodes;
+                    return storedKeyCodes;
                 }
             }
             catch (Exception exp)
@@ -3689,8 +3689,8 @@ namespace Automation
         /// </summary>
         public int ImageQuerySpace()
         {
-            byte[] position = { 0x1D, 0x28, 0x4C, 0x02, 0x00, 0x30, 0x03 };
-            printer.WriteData(position);
+            byte[] queryCommand = { 0x1D, 0x28, 0x4C, 0x02, 0x00, 0x30, 0x03 };
+            printer.WriteData(queryCommand);
             //写一次读一次，打印机可能存在写第二次才读数据
             for (int i = 0; i < 10; i++)
             {
@@ -3716,8 +3716,8 @@ namespace Automation
         /// </summary>
         public int ImageQueryTotalSpace()
         {
-            byte[] position = { 0x1D, 0x28, 0x4C, 0x02, 0x00, 0x30, 0x00 };
-            printer.WriteData(position);
+            byte[] queryCommand = { 0x1D, 0x28, 0x4C, 0x02, 0x00, 0x30, 0x00 };
+            printer.WriteData(queryCommand);
             //写一次读一次，打印机可能存在写第二次才读数据
             for (int i = 0; i < 10; i++)
             {
