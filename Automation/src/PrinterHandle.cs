@@ -3401,7 +3401,7 @@ namespace Automation
                         btm.UnlockBits(data);
                     }
                     
-                    bmpDataToColumnData(dataByte, out imageArrayTemp, (int)converwidth, (int)converheight);
+                    bmpDataToColumnData(dataByte, out imageArrayTemp, converwidth, converheight);
                     imageArrayTemp.CopyTo(allByte, intByteIndex);
                     intByteIndex += imageArrayTemp.Length;
 
