@@ -241,7 +241,7 @@ namespace Automation
             byteSent[3] = 0xFF;
             byteSent[4+control.Length] = 0x01;
             byteSent[5 + control.Length] = msg;
-            byteSent[6 + control.Length] = 0x5D;
+            byteSent[6 + control.Length] = Helper.CommandHelper.Tail;
             Array.Copy(control, 0, byteSent, 4, control.Length);
             this.printer.WriteData(byteSent);
             string str = "";
