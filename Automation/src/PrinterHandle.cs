@@ -444,8 +444,7 @@ namespace Automation
                 byte[] byteReceived = this.printer.ReadData();
                 if (byteReceived.Length > 0)
                 {
-                    Encoding encoding = Encoding.ASCII;
-                    string value = encoding.GetString(ToBytesFromHexArray(byteReceived));
+                    string value = Encoding.ASCII.GetString(ToBytesFromHexArray(byteReceived));
                     intValue = int.Parse(value);
                     return true;
                 }
@@ -643,8 +642,7 @@ namespace Automation
         /// <returns>返回设置Key返回状态</returns>
         public SetKeyStatus SetKeyParam(byte byteParaLevel, ushort intParaKey, byte[] byteValue)
         {
-            byte[] byteSetValue = byteValue;
-            byte[] byteSetCommand = CommonCommand.GetCommand_SetKey(byteParaLevel, intParaKey, byteSetValue);
+            byte[] byteSetCommand = CommonCommand.GetCommand_SetKey(byteParaLevel, intParaKey, byteValue);
             this.printer.WriteData(byteSetCommand);
             byte[] byteReceived = this.printer.ReadData();
             return CommonCommand.CheckSetKeyStatus(intParaKey, byteReceived);
@@ -1421,8 +1419,7 @@ namespace Automation
                 }
                 ClearBuffer();
                 //进入升级
-                string s1 = "\x1B\x1C" + "& V1 " + "do " + "\"dfu\"" + "\r\n";
-                byte[] data = Encoding.GetEncoding("ASCII").GetBytes(s1);
+                byte[] data = Encoding.GetEncoding("ASCII").GetBytes("\x1B\x1C" + "& V1 " + "do " + "\"dfu\"" + "\r\n");
                 printer.WriteData(data);
                 Thread.Sleep(100);
                 byte[] readByte = new byte[1];
