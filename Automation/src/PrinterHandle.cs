@@ -845,9 +845,7 @@ namespace Automation
                 bool boolWriteResult = false;
 
                 //是否已打开串口 
-                bool boolIsPortOpened = printer.IsOpen;
-
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -1081,9 +1079,7 @@ namespace Automation
                 bool boolWriteResult = false;
 
                 //是否已打开串口 
-                bool boolIsPortOpened = printer.IsOpen;
-
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -1394,8 +1390,7 @@ namespace Automation
                 uint intPacketSize = 1024;
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
-                bool boolIsPortOpened = printer.IsOpen;
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -1668,10 +1663,8 @@ namespace Automation
 
                 //写入结果
                 bool boolWriteResult = false;
-                bool boolIsPortOpened = printer.IsOpen;
-
                 //端口未打开
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -1920,10 +1913,8 @@ namespace Automation
 
                 //写入结果
                 bool boolWriteResult = false;
-                bool boolIsPortOpened = printer.IsOpen;
-
                 //端口未打开
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -2383,8 +2374,7 @@ namespace Automation
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
                 //是否已打开串口 
-                bool boolIsPortOpened = printer.IsOpen;
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -2636,9 +2626,7 @@ namespace Automation
                 long intPrintedSize = 0;
                 bool boolWriteResult = false;
                 //是否已打开串口 
-                bool boolIsPortOpened = printer.IsOpen;
-                
-                if (!boolIsPortOpened)
+                if (!printer.IsOpen)
                 {
                     printer.OpenPort();
                 }
@@ -2993,8 +2981,7 @@ namespace Automation
                 long intTotalDataSize = 0;
                 int intMaxDataLength = 0;
                 double oldPrint = 0;
-                bool boolIsPortOpened = this.printer.IsOpen;
-                if (!boolIsPortOpened)
+                if (!this.printer.IsOpen)
                 {
                     this.printer.OpenPort();
                 }
@@ -3247,8 +3234,7 @@ namespace Automation
                 int intAllByteLength=0;
 
 
-                bool boolIsPortOpened = this.printer.IsOpen;
-                if (!boolIsPortOpened)
+                if (!this.printer.IsOpen)
                 {
                     this.printer.OpenPort();
                 }
@@ -3463,8 +3449,7 @@ namespace Automation
 
         private void PrintImageFMode(byte n,byte m, byte[] positionByte)
         {
-            bool boolIsPortOpened = this.printer.IsOpen;
-            if (!boolIsPortOpened)
+            if (!this.printer.IsOpen)
             {
                 this.printer.OpenPort();
             }
@@ -3518,8 +3503,7 @@ namespace Automation
         }
         public void PrintImage(byte kc1,byte kc2,byte[] position)
         {
-            bool boolIsPortOpened = this.printer.IsOpen;
-            if (!boolIsPortOpened)
+            if (!this.printer.IsOpen)
             {
                 this.printer.OpenPort();
             }
