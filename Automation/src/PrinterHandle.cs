@@ -1193,16 +1193,16 @@ namespace Automation
                         return;
                     }
 
-                    bool bl = false;
+                    bool boolHeadAcked = false;
                     for (int i = 0; i < headVerifyByte.Length; i++)
                     {
                         if (headVerifyByte[i] == 0x06)
                         {
-                            bl = true;
+                            boolHeadAcked = true;
                             break;
                         }
                     }
-                    if (!bl)
+                    if (!boolHeadAcked)
                     {
                         //失败
                         DownloadAction(DownloadStatus.DownloadFaild, null);
